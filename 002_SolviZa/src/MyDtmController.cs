@@ -1,5 +1,4 @@
 using Jigfdt.Fdt100;
-using SolviZa.ApplicationLayout;
 using SolviZa.DtmIntegration;
 using SolviZa.DtmIntegration.Mapping;
 using SolviZa.FdtActiveX;

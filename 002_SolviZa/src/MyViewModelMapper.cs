@@ -35,9 +35,9 @@ namespace SolviZa
             ControlMappers.AddControlMapper<StatusBitControlInfo, ControlDataInfo, StatusBitControlViewModel>(
                 new StatusBitControlViewModelMapper());
             ControlMappers.AddControlMapper<PerformanceControlInfo, ControlDataInfo, PerformanceControlViewModel>(
-                new PerformanceControlViewModelMapper());
+                new PerformanceControlViewModelMapper(TextResources));
             ControlMappers.AddControlMapper<PositionInfoControlInfo, ControlDataInfo, PositionInfoControlViewModel>(
-                new PositionInfoControlViewModelMapper());
+                new PositionInfoControlViewModelMapper(TextResources));
             ControlMappers.AddControlMapper<ProgressControlInfo, ControlDataInfo, ProgressControlViewModel>(
                 new ProgressControlMapper());
             ControlMappers.AddControlMapper<StampInfo, ControlDataInfo, StampViewModel>(

@@ -120,7 +120,7 @@ namespace SolviZa
             foreach (var element in ViewModel.Navigation.RootElements)
             {
                 var navElement = element as MyNavigationElementViewModel;
-                if (navElement.ConnState == EntryInfo.ConnStateType.NoConnType)
+                if (navElement.ConnState == EntryInfo.ConnStateType.None)
                 {
                     _rootNodesOffline.Add(navElement);
                     _rootNodesOnline.Add(navElement);
@@ -186,7 +186,7 @@ namespace SolviZa
             if (base.OnUpdateUi(args))
                 return true;
 
-            if (args.Reason == UpdateUiReason.ViewDataUpdated)
+            if (args.Reason == (int)SharedEnums.DtmUiUpdateReason.UpdateViewData)
             {
                 // Only a string detail names a view to update; any other detail is still treated
                 // as handled.
@@ -198,7 +198,7 @@ namespace SolviZa
                 return true;
             }
 
-            if (args.Reason == UpdateUiReason.UIConfigurationChanged)
+            if (args.Reason == (int)SharedEnums.DtmUiUpdateReason.LoadLayout)
             {
                 // The current view id is captured before the rebuild, because reloading the layout
                 // and navigation can change which view is current.

@@ -22,7 +22,6 @@ using SolviZa.ParameterizeUI.ProgressControl;
 using SolviZa.ParameterizeUI.SignalModificationControl;
 using SolviZa.Wizard.WizardStepControl;
 using Action = System.Action;
-using ApplicationArea = SydaRio.DtmManager.DtmUi.ViewModel.ApplicationArea;
 using Path = System.IO.Path;
 using SolviZa.ParameterizeUI.TimestampControl;
 using SolviZa.StatusBitControl;

@@ -11,7 +11,6 @@ using SolviZa.Theme;
 namespace SolviZa.DiagnosisUI
 {
     using SolviZa.Common;
-    using SolviZa.Diagnosis.Common;
     using SolviZa.DiagnosisUI.TrendControl;
     using SolviZa.DiagnosisUI.TrendGraphControl;
     using SolviZa.DtmIntegration;
@@ -102,7 +101,7 @@ namespace SolviZa.DiagnosisUI
                     SetItemToDtm(key, value);
                     // After a limit write the view data set is read back and reapplied so the
                     // displayed values follow what the driver holds.
-                    UpdateUi(new UpdateUiArgs((int)SharedEnums.DtmUpdateReason.ViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
+                    UpdateUi(new UpdateUiArgs((int)SharedEnums.DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
                 }
             }
             
@@ -118,7 +117,7 @@ namespace SolviZa.DiagnosisUI
                     // the control tag.
                     string key = string.Format("{0}{1}", ItemKeySetValue, args.PropertyName);
                     SetItemToDtm(key, value);
-                    UpdateUi(new UpdateUiArgs((int)SharedEnums.DtmUpdateReason.ViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
+                    UpdateUi(new UpdateUiArgs((int)SharedEnums.DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
                 }
 
                 else if (args.PropertyName == "Trend-Selection") // Param chart selection change
@@ -169,7 +168,7 @@ namespace SolviZa.DiagnosisUI
             {
                 var node = rootNode as MyNavigationElementViewModel;
                 // Nodes marked Both appear in both lists; the same instance is shared.
-                if (node.ConnState == EntryInfo.ConnStateType.Both)
+                if (node.ConnState == EntryInfo.ConnStateType.None)
                 {
                     _rootNodesOffline.Add(node);
                     _rootNodesOnline.Add(node);
@@ -235,14 +234,14 @@ namespace SolviZa.DiagnosisUI
             if (base.OnUpdateUi(args))
                 return true;
 
-            if (args.Reason == (Int32)SharedEnums.DtmUpdateReason.ViewData)
+            if (args.Reason == (Int32)SharedEnums.DtmUiUpdateReason.UpdateViewData)
             {
                 // Non-string details are ignored, but the reason still counts as handled.
                 if (args.Details != null && args.Details is string)
                     UpdateViewData(args.Details.ToString());
                 return true;
             }
-            if (args.Reason == (int)SharedEnums.DtmUpdateReason.PlatformStructureChanged)// platform config updated-> platform changed
+            if (args.Reason == (int)SharedEnums.DtmUiUpdateReason.LoadLayout)// platform config updated-> platform changed
             {
                 // Captured before reloading, because reloading layout and navigation can change
                 // the current view.
@@ -285,7 +284,7 @@ namespace SolviZa.DiagnosisUI
 
         #region Wizards
 
-        // NOTE: IdViews must match with SharedEnums.DtmViewId
+        // NOTE: IdViews must match with SharedEnums.DiagnosisViewIds
         // NOTE: Wizrad StepIds must match with SharedEnums.DtmActionId 
         private void ConfigureWizards()
         {
@@ -322,44 +321,44 @@ namespace SolviZa.DiagnosisUI
            _wizards.Add(new WizardActionHandler(this, testWizardSteps, TestResultsViewId));
         }
 
-        private static readonly string PerformanceViewId2 = ((Int32)SharedEnums.DtmViewId.PerformanceViewId2).ToString();
+        private static readonly string PerformanceViewId2 = ((Int32)SharedEnums.DiagnosisViewIds.PerformanceViewId2).ToString();
         /// <summary>
         /// Wizard steps
         /// </summary>
-        public static readonly string TestWizardViewId = ((Int32)SharedEnums.DtmViewId.TestWizardViewId).ToString();
-        private static readonly string TestWizardViewId2 = ((Int32)SharedEnums.DtmViewId.TestWizardViewId2).ToString();
-        private static readonly string TestWizardViewId3 = ((Int32)SharedEnums.DtmViewId.TestWizardViewId3).ToString();
+        public static readonly string TestWizardViewId = ((Int32)SharedEnums.DiagnosisViewIds.TestWizardViewId).ToString();
+        private static readonly string TestWizardViewId2 = ((Int32)SharedEnums.DiagnosisViewIds.TestWizardViewId2).ToString();
+        private static readonly string TestWizardViewId3 = ((Int32)SharedEnums.DiagnosisViewIds.TestWizardViewId3).ToString();
 
         /// <summary>
         /// Results view id.
         /// </summary>
-        private static readonly string TestResultsViewId = ((Int32)SharedEnums.DtmViewId.TestResultsViewId).ToString();
+        private static readonly string TestResultsViewId = ((Int32)SharedEnums.DiagnosisViewIds.TestResultsViewId).ToString();
 
         #region Views
-        private static readonly string TrendViewId = ((Int32)SharedEnums.DtmViewId.TrendViewId).ToString();
-        private static readonly string NewTrendId0 = ((Int32)SharedEnums.DtmViewId.NewTrendId0).ToString();
-        private static readonly string NewTrendId1 = ((Int32)SharedEnums.DtmViewId.NewTrendId1).ToString();
-        private static readonly string NewTrendId2 = ((Int32)SharedEnums.DtmViewId.NewTrendId2).ToString();
-        private static readonly string NewTrendId3 = ((Int32)SharedEnums.DtmViewId.NewTrendId3).ToString();
-        private static readonly string NewTrendId4 = ((Int32)SharedEnums.DtmViewId.NewTrendId4).ToString();
-        private static readonly string NewTrendId5 = ((Int32)SharedEnums.DtmViewId.NewTrendId5).ToString();
-        private static readonly string NewTrendId7 = ((Int32)SharedEnums.DtmViewId.NewTrendId7).ToString();
-        private static readonly string NewTrendId8 = ((Int32)SharedEnums.DtmViewId.NewTrendId8).ToString();
-        private static readonly string NewTrendId9 = ((Int32)SharedEnums.DtmViewId.NewTrendId9).ToString();
-        private static readonly string NewTrendId10 = ((Int32)SharedEnums.DtmViewId.NewTrendId10).ToString();
-        private static readonly string NewTrendId11 = ((Int32)SharedEnums.DtmViewId.NewTrendId11).ToString();
-        private static readonly string NewTrendId12 = ((Int32)SharedEnums.DtmViewId.NewTrendId12).ToString();
+        private static readonly string TrendViewId = ((Int32)SharedEnums.DiagnosisViewIds.TrendViewId).ToString();
+        private static readonly string NewTrendId0 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId0).ToString();
+        private static readonly string NewTrendId1 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId1).ToString();
+        private static readonly string NewTrendId2 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId2).ToString();
+        private static readonly string NewTrendId3 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId3).ToString();
+        private static readonly string NewTrendId4 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId4).ToString();
+        private static readonly string NewTrendId5 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId5).ToString();
+        private static readonly string NewTrendId7 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId7).ToString();
+        private static readonly string NewTrendId8 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId8).ToString();
+        private static readonly string NewTrendId9 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId9).ToString();
+        private static readonly string NewTrendId10 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId10).ToString();
+        private static readonly string NewTrendId11 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId11).ToString();
+        private static readonly string NewTrendId12 = ((Int32)SharedEnums.DiagnosisViewIds.NewTrendId12).ToString();
 
-        private static readonly string CountersViewId = ((Int32)SharedEnums.DtmViewId.CountersViewId).ToString();
+        private static readonly string CountersViewId = ((Int32)SharedEnums.DiagnosisViewIds.CountersViewId).ToString();
         /// <summary>
         /// Offline and online event views both map to the ReadEvents refresh action in the
         /// constructor.
         /// </summary>
-        private static readonly string EventsViewId = ((Int32)SharedEnums.DtmViewId.EventsViewId).ToString();
-        private static readonly string EventsViewIdF = ((Int32)SharedEnums.DtmViewId.EventsViewIdF).ToString();
-        private static readonly string HistogramViewId = ((Int32)SharedEnums.DtmViewId.HistogramViewId).ToString();
-        private static readonly string OnlineSignatureViewIdAdvanced = ((Int32)SharedEnums.DtmViewId.OnlineSignatureViewIdAdvanced).ToString();
-        private static readonly string OnlineSignatureViewIdPremium = ((Int32)SharedEnums.DtmViewId.OnlineSignatureViewIdPremium).ToString();
+        private static readonly string EventsViewId = ((Int32)SharedEnums.DiagnosisViewIds.EventsViewId).ToString();
+        private static readonly string EventsViewIdF = ((Int32)SharedEnums.DiagnosisViewIds.EventsViewIdF).ToString();
+        private static readonly string HistogramViewId = ((Int32)SharedEnums.DiagnosisViewIds.HistogramViewId).ToString();
+        private static readonly string OnlineSignatureViewIdAdvanced = ((Int32)SharedEnums.DiagnosisViewIds.OnlineSignatureViewIdAdvanced).ToString();
+        private static readonly string OnlineSignatureViewIdPremium = ((Int32)SharedEnums.DiagnosisViewIds.OnlineSignatureViewIdPremium).ToString();
         #endregion Views
         #endregion Wizards
     }

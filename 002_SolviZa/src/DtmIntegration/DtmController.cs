@@ -265,6 +265,12 @@ namespace SolviZa.DtmIntegration
         protected Dictionary<string, List<DtmActionId>> RefreshActions { get; set; }
 
         /// <summary>
+        /// Dictionaries with the navigation and apply actions for each view.
+        /// </summary>
+        protected Dictionary<string, List<DtmActionId>> NavigationActions { get; set; }
+        protected Dictionary<string, List<DtmActionId>> ApplyActions { get; set; }
+
+        /// <summary>
         /// Gets or sets a boolean value that indicates whether the user can change the data.
         /// </summary>
         public bool ReadOnly { get; set; }
@@ -786,7 +792,7 @@ namespace SolviZa.DtmIntegration
 
             foreach (ViewLayoutInfo viewLayoutInfo in aaInfo.ApplicationViews)
             {
-                foreach (FdtControlInfo controlInfo in viewLayoutInfo.FdtControls)
+                foreach (FdtControlInfo controlInfo in (viewLayoutInfo as GenericViewInfo)?.FdtControls ?? new FdtControlInfo[0])
                 {
                     // Controls whose ConnState is neither Online nor Offline are in neither list,
                     // so connection changes do not affect them.

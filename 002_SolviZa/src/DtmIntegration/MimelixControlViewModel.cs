@@ -1,4 +1,3 @@
-using SolviZa.DtmIntegration.Surrogates;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 using System.Collections.Generic;
 using System.Reflection;

@@ -118,5 +118,9 @@ namespace SolviZa.FdtActiveX
 
         public object Details { get; private set; }
         public int Reason { get; private set; }
+
+        public const int REASON_CONNECTION_STATE_CHANGED = DtmIntegration.Constants.UpdateReason.DtmStatusChanged;
+        public const int REASON_UPDATE_PARTIAL_VALUES = (int)SharedEnums.DtmUiUpdateReason.UpdateViewData;
+        public const int REASON_VIEW_RESTORE_FROM_DTM = (int)SharedEnums.DtmUiUpdateReason.LoadLayout;
     }
 } // namespace

@@ -76,13 +76,13 @@ namespace SolviZa.FunctionalTestUI
 			if (parameterControlViewModel.Valid == false) return;
 
 			var controlTag = parameterControlViewModel.Tag;
-			string itemKey = string.Format("{0}{1}", this.ItemKeySetValue, controlTag);
+			string itemKey = string.Format("{0}{1}", ItemKeySetValue, controlTag);
 
 			SetItemToDtm(itemKey, parameterControlViewModel.ConvertValueToString());
 
 			// Reason 100 is the code this controller handles in OnUpdateUi as a UI-update log
 			// entry; the data set string read back from the DTM becomes its details.
-			UpdateUi(new UpdateUiArgs(100, GetItemFromDtm<string>(this.ItemkeyDataSet)));
+			UpdateUi(new UpdateUiArgs(100, GetItemFromDtm<string>(ItemkeyDataSet)));
         }
 
 		protected override bool OnUpdateUi(UpdateUiArgs args)

@@ -12,7 +12,6 @@ using Interop.dtmMANAGERSatellite_01;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 using SydaRio.DtmManager.DtmUi.WinFormsControls;
 
-using SharedEnums = SydaRio.DtmManager.DtmUi.ViewModel;
 
 using SolviZa.DtmIntegration;
 using SolviZa.FdtActiveX;
@@ -304,7 +303,7 @@ namespace SolviZa.FunctionalTestUI
       var standardButtonVm = new ActionAreaStandardButtonViewModel
                              {
                                Text = _dtmController.TranslateText( 55 ),
-                               ButtonId = SharedEnums.StandardActionButtonId.Close
+                               ButtonId = StandardActionButtonId.Close
                              };
       standardButtons.Add( standardButtonVm );
 
@@ -319,17 +318,17 @@ namespace SolviZa.FunctionalTestUI
       // here.
       if ( _dataSetLocked )
       {
-        ViewModel.StatusArea.DataSource = SharedEnums.DataSource.Cached;
+        ViewModel.StatusArea.DataSource = DataSource.Cached;
         ViewModel.StatusArea.DataSourceText = _dtmController.TranslateText( 10 );
       }
       else
       {
-        ViewModel.StatusArea.DataSource = SharedEnums.DataSource.Device;
+        ViewModel.StatusArea.DataSource = DataSource.Device;
         ViewModel.StatusArea.DataSourceText = _dtmController.TranslateText( 11 );
       }
 
       ViewModel.StatusArea.DeviceDiagnosisStateVisible = true;
-      ViewModel.StatusArea.DeviceDiagnosisState = SharedEnums.DeviceDiagnosisState.Device;
+      ViewModel.StatusArea.DeviceDiagnosisState = DeviceDiagnosisState.Device;
       ViewModel.StatusArea.DeviceDiagnosisStateText = _dtmController.TranslateText( 18 );
 
       ViewModel.StatusArea.DirectMode = false;
@@ -530,16 +529,16 @@ namespace SolviZa.FunctionalTestUI
       TestDtmController dtmController = (TestDtmController)_dtmController;
       switch ( e.Id )
       {
-        case SharedEnums.StandardActionButtonId.Ok:
+        case StandardActionButtonId.Ok:
           dtmController.OnOk();
           break;
-        case SharedEnums.StandardActionButtonId.Cancel:
+        case StandardActionButtonId.Cancel:
           dtmController.CancelChanges();
           break;
-        case SharedEnums.StandardActionButtonId.Apply:
+        case StandardActionButtonId.Apply:
           dtmController.ApplyChanges();
           break;
-        case SharedEnums.StandardActionButtonId.Close:
+        case StandardActionButtonId.Close:
           dtmController.OnClose();
           break;
       }
@@ -570,16 +569,16 @@ namespace SolviZa.FunctionalTestUI
       // one.
       switch ( ViewModel.StatusArea.ParameterState )
       {
-        case SharedEnums.ParameterState.CheckPara:
+        case ParameterState.CheckPara:
           ViewModel.StatusArea.ParameterStateText = _dtmController.TranslateText( 28 );
           break;
-        case SharedEnums.ParameterState.EditedPara:
+        case ParameterState.EditedPara:
           ViewModel.StatusArea.ParameterStateText = _dtmController.TranslateText( 35 );
           break;
-        case SharedEnums.ParameterState.InvalidPara:
+        case ParameterState.InvalidPara:
           ViewModel.StatusArea.ParameterStateText = _dtmController.TranslateText( 39 );
           break;
-        case SharedEnums.ParameterState.NvInconsistent:
+        case ParameterState.NvInconsistent:
           ViewModel.StatusArea.ParameterStateText = _dtmController.TranslateText( 38 );
           break;
 

@@ -53,8 +53,8 @@ namespace SolviZa.ObserveUI
             this.ControlMappers.AddControlMapper<GraphControlInfo, DtmIntegration.XmlEntities.ControlDataInfo, GraphControlViewModel>(new GraphControlMapper());
             this.ControlMappers.AddControlMapper<CurveInfo, DtmIntegration.XmlEntities.ControlDataInfo, CurveViewModel>(new CurveMapper());
             this.ControlMappers.AddControlMapper<EventInfo, DtmIntegration.XmlEntities.ControlDataInfo, EventViewModel>(new EventMapper());
-            this.ControlMappers.AddControlMapper<PerformanceControlInfo, DtmIntegration.XmlEntities.ControlDataInfo, PerformanceControlViewModel>(new PerformanceControlViewModelMapper());
-            this.ControlMappers.AddControlMapper<PositionInfoControlInfo, DtmIntegration.XmlEntities.ControlDataInfo, PositionInfoControlViewModel>(new PositionInfoControlViewModelMapper());
+            this.ControlMappers.AddControlMapper<PerformanceControlInfo, DtmIntegration.XmlEntities.ControlDataInfo, PerformanceControlViewModel>(new PerformanceControlViewModelMapper(TextResources));
+            this.ControlMappers.AddControlMapper<PositionInfoControlInfo, DtmIntegration.XmlEntities.ControlDataInfo, PositionInfoControlViewModel>(new PositionInfoControlViewModelMapper(TextResources));
             this.ControlMappers.AddControlMapper<TrendInfo, DtmIntegration.XmlEntities.ControlDataInfo, TrendViewModel>(new TrendMapper());
             this.ControlMappers.AddControlMapper<TrendGraphInfo, DtmIntegration.XmlEntities.ControlDataInfo, TrendGraphViewModel>(new TrendGraphMapper());
             this.ControlMappers.AddControlMapper<HistogramInfo, DtmIntegration.XmlEntities.ControlDataInfo, HistogramViewModel>(new HistogramMapper());

@@ -38,5 +38,29 @@ namespace SharedEnums
         WriteFFVariable = 47,
         RefreshParameterizeView = 64,
         RefreshDiagnosisView = 65,
+        Upload = UploadAll,
+        Download = DownloadAll,
+        /// <summary>
+        /// Read actions named only by the unjoined MyDtmController and ObserveDtmController, numbered
+        /// after the last action so that no existing value moves.
+        /// </summary>
+        ReadDeviceInfo = 66,
+        ReadStatusConfiguration = 67,
+        ReadTrends = 68,
+        ReadNewTrend0 = 69,
+        ReadNewTrend1 = 70,
+        ReadNewTrend2 = 71,
+        ReadNewTrend3 = 72,
+        ReadNewTrend4 = 73,
+        ReadNewTrend5 = 74,
+        ReadNewTrend7 = 76,
+        ReadNewTrend8 = 77,
+        ReadNewTrend9 = 78,
+        ReadNewTrend10 = 79,
+        ReadNewTrend11 = 80,
+        ReadNewTrend12 = 81,
+        ReadCounters = 82,
+        ReadHistogram = 83,
+        ReadOnlineSignature = 84,
     }
 }

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using SydaRio.DtmManager.DtmUi.Utilities;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 using SydaRio.DtmManager.DtmUi.WinFormsControls;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using SolviZa.DiagnosisUI;
+using OfflineTestParametersControl = SolviZa.DiagnosisUI.OfflineTestParametersControl;
 using SolviZa.DtmIntegration;
 
 using SydaRio.DtmManager.DtmUi.ViewModel;

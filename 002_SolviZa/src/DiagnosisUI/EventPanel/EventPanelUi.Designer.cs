@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 using SolviZa.DtmIntegration.Mapping;
 using SolviZa.DtmIntegration.XmlEntities;
-using SolviZa.DtmIntegration.Extensions;
 using SolviZa.DtmIntegration;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 using SolviZa.DiagnosisUI.EventPanel.Event;

@@ -1,5 +1,4 @@
 using System;
-using SolviZa.DtmLibraryWrapper;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 
 namespace SolviZa.DiagnosisUI.EventPanel

@@ -21,7 +21,7 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
         internal Chart GraphChart { get { return _graphChart; } }
         internal ChartArea CommonChartArea { get { return _graphChart.ChartAreas[_chartAreaName]; } }
 
-        protected static class Constants
+        private static class Constants
         {
             public const int ChartTitle = 0;
         }

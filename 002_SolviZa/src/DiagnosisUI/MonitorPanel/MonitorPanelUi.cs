@@ -11,7 +11,7 @@ using SydaRio.DtmManager.DtmUi.WinFormsControls;
 
 namespace SolviZa.DiagnosisUI.MonitorPanel
 {
-    public partial class MonitorPanelUi : UserControl, IDtmUiArea<MonitorPanelViewModel>
+    public partial class MonitorPanelUi : UserControl, IDtmUiArea<MonitorPanelViewModel>, IApplicationView
     {
         /// <summary>
         /// These margins are kept free to the bottom and right of the graph when the panel is

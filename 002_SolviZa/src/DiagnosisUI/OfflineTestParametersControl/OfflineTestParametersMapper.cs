@@ -42,28 +42,28 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
             // keeping empty entries, so "a;;b" gives three names and stays aligned position by
             // position with the default values. Executed values and key figures start null and are
             // filled in later from control data.
-            viewModel1.TestData[(int)TestParameter.TestTypes.MultiPoint] = new OfflineTestConfiguration { TestType = (int)TestParameter.TestTypes.MultiPoint,
+            viewModel1.TestData[(int)SharedEnums.OfflineTestType.Multipoint] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.Multipoint,
                                                                                                           ParamNames = layoutInfo.MultipointParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
                                                                                                           DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.MultipointDefaults,
                                                                                                                                                                  ";"),
                                                                                                           ExecutedValues = null,
                                                                                                           KeyFigureNames = null,
                                                                                                           KeyFigureValues = null};
-            viewModel1.TestData[(int)TestParameter.TestTypes.Deadband] = new OfflineTestConfiguration { TestType = (int)TestParameter.TestTypes.Deadband,
+            viewModel1.TestData[(int)SharedEnums.OfflineTestType.ValveDeadband] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.ValveDeadband,
                                                                                                         ParamNames = layoutInfo.DeadbandParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
                                                                                                         DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.DeadbandDefaults,
                                                                                                                                                                ";"),
                                                                                                         ExecutedValues = null,
                                                                                                         KeyFigureNames = null,
                                                                                                         KeyFigureValues = null};
-            viewModel1.TestData[(int)TestParameter.TestTypes.Signature] = new OfflineTestConfiguration { TestType = (int)TestParameter.TestTypes.Signature,
+            viewModel1.TestData[(int)SharedEnums.OfflineTestType.ValveSignature] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.ValveSignature,
                                                                                                          ParamNames = layoutInfo.SignatureParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
                                                                                                          DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.SignatureDefaults,
                                                                                                                                                                 ";"),
                                                                                                          ExecutedValues = null,
                                                                                                          KeyFigureNames = null,
                                                                                                          KeyFigureValues = null};
-            viewModel1.TestData[(int)TestParameter.TestTypes.Pst] = new OfflineTestConfiguration { TestType = (int)TestParameter.TestTypes.Pst,
+            viewModel1.TestData[(int)SharedEnums.OfflineTestType.PartialStroke] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.PartialStroke,
                                                                                                    ParamNames = layoutInfo.PstParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
                                                                                                    DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.PstDefaults,
                                                                                                                                                           ";"),
@@ -91,19 +91,19 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
                 OfflineTestConfiguration offlineTestConfiguration = null;
                 if (controlDataInfo.Tag == "testExecutedMultipointParams" || controlDataInfo.Tag == "testKeyFiguresMultipoint")
                 {
-                    offlineTestConfiguration = controlViewModel.TestData[(int)TestParameter.TestTypes.MultiPoint];
+                    offlineTestConfiguration = controlViewModel.TestData[(int)SharedEnums.OfflineTestType.Multipoint];
                 }
                 else if (controlDataInfo.Tag == "testExecutedDeadbandParams" || controlDataInfo.Tag == "testKeyFiguresDeadband")
                 {
-                    offlineTestConfiguration = controlViewModel.TestData[(int)TestParameter.TestTypes.Deadband];
+                    offlineTestConfiguration = controlViewModel.TestData[(int)SharedEnums.OfflineTestType.ValveDeadband];
                 }
                 else if (controlDataInfo.Tag == "testExecutedSignatureParams" || controlDataInfo.Tag == "testKeyFiguresSignature")
                 {
-                    offlineTestConfiguration = controlViewModel.TestData[(int)TestParameter.TestTypes.Signature];
+                    offlineTestConfiguration = controlViewModel.TestData[(int)SharedEnums.OfflineTestType.ValveSignature];
                 }
                 else if (controlDataInfo.Tag == "testExecutedPstParams" || controlDataInfo.Tag == "testKeyFiguresPst")
                 {
-                    offlineTestConfiguration = controlViewModel.TestData[(int)TestParameter.TestTypes.Pst];
+                    offlineTestConfiguration = controlViewModel.TestData[(int)SharedEnums.OfflineTestType.PartialStroke];
                 }
 
                 if (offlineTestConfiguration != null)

@@ -5,11 +5,9 @@ using SolviZa.Common;
 using SolviZa.DiagnosisUI.GenericGraphControl;
 using SolviZa.Theme;
 using SydaRio.DtmManager.DtmUi.WinFormsControls;
-using SolviZa.Resources;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Collections.Generic;
-using common.log;
 using System.Linq;
 
 namespace SolviZa.DiagnosisUI.TrendControl

@@ -18,7 +18,7 @@ namespace SolviZa.DtmIntegration.Mapping
             // rounding up keeps the caption from shrinking below its size.
             if (fdtCaptionControlInfo.OverwriteSize != null)
             {
-                var scale_factor = Constants.ScaleFactor();
+                var scale_factor = Theme.Constants.ScaleFactor();
                 viewModel.ControlHeight = (int)Math.Ceiling(fdtCaptionControlInfo.OverwriteSize.ControlHeight / scale_factor);
                 viewModel.ControlWidth = (int)Math.Ceiling(fdtCaptionControlInfo.OverwriteSize.ControlWidth / scale_factor);
             }

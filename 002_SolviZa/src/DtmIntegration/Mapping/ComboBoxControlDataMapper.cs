@@ -18,7 +18,7 @@ namespace SolviZa.DtmIntegration.Mapping
             // Only the width is overridden; the height stays as the layout attributes set it.
             if (fdtComboBoxControlInfo.OverwriteSize != null)
             {
-                var scale_factor = Constants.ScaleFactor();
+                var scale_factor = Theme.Constants.ScaleFactor();
                 viewModel.ControlWidth = (int)Math.Ceiling(fdtComboBoxControlInfo.OverwriteSize.ControlWidth / scale_factor);
             }
 

@@ -5,6 +5,7 @@ namespace SolviZa.DtmIntegration.Mapping
     using System.Linq;
 
     using SolviZa.DiagnosisUI;
+    using OfflineTestParametersControl = SolviZa.DiagnosisUI.OfflineTestParametersControl;
 
     using SydaRio.DtmManager.DtmUi.ViewModel;
 

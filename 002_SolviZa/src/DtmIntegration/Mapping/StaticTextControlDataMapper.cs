@@ -16,7 +16,7 @@ namespace SolviZa.DtmIntegration.Mapping
             // gives 41.
             if (fdtStaticTextControlInfo.OverwriteSize != null)
             {
-                var scaleFactor = Constants.ScaleFactor();
+                var scaleFactor = Theme.Constants.ScaleFactor();
                 viewModel.ControlHeight = (int)Math.Ceiling((fdtStaticTextControlInfo.OverwriteSize.ControlHeight / scaleFactor));
                 viewModel.ControlWidth = (int)Math.Ceiling((fdtStaticTextControlInfo.OverwriteSize.ControlWidth / scaleFactor));
             }

@@ -43,7 +43,7 @@ namespace SolviZa.DtmIntegration.Mapping
             // gives 81.
             if (layoutInfo.OverwriteSize != null)
             {
-                var scaleFactor = Constants.ScaleFactor();
+                var scaleFactor = Theme.Constants.ScaleFactor();
                 viewModel.ControlHeight = (int)Math.Ceiling((layoutInfo.OverwriteSize.ControlHeight / scaleFactor));
                 viewModel.ControlWidth = (int)Math.Ceiling((layoutInfo.OverwriteSize.ControlWidth / scaleFactor));
             }

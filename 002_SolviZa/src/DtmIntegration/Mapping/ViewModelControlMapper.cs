@@ -94,7 +94,7 @@ namespace SolviZa.DtmIntegration.Mapping
             // rounded up, e.g. 15 at 2.0 gives 8.
             if (fdtControlInfo.Location != null)
             {
-                var scaleFactor = Constants.ScaleFactor();
+                var scaleFactor = Theme.Constants.ScaleFactor();
                 controlViewModel.Column = fdtControlInfo.Location.Column;
                 controlViewModel.LocationX = (int)Math.Ceiling(fdtControlInfo.Location.LocationX / scaleFactor);
                 controlViewModel.LocationY = (int)Math.Ceiling(fdtControlInfo.Location.LocationY / scaleFactor);

@@ -19,7 +19,7 @@ namespace SolviZa.ObserveUI.EventPanel
     // All events should be handled via *Command members of your ViewModel, and all rendering
     // should be performed via data binding.
 
-    public class EventPanelUi : UserControl, IDtmUiArea<EventPanelViewModel>
+    public class EventPanelUi : UserControl, IDtmUiArea<EventPanelViewModel>, IApplicationView
     {
         protected ushort _bottomMargin = 20;
         protected ushort _rightMargin = 40;

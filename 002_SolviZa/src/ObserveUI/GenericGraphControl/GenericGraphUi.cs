@@ -52,7 +52,7 @@ namespace SolviZa.ObserveUI.GenericGraphControl
         protected bool _isExtendedZoomAllowed;
         #endregion
         #region Constants
-        protected static class Constants
+        private static class Constants
         {
             public const int ChartTitle = 0;
         }

@@ -9,12 +9,13 @@ using SydaRio.DtmManager.DtmUi.ViewModel;
 using SydaRio.DtmManager.DtmUi.WinFormsControls;
 
 using SolviZa.Common;
+using SolviZa.DtmIntegration.XmlEntities;
 using SolviZa.ParameterizeUI.PositionInfoControl;
 using SolviZa.ObserveUI.MonitorPanel.GraphControl;
 
 namespace SolviZa.ObserveUI.MonitorPanel
 {
-    public class MonitorPanelUi : UserControl, IDtmUiArea<MonitorPanelViewModel>
+    public class MonitorPanelUi : UserControl, IDtmUiArea<MonitorPanelViewModel>, IApplicationView
     {
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         public MonitorPanelUi()

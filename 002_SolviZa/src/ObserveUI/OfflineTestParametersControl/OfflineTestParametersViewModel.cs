@@ -111,6 +111,20 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
             set { SetProperty<String>(ref _parameters, value, PropertyNames.Parameters); }
         }
 
+        /// <summary>
+        /// Stores the text of a "localized..." tag; GetLocalized returns it, or the tag itself when none came.
+        /// </summary>
+        public void AddLocalized(String tag, String text)
+        {
+            _localized[tag] = text;
+        }
+
+        public String GetLocalized(String tag)
+        {
+            String text;
+            return _localized.TryGetValue(tag, out text) ? text : tag;
+        }
+
         public static class PropertyNames
         {
             public const String TestType = "testType";
@@ -133,6 +147,7 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
         private String _parameters = "";
         private Dictionary<int, OfflineTestConfiguration> _testData = new Dictionary<int, OfflineTestConfiguration>();
         private ObserveDtmController _dtmController;
+        private Dictionary<String, String> _localized = new Dictionary<String, String>();
     }
 
     class OfflineTestParametersMapper : ViewModelControlMapper<OfflineTestParametersInfo, ControlDataInfo, OfflineTestParametersViewModel>

@@ -13,6 +13,7 @@ namespace SolviZa.ParameterizeUI.ProgressControl
         public static class PropertyNames
         {
             public const string ProgressValue = "ProgressValue";
+            public const string Label = "Label";
         }
         /// <summary>
         /// -1 stands for no value received yet.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SolviZa.Common;
 using SolviZa.DtmIntegration.Mapping;
 using SolviZa.DtmIntegration.XmlEntities;
-using SolviZa.ParameterizeUI.TextBoxControl;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 
 namespace SolviZa.ParameterizeUI.SignalModificationControl

@@ -5,7 +5,6 @@ using SolviZa.DtmIntegration;
 using SolviZa.DtmIntegration.Mapping;
 using SolviZa.DtmIntegration.XmlEntities;
 using SydaRio.DtmManager.DtmUi.ViewModel;
-using SydaRio.DtmManager.DtmUi.ViewModel.Extensions;
 
 namespace SolviZa.Wizard.WizardStepControl
 {
@@ -27,6 +26,7 @@ namespace SolviZa.Wizard.WizardStepControl
 		public static class PropertyNames
 		{
 			public const string Steps = "Steps";
+			public const string Label = "Label";
 		}
 
 		private List<WizardActionHandler.WizardStep> _steps;
