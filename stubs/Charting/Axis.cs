@@ -33,6 +33,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
         internal bool IsLaidOut;
         internal bool IsShown;
         internal List<KeyValuePair<double, string>> Labels = new List<KeyValuePair<double, string>>();
+        internal int StepCount = 5;
+        internal bool HasCategories;
 
         internal Axis(ChartArea area, AxisKind kind)
         {
@@ -394,8 +396,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
         }
 
         /// <summary>Step of labels, grid or ticks in axis values: the element's own interval, else
-        /// the axis interval, else an automatic one that gives about `count` steps over the view.</summary>
-        internal double StepFor(double ownInterval, double viewMin, double viewMax, int count)
+        /// the axis interval, else an automatic one that gives about StepCount steps over the view
+        /// (one per category on a category axis, while they are not too many).</summary>
+        internal double StepFor(double ownInterval, double viewMin, double viewMax)
         {
             double unit = IsDateAxis ? UnitOf(_intervalType) : 1;
             if (!double.IsNaN(ownInterval) && ownInterval > 0)
@@ -406,7 +409,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
             {
                 return _interval * unit;
             }
-            return NiceStep((viewMax - viewMin) / unit / count) * unit;
+            if (HasCategories)
+            {
+                return NiceStep(Math.Max(1, (viewMax - viewMin) / 20));
+            }
+            return NiceStep((viewMax - viewMin) / unit / StepCount) * unit;
         }
 
         /// <summary>Where steps start from: the set minimum (or 0 when automatic) plus the offset.</summary>

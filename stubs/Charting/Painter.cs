@@ -189,8 +189,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
             foreach (Axis axis in new[] { x, y, y2 })
             {
                 axis.GetViewRange(out axis.ScaleMin, out axis.ScaleMax);
-                int target = axis.IsVertical ? 5 : (int)Math.Max(2, Math.Min(10, areaRect.Width / 100));
-                axis.Labels = axis.IsShown ? MakeLabels(chart, axis, target) : new List<KeyValuePair<double, string>>();
+                axis.StepCount = axis.IsVertical ? 5 : (int)Math.Max(2, Math.Min(10, areaRect.Width / 100));
+                axis.Labels = axis.IsShown ? MakeLabels(chart, axis) : new List<KeyValuePair<double, string>>();
             }
 
             RectangleF plot;
@@ -283,13 +283,15 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         /// <summary>The automatic labels of the visible range: value and text (after FormatNumber).
         /// An X axis whose points came with text labels (category values) shows those.</summary>
-        private static List<KeyValuePair<double, string>> MakeLabels(Chart chart, Axis axis, int target)
+        private static List<KeyValuePair<double, string>> MakeLabels(Chart chart, Axis axis)
         {
             var labels = new List<KeyValuePair<double, string>>();
+            axis.HasCategories = false;
             if (axis.Kind == AxisKind.X)
             {
                 var categories = axis.PlottedSeries().SelectMany(s => s.Points).Where(p => p.AxisLabel != null)
                     .GroupBy(p => p.XValue).Select(group => group.First()).OrderBy(p => p.XValue).ToList();
+                axis.HasCategories = categories.Count > 0;
                 if (categories.Count > 0)
                 {
                     foreach (DataPoint point in categories)
@@ -303,7 +305,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 }
             }
 
-            double step = axis.StepFor(axis.LabelStyle.Interval, axis.ScaleMin, axis.ScaleMax, target);
+            double step = axis.StepFor(axis.LabelStyle.Interval, axis.ScaleMin, axis.ScaleMax);
             double anchor = axis.AnchorFor(axis.LabelStyle.IntervalOffset);
             bool isDate = axis.IsDateAxis;
             foreach (double position in Axis.Steps(anchor, step, axis.ScaleMin, axis.ScaleMax))
@@ -573,14 +575,14 @@ namespace System.Windows.Forms.DataVisualization.Charting
         /// <summary>Pixel positions of the axis' major grid lines in the visible range.</summary>
         internal static List<float> GridPixels(Axis axis)
         {
-            double step = axis.StepFor(axis.MajorGrid.Interval, axis.ScaleMin, axis.ScaleMax, axis.IsVertical ? 5 : Math.Max(2, axis.Labels.Count));
+            double step = axis.StepFor(axis.MajorGrid.Interval, axis.ScaleMin, axis.ScaleMax);
             double anchor = axis.AnchorFor(axis.MajorGrid.IntervalOffset);
             return Axis.Steps(anchor, step, axis.ScaleMin, axis.ScaleMax).Select(v => axis.ValueToPixel(v)).ToList();
         }
 
         private static List<float> TickPixels(Axis axis)
         {
-            double step = axis.StepFor(axis.MajorTickMark.Interval, axis.ScaleMin, axis.ScaleMax, axis.IsVertical ? 5 : Math.Max(2, axis.Labels.Count));
+            double step = axis.StepFor(axis.MajorTickMark.Interval, axis.ScaleMin, axis.ScaleMax);
             double anchor = axis.AnchorFor(axis.MajorTickMark.IntervalOffset);
             return Axis.Steps(anchor, step, axis.ScaleMin, axis.ScaleMax).Select(v => axis.ValueToPixel(v)).ToList();
         }
