@@ -3,7 +3,6 @@
 // collection is a Collection<T> (so foreach and LINQ work), links what it holds to its chart so a
 // change repaints it, and the named ones give an unnamed element a unique name on Add.
 using System.Collections.ObjectModel;
-using System.Drawing;
 using System.Linq;
 
 namespace System.Windows.Forms.DataVisualization.Charting

@@ -1,7 +1,6 @@
 // Stands in for the Charting library (System.Windows.Forms.DataVisualization.Charting), because
 // Mono's is not implemented. Enums with the values the project uses, plus the default state a
 // value needs where the project never names one.
-using System;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
