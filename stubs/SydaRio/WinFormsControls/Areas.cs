@@ -287,6 +287,7 @@ namespace SydaRio.DtmManager.DtmUi.WinFormsControls
         public IdentificationArea()
         {
             SuspendLayout();
+            Size = new Size(755, 83);
             _devicePictureBox = new PictureBox { Name = "_devicePictureBox", Location = new Point(8, 6), Size = new Size(70, 70), SizeMode = PictureBoxSizeMode.Zoom };
             _deviceNameLabel = new Label { Name = "_deviceNameLabel", Location = new Point(90, 8), Size = new Size(300, 20), AutoSize = false };
             _deviceDescriptionLabel = new Label { Name = "_deviceDescriptionLabel", Location = new Point(90, 30), Size = new Size(300, 16), AutoSize = false };
