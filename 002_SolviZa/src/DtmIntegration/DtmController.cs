@@ -1242,7 +1242,7 @@ namespace SolviZa.DtmIntegration
                                 // width of the navigation area. For example, with a scale factor
                                 // of 1 and a navigation width of 200, the button moves 280 pixels
                                 // right.
-                                btn.Left += (int)(80 / Constants.ScaleFactor()) + _advancedAppArea.NavigationArea.Width;
+                                btn.Left += (int)(80 / Theme.Constants.ScaleFactor()) + _advancedAppArea.NavigationArea.Width;
 
                             }
                             else if (CustomButtonAction.Refresh.Equals(buttonVM.State) && left > 0)
