@@ -543,7 +543,7 @@ namespace SolviZa
         {
             // The custom button state holds the action enum value; only Refresh is handled and any
             // other value is ignored.
-            var action = (DtmController.CustomButtonAction)e.State;
+            var action = e.State as DtmController.CustomButtonAction?;
             switch (action)
             {
                 case DtmController.CustomButtonAction.Refresh:

@@ -276,6 +276,28 @@ namespace SolviZa.DtmIntegration
             _defaultStrings.Add(BTN_TEXT_NEXT, "Next");
             _defaultStrings.Add(BTN_TEXT_BACK, "Back");
             _defaultStrings.Add(BTN_TEXT_FINISH, "Finish");
+            _defaultStrings.Add(WIZ_TEXT_ASSEMBLY, "Assembly");
+            _defaultStrings.Add(WIZ_TEXT_ASSEMBLY_DESC, "Check the assembly parameters of this view; Next downloads them to the device.");
+            _defaultStrings.Add(WIZ_TEXT_CALIBRATION, "Calibration");
+            _defaultStrings.Add(WIZ_TEXT_CALIBRATION_DESC, "Next calibrates the positioner on the valve.");
+            _defaultStrings.Add(WIZ_TEXT_FINISH, "Finish");
+            _defaultStrings.Add(WIZ_TEXT_FINISH_DESC, "Commissioning is complete.");
+            _defaultStrings.Add(WIZ_TEXT_FINISH_DESC_FAIL, "Press Finish to start again.");
+            _defaultStrings.Add(WIZ_TEXT_IN_PROGRESS, "{0} in progress...");
+            _defaultStrings.Add(WIZ_TEXT_TEST, "Offline test");
+            _defaultStrings.Add(WIZ_TEXT_TEST_DESC, "Next starts the offline test.");
+            _defaultStrings.Add(WIZ_TEXT_TEST_SELECT, "Test selection");
+            _defaultStrings.Add(WIZ_TEXT_TEST_SELECT_DESC, "Select the test to run.");
+            _defaultStrings.Add(WIZ_TEXT_TEST_INPUT, "Test parameters");
+            _defaultStrings.Add(WIZ_TEXT_TEST_INPUT_DESC, "Select the test type and template and enter the test parameters.");
+            _defaultStrings.Add(WIZ_TEXT_TEST_EXECUTE, "Execute test");
+            _defaultStrings.Add(WIZ_TEXT_TEST_RESULTS, "Test results");
+            _defaultStrings.Add(WIZ_TEXT_TEST_FINISH_DESC, "The test data are read; Finish shows the results.");
+            _defaultStrings.Add(BTN_TEXT_REFRESH, "Refresh");
+            _defaultStrings.Add(TITLE_PARAMETRIZE, "Parameterize");
+            _defaultStrings.Add(TITLE_ONLINEPARAMETRIZE, "Online Parameterize");
+            _defaultStrings.Add(TITLE_DIAGNOSIS, "Diagnosis");
+            _defaultStrings.Add(TEXT_ID_USER, "User");
         }
     }
 }

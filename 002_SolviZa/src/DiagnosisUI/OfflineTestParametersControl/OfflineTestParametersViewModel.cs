@@ -55,8 +55,7 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
         }
 
         /// <summary>
-        /// The setter raises the read-path name, not SelectedTemplate, so listeners keyed on
-        /// SelectedTemplate are not reached through this setter.
+        /// The setter raises SelectedTemplate, the name the template listeners are keyed on.
         /// </summary>
         public string SelectedTemplate
         {
@@ -66,7 +65,7 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
             }
             set
             {
-                SetProperty(ref _selectedTemplate, value, OfflineTestParametersViewModel.PropertyNames.ReadTemplatePath);
+                SetProperty(ref _selectedTemplate, value, OfflineTestParametersViewModel.PropertyNames.SelectedTemplate);
             }
         }
 

@@ -241,7 +241,7 @@ namespace SolviZa.DtmIntegration.Mapping
                     switch ((Constants.UserRole)Enum.Parse(typeof(Constants.UserRole), dtmInfo.UserLevel, true))
                     {
                         case Constants.UserRole.Administrator:
-                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(48);
+                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(49);
                             break;
                         case Constants.UserRole.Maintenance:
                             ViewModel.StatusArea.UserInfo = TextResources.TranslateText(47);
@@ -255,7 +255,6 @@ namespace SolviZa.DtmIntegration.Mapping
                         case Constants.UserRole.Operator:
                             ViewModel.StatusArea.UserInfo = TextResources.TranslateText(46);
                             break;
-                        // Shows the same text as Administrator.
                         case Constants.UserRole.PlanningEngineer:
                             ViewModel.StatusArea.UserInfo = TextResources.TranslateText(48);
                             break;
