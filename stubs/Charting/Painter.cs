@@ -977,11 +977,12 @@ namespace System.Windows.Forms.DataVisualization.Charting
                         {
                             continue;
                         }
-                        // The text ends at its tick and runs down to the left at the set angle.
+                        // The angle turns the text clockwise: a positive one starts it at its tick and runs
+                        // it down to the right, a negative one ends it at its tick coming from down left.
                         GraphicsState state = g.Save();
                         g.TranslateTransform(p, top + 2);
-                        g.RotateTransform(-axis.LabelStyle.Angle);
-                        using (var format = new StringFormat { Alignment = StringAlignment.Far, LineAlignment = StringAlignment.Center })
+                        g.RotateTransform(axis.LabelStyle.Angle);
+                        using (var format = new StringFormat { Alignment = axis.LabelStyle.Angle > 0 ? StringAlignment.Near : StringAlignment.Far, LineAlignment = StringAlignment.Center })
                         {
                             g.DrawString(label.Value, font, brush, 0, 0, format);
                         }
