@@ -204,7 +204,8 @@ namespace VallaZa {
             panelAdvanced.Controls.Add(positionInfoInterval);
             panelAdvanced.Controls.Add(deviceStatusInterval);
             panelAdvanced.Controls.Add(performanceInterval);
-            // The advanced controls reach down to 224 + 39 = 263 px, while the panel is 150 px
+            panelAdvanced.Controls.Add(comboBoxDtmVendor);
+            // The advanced controls reach down to 264 + 39 = 303 px, while the panel is 150 px
             // high, so it has to scroll.
             panelAdvanced.AutoScroll = true;
 
@@ -215,10 +216,10 @@ namespace VallaZa {
             this.Controls.Add(this.buttonCancel);
 
             // Configure form and controls
-            string configPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Images";
+            string configPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Images");
             // Replaces the icon that the designer loaded from resources.
-            this.Icon = Icon.ExtractAssociatedIcon(configPath + "\\CompanyIconNoName.ico");
-            this.pictureBoxDevice.Image = Image.FromFile(configPath + "\\Device.png");
+            this.Icon = Icon.ExtractAssociatedIcon(Path.Combine(configPath, "CompanyIconNoName.ico"));
+            this.pictureBoxDevice.Image = Image.FromFile(Path.Combine(configPath, "Device.png"));
 
             this.labelTitle.Font = new Font("Maven Pro Light", 16, FontStyle.Regular);
             this.labelTitle.ForeColor = Constants.BrandColorLightBlue;
