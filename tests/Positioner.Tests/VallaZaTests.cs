@@ -166,6 +166,7 @@ namespace Positioner.Tests
             timer.Start();
             Press(Child("buttonLogFolder", "_button"));
             timer.Dispose();
+            Assert.False(_form.IsDisposed);   // Mono closes every form on an error in the dialog's message loop
             Assert.Equal(folder + "\\", Find<Label>("labelDataFolder").Text);
         }
 
