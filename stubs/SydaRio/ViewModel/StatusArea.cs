@@ -8,7 +8,9 @@ namespace SydaRio.DtmManager.DtmUi.ViewModel
     /// both names, so that what one caller writes another reads:
     /// Connected = Online (the mapper writes Online, the controllers read Connected);
     /// PhysicallyUnavailable = Offline (written at start with the "Offline" text, and written as
-    /// Offline by the mapper); ConnectedOnline = Online (the unjoined MyDtmController).
+    /// Offline by the mapper); ConnectedOnline = Online (the unjoined MyDtmController);
+    /// BatchMode = GoingOffline (the mapper writes GoingOffline where the controllers read
+    /// BatchMode, the state before the DTM is offline).
     /// </summary>
     public enum ConnectionState
     {
@@ -19,8 +21,8 @@ namespace SydaRio.DtmManager.DtmUi.ViewModel
         ConnectedOnline = Online,
         GoingOnline,
         GoingOffline,
+        BatchMode = GoingOffline,
         Aborted,
-        BatchMode,
         ConnectedOfflineOnly,
     }
 
