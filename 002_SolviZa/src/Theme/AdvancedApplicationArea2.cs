@@ -89,6 +89,9 @@ namespace SolviZa.Theme
                 KnownNodes = NavigationArea.Nodes.Count;
                 NavigationArea.BeginUpdate();
                 NavigationArea.EndUpdate();
+                // EndUpdate alone does not repaint on every platform; the skipped node is drawn
+                // on the next paint.
+                NavigationArea.Invalidate();
                 return;
             }
 

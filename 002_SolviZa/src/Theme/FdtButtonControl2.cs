@@ -75,12 +75,9 @@ namespace SolviZa.Theme
                 // square corners from covering the border drawn on this control.
                 using (System.Drawing.Drawing2D.GraphicsPath RoundRect = DTMControlPaint.GetRoundRect(borderSize, borderSize, buttonWidth, buttonHeight, Radius))
                 {
-                    using (Region r = new Region(RoundRect))
-                    {
-                        // Region takes a copy of the path data, so disposing r here does not
-                        // affect the button's region.
-                        _buttonControl.Region = r;
-                    }
+                    // The button keeps this region and clips each paint with it, so it is not
+                    // disposed here.
+                    _buttonControl.Region = new Region(RoundRect);
                 }
 
                 // The outer border uses radius 2 while the clip uses 1, so the drawn border sits
