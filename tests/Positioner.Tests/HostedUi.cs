@@ -116,6 +116,15 @@ namespace Positioner.Tests
             Pump();
         }
 
+        // Types text into the text box of a shown control and leaves the box (a text control takes typed text then).
+        public void Type(string tag, string text)
+        {
+            TextBox box = Find<TextBox>(null, Shown(tag));
+            box.Text = text;
+            typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
+            Pump();
+        }
+
         public void Dispose()
         {
             if (!Form.IsDisposed)
