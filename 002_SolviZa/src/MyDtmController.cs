@@ -53,7 +53,7 @@ namespace SolviZa
             // Configure navigation view related actions
             NavigationActions = new Dictionary<string, List<DtmActionId>>()
             {
-                {AllParametersViewId, new List<DtmActionId>() {DtmActionId.Upload}},
+                {AllParametersViewId, new List<DtmActionId>() {DtmActionId.UploadAll}},
                 {InfoViewId, new List<DtmActionId>() {DtmActionId.ReadDeviceInfo}},
                 {StatusViewId, new List<DtmActionId>() {DtmActionId.ReadStatusConfiguration}},
             };
@@ -103,7 +103,7 @@ namespace SolviZa
         //-------------------------------------------------------------
         public void RemoveNavigationAction(DtmActionId actionId)
         {
-            if (actionId == DtmActionId.Upload)
+            if (actionId == DtmActionId.UploadAll)
                 if (NavigationActions.ContainsKey(AllParametersViewId))
                 {
                     // Dictionary.Add throws if AllParametersViewId is already a refresh action.
@@ -259,7 +259,7 @@ namespace SolviZa
             {
                 new WizardActionHandler.WizardStep() {
                     ViewId = "41", 
-                    ActionId = DtmActionId.Download, 
+                    ActionId = DtmActionId.DownloadAll, 
                     Name = TranslateText(59), 
                     Description = TranslateText(60), 
                     ExecuteDescription = string.Format(TranslateText(67), TranslateText(59))

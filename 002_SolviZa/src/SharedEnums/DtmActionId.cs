@@ -38,8 +38,6 @@ namespace SharedEnums
         WriteFFVariable = 47,
         RefreshParameterizeView = 64,
         RefreshDiagnosisView = 65,
-        Upload = UploadAll,
-        Download = DownloadAll,
         /// <summary>
         /// Read actions named only by the unjoined MyDtmController and ObserveDtmController, numbered
         /// after the last action so that no existing value moves.
