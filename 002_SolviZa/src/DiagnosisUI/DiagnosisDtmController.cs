@@ -90,9 +90,9 @@ namespace SolviZa.DiagnosisUI
 
             if (trendControl != null && args.PropertyName == "HighLimit")
             {
-                // Key is the set-value prefix, then the control tag, then "HighLimit", so each
-                // trend control writes its own limit item.
-                string key = string.Format("{0}{1}", ItemKeySetValue, controlViewModel.Tag + args.PropertyName);
+                // Key is the set-value prefix, then the limit's own tag from the layout (highLimit),
+                // the tag the limit is read back by.
+                string key = string.Format("{0}{1}", ItemKeySetValue, trendControl.HighLimitTag);
                 // Formatted with the shared float provider so the driver always gets the same
                 // decimal separator regardless of UI culture.
                 string value = trendControl.HighLimit.ToString(Conversion.FloatFormatProvider);
@@ -113,8 +113,8 @@ namespace SolviZa.DiagnosisUI
                 
                 if (value != null) // Limit value
                 {
-                    // Unlike the trend control above, the key uses only the property name, without
-                    // the control tag.
+                    // The property name is the limit's tag (the view model raises each limit under
+                    // it), so the key needs no control tag.
                     string key = string.Format("{0}{1}", ItemKeySetValue, args.PropertyName);
                     SetItemToDtm(key, value);
                     UpdateUi(new UpdateUiArgs((int)SharedEnums.DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));

@@ -346,18 +346,17 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
             {
                 _viewModel.SaveImage = false;
                 var stream = new MemoryStream();
-                // The chart is rendered to BMP in memory and then re-encoded as PNG after scaling.
+                // The chart is rendered to PNG in memory (a BMP read back on Mono has no resolution,
+                // which ResizeImage copies) and then re-encoded as PNG after scaling.
                 // The file is always PNG, whatever extension ImageFileName has.
-                _graphChart.SaveImage(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+                _graphChart.SaveImage(stream, System.Drawing.Imaging.ImageFormat.Png);
 
                 using (Bitmap bmp = new Bitmap(stream))
                 {
                     using (Bitmap resizedBmp = ResizeReportImage(bmp))
                     {
                         resizedBmp.Save(
-                            _viewModel.ImagePath +
-                            "\\" +
-                            _viewModel.ImageFileName,
+                            Path.Combine(_viewModel.ImagePath, _viewModel.ImageFileName),
                             System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }

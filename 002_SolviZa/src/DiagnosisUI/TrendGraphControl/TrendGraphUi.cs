@@ -266,7 +266,14 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
             string alarmstring = aalimit.ToString(CultureInfo.InvariantCulture);
             // Annotations are told apart by their names as given in
             // InitializeComponentProgrammatically. Renaming one there breaks this mapping.
-            if (t.Equals(trendGraphChart.Annotations["highLimit"]))
+            // The high and low lines of a window limit both set its one magnitude, as its
+            // mapping reads it.
+            if (!String.IsNullOrEmpty(ViewModelElement.WindowLimit) &&
+                (t.Equals(trendGraphChart.Annotations["highLimit"]) || t.Equals(trendGraphChart.Annotations["lowLimit"])))
+            {
+                ViewModelElement.WindowLimitValue = alarmstring;
+            }
+            else if (t.Equals(trendGraphChart.Annotations["highLimit"]))
             {
                 ViewModelElement.HighLimitValue = valuestring;
             }

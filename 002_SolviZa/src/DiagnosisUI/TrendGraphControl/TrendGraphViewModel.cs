@@ -284,12 +284,21 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
 
        /// <summary>
        /// Matches the given name against the current limit names, which are set at run time;
-       /// returns null when nothing matches or when the matching limit has no value yet.
+       /// returns null when nothing matches or when the matching limit has no value yet. An empty
+       /// name is no limit name, also where a limit of the graph has no tag.
        /// </summary>
        public string GetValueByLimitName(string name)
        {
            string value = null;
-           if (name == HighLimit)
+           if (string.IsNullOrEmpty(name))
+           {
+               return null;
+           }
+           if (name == WindowLimit)
+           {
+               value = WindowLimitValue;
+           }
+           else if (name == HighLimit)
            {
                value = HighLimitValue;
            }
