@@ -17,8 +17,21 @@ namespace Positioner.Tests
     // deviation trend, J-D6 histogram, signatures and generic graphs. The user's gestures are mouse events raised
     // on the Chart controls; what is drawn is read back from the series and annotations the chart holds, or from
     // the PNG files it saves.
-    public class DiagnosisGraphTests
+    public class DiagnosisGraphTests : IDisposable
     {
+        // The folder the graphs are saved in; removed after each test.
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "DiagnosisGraphTests-" + Guid.NewGuid().ToString("N"));
+
+        public DiagnosisGraphTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
         private static KeyValuePair<string, string> Item(string key, string value) => new KeyValuePair<string, string>(key, value);
 
         private static Chart ChartOf(HostedUi ui, string tag) => ui.Find<Chart>(null, ui.Shown(tag));
@@ -106,13 +119,6 @@ namespace Positioner.Tests
                 }
                 return count;
             }
-        }
-
-        private static string NewFolder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "DiagnosisGraphTests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
         }
 
         // J-D2: the Monitor button (an in-view action button, online) starts monitoring; each "draw" then adds
@@ -299,7 +305,7 @@ namespace Positioner.Tests
             using (HostedUi ui = HostedUi.Open("Diagnosis"))
             {
                 ui.ClickNode("Trend");
-                string file = Path.Combine(NewFolder(), "trend.png");
+                string file = Path.Combine(_folder, "trend.png");
                 ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"trendTravel\" value=\"\" trend-imagepath=\"" + file + "\"/></ViewData>");
                 ui.Pump();
 
@@ -421,11 +427,10 @@ namespace Positioner.Tests
             using (HostedUi ui = HostedUi.Open("Diagnosis"))
             {
                 ui.ClickNode("Counters");
-                string folder = NewFolder();
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"counters\" value=\"SaveImage\" imagePath=\"" + folder + "\" imageFileName=\"counters.png\"/></ViewData>");
+                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"counters\" value=\"SaveImage\" imagePath=\"" + _folder + "\" imageFileName=\"counters.png\"/></ViewData>");
                 ui.Pump();
 
-                string file = Path.Combine(folder, "counters.png");
+                string file = Path.Combine(_folder, "counters.png");
                 Assert.True(PixelsOf(file, Color.FromArgb(233, 20, 0)) > 1000);
             }
         }
