@@ -172,6 +172,10 @@ namespace SolviZa.ParameterizeUI.PositionInfoControl
                 (controlDataGridView.Columns[0] as DataGridViewImageColumn).Image = new Bitmap(1, 1);
                 _notificationActive = false;
             }
+
+            // Mono's grid draws a cell's own value (an error glyph while it is null), not the column's
+            // Image, so the cell holds that image too.
+            controlDataGridView.Rows[0].Cells[0].Value = (controlDataGridView.Columns[0] as DataGridViewImageColumn).Image;
         }
 
         /// <summary>

@@ -394,7 +394,8 @@ namespace SolviZa.ParameterizeUI.SignalModificationControl
             var gridPadding = 10;
             signalModGrid.Rows.Clear();
             signalModGrid.Rows.Add(ViewModelElement.CurveValues.Select(i => (object)i).ToArray());
-            signalModGrid.Width = signalModGrid.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + gridPadding;
+            // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
+            signalModGrid.Width = signalModGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + gridPadding;
             signalModGrid.Height = signalModGrid.Rows.GetRowsHeight(DataGridViewElementStates.Visible) +
                 signalModGrid.ColumnHeadersHeight + gridPadding;
 
@@ -440,9 +441,11 @@ namespace SolviZa.ParameterizeUI.SignalModificationControl
         {
             string value = "";
 
-            // The end points are always forced to 0 and 100, whatever the grid held before.
-            signalModGrid[0, 0].Value = 0.0;
-            signalModGrid[20, 0].Value = 100.0;
+            // The end points are always forced to 0 and 100, whatever the grid held before. Only a
+            // changed value is written: Mono's grid raises CellValueChanged for an equal value too,
+            // and the handler calls back here.
+            if (!Equals(signalModGrid[0, 0].Value, 0.0)) signalModGrid[0, 0].Value = 0.0;
+            if (!Equals(signalModGrid[20, 0].Value, 100.0)) signalModGrid[20, 0].Value = 100.0;
 
             for (var i = 0; i < signalModGrid.Columns.Count; i++)
             {
