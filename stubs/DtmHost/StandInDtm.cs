@@ -49,6 +49,13 @@ namespace DtmHost
             }
         }
 
+        /// <summary>
+        /// True (the default): an Action or DownloadView item is reported Started, then Succeeded
+        /// at once. False: it is reported Started only and runs on, as a device action that takes
+        /// time; its progress and end are then reported with UpdateUi(101).
+        /// </summary>
+        public bool CompleteActions { get; set; } = true;
+
         /// <summary>Raised by CloseRequest: the host closes the window of the UI.</summary>
         public event EventHandler CloseRequested;
 
@@ -155,8 +162,9 @@ namespace DtmHost
 
         /// <summary>
         /// SetValue::tag stores the value; Action reports the action Started and Succeeded with
-        /// UpdateUI(101), and so does a DownloadView item for DownloadViewParameters. The other
-        /// items (the tab keys, logTrace, ...) are taken as they are.
+        /// UpdateUI(101) (see CompleteActions), and so does a DownloadView item for
+        /// DownloadViewParameters. The other items (the tab keys, logTrace, ...) are taken as they
+        /// are.
         /// </summary>
         public bool SetItem(string key, object value)
         {
@@ -197,11 +205,14 @@ namespace DtmHost
             return true;
         }
 
-        /// <summary>Reports an action Started (0), then Succeeded (2).</summary>
+        /// <summary>Reports an action Started (0), then Succeeded (2) when CompleteActions is on.</summary>
         private void Notify(int actionId)
         {
             UpdateUi(ReasonNotification, NotificationInfo(actionId, 0));
-            UpdateUi(ReasonNotification, NotificationInfo(actionId, 2));
+            if (CompleteActions)
+            {
+                UpdateUi(ReasonNotification, NotificationInfo(actionId, 2));
+            }
         }
 
         private static string NotificationInfo(int actionId, int actionEvent)

@@ -178,7 +178,7 @@ namespace SydaRio.DtmManager.DtmUi.WinFormsControls
                 FdtControl fdtControl = control as FdtControl;
                 if (fdtControl != null)
                 {
-                    fdtControl.Size = fdtControl.PreferredControlSize;
+                    fdtControl.ApplyPreferredSize();
                     fdtControl.ArrangeChildren();
                 }
                 if (UsesOwnLocation(viewModel) || !viewModel.Visible)

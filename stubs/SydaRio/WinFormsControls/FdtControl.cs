@@ -24,6 +24,7 @@ namespace SydaRio.DtmManager.DtmUi.WinFormsControls
         private string _tooltip;
         private int _labelLines = 1;
         private bool _arranging;
+        private bool _sizingToPreferred;
 
         public FdtControl()
         {
@@ -152,6 +153,39 @@ namespace SydaRio.DtmManager.DtmUi.WinFormsControls
         internal virtual Size PreferredControlSize
         {
             get { return Size; }
+        }
+
+        /// <summary>
+        /// True once the control changed its own size after its view model was bound (as a control
+        /// drawing its value itself does); the generic view then keeps that size.
+        /// </summary>
+        internal bool HasOwnSize { get; private set; }
+
+        /// <summary>Gives the control its PreferredControlSize, unless it has a size of its own.</summary>
+        internal void ApplyPreferredSize()
+        {
+            if (HasOwnSize)
+            {
+                return;
+            }
+            _sizingToPreferred = true;
+            try
+            {
+                Size = PreferredControlSize;
+            }
+            finally
+            {
+                _sizingToPreferred = false;
+            }
+        }
+
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            if (!_sizingToPreferred && _viewModelElement != null && (width != Width || height != Height))
+            {
+                HasOwnSize = true;
+            }
+            base.SetBoundsCore(x, y, width, height, specified);
         }
 
         internal int LabelWidth
