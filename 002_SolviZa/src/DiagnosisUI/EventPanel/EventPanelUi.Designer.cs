@@ -237,7 +237,11 @@ namespace SolviZa.DiagnosisUI.EventPanel
               
                         int eventTime = Int32.Parse(values[2]);
                         string offsetTimeStamp = eventTime.ToString("X8") + _viewModel.GetTimeStamp(updateTime, totalOperationTime, eventTime); //Add offset to hex value. For sorting.
-                        int rowindex = eventGrid.Rows.Add(eventClassTextKey, offsetTimeStamp, eventText, eventTime, i);
+                        // The row gets its values before it is added: Mono's Rows.Add(values) formats the new
+                        // row's cells before it sets the values, and the cell formatting needs them.
+                        DataGridViewRow eventRow = new DataGridViewRow();
+                        eventRow.CreateCells(eventGrid, eventClassTextKey, offsetTimeStamp, eventText, eventTime, i);
+                        int rowindex = eventGrid.Rows.Add(eventRow);
 
                         eventGrid.Rows[rowindex].Cells["ClassColumn"].ToolTipText = model.TextResources.TranslateText("eventNamurClass" + eventClassTextKey);
                     }

@@ -149,6 +149,7 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
             }
 
             if (updateAll ||
+                propertyName == OfflineTestParametersViewModel.PropertyNames.SelectedTemplate ||
                 propertyName == OfflineTestParametersViewModel.PropertyNames.TestType ||
                 propertyName == OfflineTestParametersViewModel.PropertyNames.TestConfiguration)
             {
@@ -257,6 +258,11 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
         /// </summary>
         private void ConfigureGrid()
         {
+            // The grid is filled without validating each cell: Mono's Rows.Add(values) sets the values of a
+            // row already in the grid, raising CellValueChanged for each cell while later rows are missing.
+            parameterGrid.CellValueChanged -= parameterGrid_CellValueChanged;
+            // Rows first: Mono's Columns.Clear drops the rows before the current cell leaves its row, and throws.
+            parameterGrid.Rows.Clear();
             parameterGrid.Columns.Clear();
 
             int testType = int.Parse(_viewModel.TestType);
@@ -417,6 +423,7 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
 
             // Run after all columns exist, as it walks every column from index 2 up.
             HideNonConfigurableParameters();
+            parameterGrid.CellValueChanged += parameterGrid_CellValueChanged;
 
             // set all columns to readonly mode when read only, otherwise just the parameter name column
             int lastColIndex = ViewModelElement.ReadOnly ? parameterGrid.Columns.Count - 1 : 0; 
@@ -446,7 +453,8 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
 
             if (!ViewModelElement.ReadOnly)
             {
-                this.Width = parameterGrid.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + 10;
+                // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
+                this.Width = parameterGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + 10;
                 UpdateParameters();
             }
 
@@ -620,7 +628,8 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
                 }
             }
 
-            this.Width = parameterGrid.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + 10;
+            // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
+            this.Width = parameterGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + 10;
 
             ValidateAllValues();
         }
@@ -632,7 +641,8 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
             int lastColIndex = parameterGrid.Columns.Count - 2;
             parameterGrid.Columns.RemoveAt(lastColIndex);
             
-            this.Width = parameterGrid.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + 10;
+            // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
+            this.Width = parameterGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + 10;
 
             ValidateAllValues();
         }
