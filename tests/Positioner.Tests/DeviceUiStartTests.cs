@@ -70,14 +70,15 @@ namespace Positioner.Tests
         }
 
         // J-C1 with G1: the DTM goes online (GoingOnline, Online) and offline (GoingOffline, then an offline state).
+        // The Diagnosis layout has online-only views but no offline-only one.
         [Theory]
         [InlineData("Parameterize", "2", "100")]
-        [InlineData("Diagnosis", "1", "502")]
+        [InlineData("Diagnosis", "1", null)]
         public void ConnectionStateChangesStatusAndSwitchesTheTree(string kind, string onlineOnlyView, string offlineOnlyView)
         {
             using (HostedUi ui = HostedUi.Open(kind))
             {
-                Assert.Contains(offlineOnlyView, RootViewIds(ui));
+                Assert.Equal(offlineOnlyView != null, RootViewIds(ui).Contains(offlineOnlyView));
 
                 ui.Dtm.Connect();
                 ui.Pump();
@@ -89,7 +90,7 @@ namespace Positioner.Tests
                 ui.Dtm.Disconnect();
                 ui.Pump();
                 Assert.Equal("Disconnected", ui.StatusText("_connectionStateLabel"));
-                Assert.Contains(offlineOnlyView, RootViewIds(ui));
+                Assert.Equal(offlineOnlyView != null, RootViewIds(ui).Contains(offlineOnlyView));
                 Assert.DoesNotContain(onlineOnlyView, RootViewIds(ui));
                 Assert.Equal(RootViewIds(ui).Length, ui.NodeLabels.Length);
             }

@@ -87,10 +87,11 @@ namespace Positioner.Tests
         }
 
         // J-C8: Refresh sends RefreshDiagnosisView for a view marked refresh="true" (8), and the refresh actions of the
-        // views that have them: online events (2) ReadEvents, valve signature (72) ReadPremiumOnlineSignature.
+        // views that have them: events (2) and event history (502) ReadEvents, valve signature (72) ReadPremiumOnlineSignature.
         [Theory]
         [InlineData("Performance", "8", "RefreshDiagnosisView", "8")]
         [InlineData("Events", "2", "Action", "8")]
+        [InlineData("Event history", "502", "Action", "8")]
         [InlineData("Valve signature", "72", "Action", "15")]
         public void RefreshSendsTheRefreshItemOrTheViewsAction(string node, string viewId, string key, string value)
         {
@@ -105,14 +106,13 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C8: Refresh is enabled only while connected and only on a view that has something to refresh; the offline
-        // event view (502) has its ReadEvents entry but is shown only offline, so its Refresh stays off.
+        // J-C8: Refresh is enabled only while connected and only on a view that has something to refresh.
         [Fact]
         public void RefreshIsEnabledOnlyOnlineOnRefreshableViews()
         {
             using (HostedUi ui = HostedUi.Open("Diagnosis"))
             {
-                ui.ClickNode("Events");
+                ui.ClickNode("Event history");
                 Assert.Equal("502", ui.CurrentViewId);
                 Assert.False(ui.ActionButton("Refresh").Enabled);
 
@@ -120,8 +120,7 @@ namespace Positioner.Tests
                 ui.Pump();
                 ui.ClickNode("Trend");
                 Assert.False(ui.ActionButton("Refresh").Enabled);
-                ui.ClickNode("Events");
-                Assert.Equal("2", ui.CurrentViewId);
+                ui.ClickNode("Event history");
                 Assert.True(ui.ActionButton("Refresh").Enabled);
             }
         }
@@ -138,7 +137,7 @@ namespace Positioner.Tests
                 ui.Click(ui.ActionButton("Apply"));
                 Assert.Equal(new[] { Item("ApplyChangesInDiagnosisTab", "31") }, ItemsSince(ui, before));
 
-                ui.ClickNode("Events");
+                ui.ClickNode("Event history");
                 Assert.False(ui.ActionButton("Apply").Enabled);
                 ui.ClickNode("Trend");
                 Assert.True(ui.ActionButton("Apply").Enabled);
@@ -159,13 +158,13 @@ namespace Positioner.Tests
 
         // J-D3: one row per event of the `events` value ("<total time>#<key>;<class>;<time>#..."): class icon with its
         // NAMUR class as tooltip, estimated date (update time minus the time since the event; "--" for time 0), text
-        // and operation time in hours. The offline view (502) hides the class column.
+        // and operation time in hours. The event history view (502, id above 500) hides the class column.
         [Fact]
         public void EventLogFillsTheGridFromTheEventsValue()
         {
             using (HostedUi ui = HostedUi.Open("Diagnosis"))
             {
-                ui.ClickNode("Events");
+                ui.ClickNode("Event history");
                 DataGridView grid = Grid(ui, null);
                 Assert.Equal(8, grid.Rows.Count);
                 Assert.False(grid.Columns["ClassColumn"].Visible);
@@ -236,7 +235,7 @@ namespace Positioner.Tests
             {
                 ui.Dtm.UpdateUi(1, ui.Dtm.GetDTMInfo().Replace("isPrivateDialogEnabled=\"true\"", "isPrivateDialogEnabled=\"false\""));
                 ui.Pump();
-                ui.ClickNode("Events");
+                ui.ClickNode("Event history");
                 Assert.Null(Grid(ui, null).ContextMenuStrip);
             }
         }
