@@ -139,6 +139,7 @@ namespace Positioner.Tests
                 // The data set read back after the action already drew one sample.
                 int before = chart.Series[0].Points.Count;
                 Sample(ui, "43.5", "45");
+                System.Threading.Thread.Sleep(20); // the points are stamped with the time (to the millisecond) they are drawn
                 Sample(ui, "44.25", "46");
                 Assert.Equal(new[] { 43.5, 44.25 }, Ys(chart.Series[0]).Skip(before));
                 Assert.Equal(new[] { 45.0, 46.0 }, Ys(chart.Series[1]).Skip(before));
