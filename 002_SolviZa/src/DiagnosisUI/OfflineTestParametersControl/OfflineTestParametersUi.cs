@@ -453,8 +453,7 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
 
             if (!ViewModelElement.ReadOnly)
             {
-                // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
-                this.Width = parameterGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + 10;
+                this.Width = parameterGrid.Columns.VisibleColumnsWidth() + 10;
                 UpdateParameters();
             }
 
@@ -628,8 +627,7 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
                 }
             }
 
-            // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
-            this.Width = parameterGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + 10;
+            this.Width = parameterGrid.Columns.VisibleColumnsWidth() + 10;
 
             ValidateAllValues();
         }
@@ -641,8 +639,7 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
             int lastColIndex = parameterGrid.Columns.Count - 2;
             parameterGrid.Columns.RemoveAt(lastColIndex);
             
-            // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
-            this.Width = parameterGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + 10;
+            this.Width = parameterGrid.Columns.VisibleColumnsWidth() + 10;
 
             ValidateAllValues();
         }

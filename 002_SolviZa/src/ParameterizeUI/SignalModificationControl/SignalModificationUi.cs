@@ -394,8 +394,7 @@ namespace SolviZa.ParameterizeUI.SignalModificationControl
             var gridPadding = 10;
             signalModGrid.Rows.Clear();
             signalModGrid.Rows.Add(ViewModelElement.CurveValues.Select(i => (object)i).ToArray());
-            // The visible column widths are summed here: Mono's GetColumnsWidth always returns 0.
-            signalModGrid.Width = signalModGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width) + gridPadding;
+            signalModGrid.Width = signalModGrid.Columns.VisibleColumnsWidth() + gridPadding;
             signalModGrid.Height = signalModGrid.Rows.GetRowsHeight(DataGridViewElementStates.Visible) +
                 signalModGrid.ColumnHeadersHeight + gridPadding;
 
