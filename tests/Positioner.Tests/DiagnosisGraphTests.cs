@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml.Linq;
 using Xunit;
+using static Positioner.Tests.HostedUi;
 
 namespace Positioner.Tests
 {
@@ -31,8 +32,6 @@ namespace Positioner.Tests
         {
             Directory.Delete(_folder, true);
         }
-
-        private static KeyValuePair<string, string> Item(string key, string value) => new KeyValuePair<string, string>(key, value);
 
         private static Chart ChartOf(HostedUi ui, string tag) => ui.Find<Chart>(null, ui.Shown(tag));
 

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml;
 using Xunit;
+using static Positioner.Tests.HostedUi;
 
 namespace Positioner.Tests
 {
@@ -15,18 +16,6 @@ namespace Positioner.Tests
     // the offline test wizard (J-D7) and the offline test results (J-D8).
     public class DiagnosisTests
     {
-        private static KeyValuePair<string, string> Item(string key, string value) => new KeyValuePair<string, string>(key, value);
-
-        private static List<KeyValuePair<string, string>> ItemsSince(HostedUi ui, int count) => ui.SetItems.Skip(count).ToList();
-
-        private static HostedUi OpenOnline()
-        {
-            HostedUi ui = HostedUi.Open("Diagnosis");
-            ui.Dtm.Connect();
-            ui.Pump();
-            return ui;
-        }
-
         // The grid of a shown control, or of the shown view when the tag is null (the event panel).
         private static DataGridView Grid(HostedUi ui, string tag) => ui.Find<DataGridView>(null, tag == null ? ui.CurrentView : ui.Shown(tag));
 
@@ -61,13 +50,13 @@ namespace Positioner.Tests
         [Fact]
         public void ChangedValueIsSentAsSetValue()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode("Offline test");
                 int before = ui.SetItems.Count;
 
                 ui.Type("offlineTestTemplateFolder", "/srv/templates/");
-                Assert.Equal(new[] { Item("SetValue::offlineTestTemplateFolder", "/srv/templates/") }, ItemsSince(ui, before));
+                Assert.Equal(new[] { Item("SetValue::offlineTestTemplateFolder", "/srv/templates/") }, ui.SentSince(before));
                 Assert.Equal("/srv/templates/", ui.TextOf("offlineTestTemplateFolder"));
             }
         }
@@ -82,7 +71,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.Shown("resetDiagnostics"));
-                Assert.Equal(new[] { Item("Action", "21") }, ItemsSince(ui, before));
+                Assert.Equal(new[] { Item("Action", "21") }, ui.SentSince(before));
             }
         }
 
@@ -95,14 +84,14 @@ namespace Positioner.Tests
         [InlineData("Valve signature", "72", "Action", "15")]
         public void RefreshSendsTheRefreshItemOrTheViewsAction(string node, string viewId, string key, string value)
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode(node);
                 Assert.Equal(viewId, ui.CurrentViewId);
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.ActionButton("Refresh"));
-                Assert.Equal(new[] { Item(key, value) }, ItemsSince(ui, before));
+                Assert.Equal(new[] { Item(key, value) }, ui.SentSince(before));
             }
         }
 
@@ -135,7 +124,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.ActionButton("Apply"));
-                Assert.Equal(new[] { Item("ApplyChangesInDiagnosisTab", "31") }, ItemsSince(ui, before));
+                Assert.Equal(new[] { Item("ApplyChangesInDiagnosisTab", "31") }, ui.SentSince(before));
 
                 ui.ClickNode("Event history");
                 Assert.False(ui.ActionButton("Apply").Enabled);
@@ -191,7 +180,7 @@ namespace Positioner.Tests
         [Fact]
         public void MoreReadsOlderEventsAndAddsThem()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode("Events");
                 Control more = ui.Shown("eventsMore");
@@ -199,7 +188,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(more);
-                Assert.Equal(new[] { Item("Action", "9") }, ItemsSince(ui, before));
+                Assert.Equal(new[] { Item("Action", "9") }, ui.SentSince(before));
 
                 ui.Dtm.SetValue("events", DataSetValue(ui, "events") + "#7;4;0#3;1;0#9;15;0");
                 ui.Pump();
@@ -216,7 +205,7 @@ namespace Positioner.Tests
         [Fact]
         public void CopyToClipboardOnlyWithPrivateDialogs()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode("Events");
                 DataGridView grid = Grid(ui, null);
@@ -246,7 +235,7 @@ namespace Positioner.Tests
         [Fact]
         public void OfflineTestWizardRunsTheTestAndReadsTheResults()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode("Offline test");
                 Assert.Equal("41", ui.CurrentViewId);
@@ -256,7 +245,7 @@ namespace Positioner.Tests
                 DataGridView grid = Grid(ui, "offlineTestParameters");
                 Assert.Equal(new[] { "10", "30", "1", "50" }, Column(grid, "Step"));
                 Assert.True(ui.Shown("offlineTestParameters").Width > grid.Columns.Cast<DataGridViewColumn>().Sum(c => c.Width));
-                Assert.Contains(Item("SetValue::offlineTestParameters", "10;30;1;50"), ItemsSince(ui, before));
+                Assert.Contains(Item("SetValue::offlineTestParameters", "10;30;1;50"), ui.SentSince(before));
                 Assert.Equal("10;30;1;50", DataSetValue(ui, "offlineTestParameters"));
 
                 ui.Click(ui.ActionButton("Next"));
@@ -264,7 +253,7 @@ namespace Positioner.Tests
                 ui.Dtm.CompleteActions = false;
                 before = ui.SetItems.Count;
                 ui.Click(ui.ActionButton("Next"));
-                Assert.Equal(Item("Action", "20"), ItemsSince(ui, before).Single(i => i.Key == "Action"));
+                Assert.Equal(Item("Action", "20"), ui.SentSince(before).Single(i => i.Key == "Action"));
                 Assert.False(ui.ActionButton("Next").Enabled);
 
                 ui.Dtm.UpdateUi(101, "<NotificationInfo dtmActionId=\"20\" dtmActionEvent=\"4\" details=\"40\"/>");
@@ -278,7 +267,7 @@ namespace Positioner.Tests
 
                 before = ui.SetItems.Count;
                 ui.Click(ui.ActionButton("Finish"));
-                Assert.Equal(Item("Action", "16"), ItemsSince(ui, before).Single(i => i.Key == "Action"));
+                Assert.Equal(Item("Action", "16"), ui.SentSince(before).Single(i => i.Key == "Action"));
                 Assert.Equal("5", ui.CurrentViewId);
                 Assert.True(ui.ActionButton("Close").Visible);
             }
@@ -295,7 +284,7 @@ namespace Positioner.Tests
             File.WriteAllText(folder + "DeadbandTestTemplate.txt", "40;0.25");
             try
             {
-                using (HostedUi ui = OpenOnline())
+                using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
                 {
                     ui.ClickNode("Offline test");
                     ui.Type("offlineTestTemplateFolder", folder);
@@ -305,14 +294,14 @@ namespace Positioner.Tests
                     DataGridView grid = Grid(ui, "offlineTestParameters");
                     Assert.Equal(new[] { "Setpoint", "30", "60", "" }, Row(grid, 3));
                     Assert.Equal("5", grid[1, 0].FormattedValue);
-                    Assert.Contains(Item("SetValue::offlineTestParameters", "5;20;1;30;60"), ItemsSince(ui, before));
+                    Assert.Contains(Item("SetValue::offlineTestParameters", "5;20;1;30;60"), ui.SentSince(before));
                     Assert.True(ui.Find<Button>(null, ui.Shown("browseTemplate")).Enabled);
 
                     Choose(ui, "offlineTestType", "Deadband");
                     grid = Grid(ui, "offlineTestParameters");
                     Assert.Equal(new[] { "Position", "Step" }, Column(grid, "Parameter"));
                     Assert.Equal(new[] { "40", "0.25" }, Column(grid, "Value"));
-                    Assert.Contains(Item("SetValue::offlineTestType", "5"), ItemsSince(ui, before));
+                    Assert.Contains(Item("SetValue::offlineTestType", "5"), ui.SentSince(before));
                     Assert.Equal("40;0.25", DataSetValue(ui, "offlineTestParameters"));
                 }
             }
@@ -328,7 +317,7 @@ namespace Positioner.Tests
         [Fact]
         public void ParameterGridRejectsInvalidValuesAndTooLongTests()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode("Offline test");
                 Choose(ui, "offlineTestTemplate", "Default values");
@@ -340,7 +329,7 @@ namespace Positioner.Tests
                 Edit(ui, grid, 1, 3, "fifty");
                 Assert.NotEqual("", grid[1, 3].ErrorText);
                 Assert.False(ui.ActionButton("Next").Enabled);
-                Assert.Empty(ItemsSince(ui, before));
+                Assert.Empty(ui.SentSince(before));
 
                 Edit(ui, grid, 1, 3, "60");
                 Edit(ui, grid, 1, 1, "300");
@@ -367,7 +356,7 @@ namespace Positioner.Tests
         [Fact]
         public void TestResultsShowExecutedParametersKeyFiguresAndGraph()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode("Test results");
                 Assert.Equal("5", ui.CurrentViewId);

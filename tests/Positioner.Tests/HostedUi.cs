@@ -36,6 +36,15 @@ namespace Positioner.Tests
             return ui;
         }
 
+        // The UI opened as above, with the DTM then gone online.
+        public static HostedUi OpenOnline(string kind)
+        {
+            HostedUi ui = Open(kind);
+            ui.Dtm.Connect();
+            ui.Pump();
+            return ui;
+        }
+
         public Host Host { get; private set; }
 
         public Form Form => Host.Form;
@@ -43,6 +52,12 @@ namespace Positioner.Tests
         public StandInDtm Dtm => Host.Dtm;
 
         public IList<KeyValuePair<string, string>> SetItems => Dtm.SetItemLog;
+
+        // The SetItem calls the DTM received after the first count of them.
+        public KeyValuePair<string, string>[] SentSince(int count) => SetItems.Skip(count).ToArray();
+
+        // One SetItem call (key, value), as SetItems holds it.
+        public static KeyValuePair<string, string> Item(string key, string value) => new KeyValuePair<string, string>(key, value);
 
         // The UI's root view model (each UI control has a public ViewModel); null once the UI is released.
         public DtmUiViewModel ViewModel => (DtmUiViewModel)Host.Control.GetType().GetProperty("ViewModel").GetValue(Host.Control, null);

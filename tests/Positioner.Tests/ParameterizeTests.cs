@@ -10,6 +10,7 @@ using SolviZa.ParameterizeUI.PerformanceControl;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 using SydaRio.DtmManager.DtmUi.WinFormsControls;
 using Xunit;
+using static Positioner.Tests.HostedUi;
 using ThemeConstants = SolviZa.Theme.Constants;
 
 namespace Positioner.Tests
@@ -23,11 +24,6 @@ namespace Positioner.Tests
         private const int WmChar = 0x0102;
 
         private static readonly string[] StandardButtons = { "?", "Apply", "Cancel", "OK", "Refresh" };
-
-        // The SetItem calls the DTM got since the given count.
-        private static KeyValuePair<string, string>[] SentSince(HostedUi ui, int count) => ui.SetItems.Skip(count).ToArray();
-
-        private static KeyValuePair<string, string> Item(string key, string value) => new KeyValuePair<string, string>(key, value);
 
         private static string[] ButtonTexts(HostedUi ui) => ui.FindAll<Button>(ui.Find<ActionArea>()).Select(b => b.Text).OrderBy(t => t).ToArray();
 
@@ -78,14 +74,6 @@ namespace Positioner.Tests
         private static readonly int Failed = ThemeConstants.DTMStepFailedColor.ToArgb();
         private static readonly int NotDone = ThemeConstants.DTMStepInactiveColor.ToArgb();
 
-        private static HostedUi OpenOnline()
-        {
-            HostedUi ui = HostedUi.Open("Parameterize");
-            ui.Dtm.Connect();
-            ui.Pump();
-            return ui;
-        }
-
         // J-C6: each kind of parameter control sends its value as the DTM reads it.
         [Fact]
         public void EditedValuesAreSentConverted()
@@ -110,7 +98,7 @@ namespace Positioner.Tests
                     Item("SetValue::actuatorType", "1"),
                     Item("SetValue::failPosition", "0"),
                     Item("SetValue::alarmMask", "7"),
-                }, SentSince(ui, before));
+                }, ui.SentSince(before));
                 Assert.Equal("12.35", ui.TextOf("setpointLow"));
             }
         }
@@ -126,13 +114,13 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Type("setpointLow", "150");
-                Assert.Empty(SentSince(ui, before));
+                Assert.Empty(ui.SentSince(before));
                 Assert.Equal("!", StateIcon(ui, "setpointLow"));
                 Assert.Equal("Enter a value from 0 to 100.", setpoint.ValidatorError);
                 Assert.Equal("Invalid modified", ui.StatusText("_parameterStateLabel"));
 
                 ui.Type("setpointLow", "50");
-                Assert.Equal(new[] { Item("SetValue::setpointLow", "50") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("SetValue::setpointLow", "50") }, ui.SentSince(before));
                 Assert.Equal("", StateIcon(ui, "setpointLow"));
             }
         }
@@ -148,7 +136,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.Shown("readParameters"));
-                Assert.Equal(new[] { Item("Action", "2") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("Action", "2") }, ui.SentSince(before));
                 Assert.Equal("4", ui.TextOf("setpointLow"));
                 Assert.Equal("", StateIcon(ui, "setpointLow"));
             }
@@ -165,7 +153,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.Shown("downloadView"));
-                Assert.Equal(new[] { Item("DownloadViewInParameterizeTab", "3") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("DownloadViewInParameterizeTab", "3") }, ui.SentSince(before));
                 Assert.Equal("150", ui.TextOf("setpointLow"));
             }
         }
@@ -183,7 +171,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.ActionButton("Refresh"));
-                Assert.Equal(new[] { Item("RefreshParameterizeView", "4") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("RefreshParameterizeView", "4") }, ui.SentSince(before));
 
                 ui.ClickNode("Parameters");
                 Assert.False(ui.ActionButton("Refresh").Enabled);
@@ -194,14 +182,14 @@ namespace Positioner.Tests
         [Fact]
         public void ApplySendsTheViewAndReloadsTheDataSet()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.ClickNode("Parameters");
                 ui.Type("setpointLow", "150");
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.ActionButton("Apply"));
-                Assert.Equal(new[] { Item("ApplyChangesInParameterizeTab", "3") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("ApplyChangesInParameterizeTab", "3") }, ui.SentSince(before));
                 Assert.Equal("4", ui.TextOf("setpointLow"));
 
                 ui.ClickNode("Status");
@@ -221,7 +209,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.ActionButton(button));
-                Assert.Equal(keys.Select(k => Item(k, "4")).Concat(new[] { Item("ParameterizeViewActivated", "0") }), SentSince(ui, before));
+                Assert.Equal(keys.Select(k => Item(k, "4")).Concat(new[] { Item("ParameterizeViewActivated", "0") }), ui.SentSince(before));
                 Assert.True(ui.Form.IsDisposed);
                 Assert.Empty(ui.Dtm.RegisteredControls);
             }
@@ -242,7 +230,7 @@ namespace Positioner.Tests
 
                 ui.Click(ui.ActionButton("?"));
                 Assert.Equal(new[] { "1004" }, requested);
-                Assert.Empty(SentSince(ui, before));
+                Assert.Empty(ui.SentSince(before));
             }
         }
 
@@ -251,7 +239,7 @@ namespace Positioner.Tests
         [Fact]
         public void PositionStripShowsReadingsAndFailedActions()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.ClickNode("Performance");
                 DataGridView strip = ui.Find<DataGridView>(null, ui.Shown("positionInfo"));
@@ -277,7 +265,7 @@ namespace Positioner.Tests
         [Fact]
         public void CommissioningWizardWalksToFinish()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.ClickNode("Commissioning");
                 Assert.Equal("41", ui.CurrentViewId);
@@ -291,7 +279,7 @@ namespace Positioner.Tests
                 ui.Click(ui.ActionButton("Next"));
                 Assert.Equal("43", ui.CurrentViewId);
                 Assert.Equal(new[] { Item("DownloadViewInParameterizeTab", "41"), Item("ParameterizeViewActivated", "42"),
-                    Item("Action", "3"), Item("ParameterizeViewActivated", "43") }, SentSince(ui, before));
+                    Item("Action", "3"), Item("ParameterizeViewActivated", "43") }, ui.SentSince(before));
                 Assert.Equal(new[] { Succeeded, Succeeded, NotDone }, StepColors(ui));
                 Assert.False(ui.ActionButton("Next").Enabled);
                 Assert.True(ui.ActionButton("Finish").Enabled);
@@ -307,7 +295,7 @@ namespace Positioner.Tests
         [Fact]
         public void WizardBackAndCancel()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.ClickNode("Commissioning");
                 ui.Click(ui.ActionButton("Next"));
@@ -315,7 +303,7 @@ namespace Positioner.Tests
 
                 ui.Click(ui.ActionButton("Back"));
                 Assert.Equal("41", ui.CurrentViewId);
-                Assert.Equal(new[] { Item("ParameterizeViewActivated", "41") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("ParameterizeViewActivated", "41") }, ui.SentSince(before));
 
                 ui.Click(ui.ActionButton("Next"));
                 ui.Dtm.CompleteActions = false;
@@ -324,7 +312,7 @@ namespace Positioner.Tests
                 before = ui.SetItems.Count;
 
                 ui.Click(ui.ActionButton("Cancel"));
-                Assert.Equal(new[] { Item("Action", "5"), Item("ParameterizeViewActivated", "4") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("Action", "5"), Item("ParameterizeViewActivated", "4") }, ui.SentSince(before));
                 Assert.Equal("4", ui.CurrentViewId);
                 Assert.Equal(StandardButtons, ButtonTexts(ui));
             }
@@ -335,7 +323,7 @@ namespace Positioner.Tests
         [Fact]
         public void WizardShowsProgressAndFailureOfTheRunningStep()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.ClickNode("Commissioning");
                 ui.Click(ui.ActionButton("Next"));
@@ -365,7 +353,7 @@ namespace Positioner.Tests
         [Fact]
         public void StatusLampsFollowTheirBits()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.ClickNode("Status");
                 Func<string, bool> lit = tag => ui.Find<PictureBox>(null, ui.Shown(tag)).Visible;
@@ -383,7 +371,7 @@ namespace Positioner.Tests
         [Fact]
         public void PerformanceOverviewShowsTheDetailsOfTheClickedBar()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.ClickNode("Performance");
                 Control overview = ui.Shown("performanceControl");
@@ -391,7 +379,7 @@ namespace Positioner.Tests
                 int before = ui.SetItems.Count;
 
                 ui.Click(ui.Shown("readPerformance"));
-                Assert.Equal(new[] { Item("Action", "11") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("Action", "11") }, ui.SentSince(before));
                 Assert.Contains("Device status: Good", ui.FindAll<Label>(overview).Select(l => l.Text));
                 Assert.Equal(new[] { "Environment: Within limits", "Good", "No action needed" }, RowTexts(details));
 
@@ -423,7 +411,7 @@ namespace Positioner.Tests
                 {
                     Item("SetValue::characterizationCurve", "0;5;10;15;20;25;30;35;40;47;50;55;60;65;70;75;80;85;90;95;100"),
                     Item("SetValue::characterizationCurve", "0;5;10;15;20;25;30;35;40;47;55;55;60;65;70;75;80;85;90;95;100"),
-                }, SentSince(ui, before));
+                }, ui.SentSince(before));
 
                 Chart chart = ui.Find<Chart>(null, curve);
                 Point point = Enumerable.Range(0, chart.Width).SelectMany(x => Enumerable.Range(0, chart.Height).Select(y => new Point(x, y)))
@@ -454,7 +442,7 @@ namespace Positioner.Tests
 
                 picker.Value = new DateTime(2024, 7, 28);
                 ui.Pump();
-                Assert.Equal(new[] { Item("SetValue::installDate", "1232") }, SentSince(ui, before));
+                Assert.Equal(new[] { Item("SetValue::installDate", "1232") }, ui.SentSince(before));
             }
         }
 
@@ -462,7 +450,7 @@ namespace Positioner.Tests
         [Fact]
         public void TimestampAndProgressShowTheDtmValues()
         {
-            using (HostedUi ui = OpenOnline())
+            using (HostedUi ui = HostedUi.OpenOnline("Parameterize"))
             {
                 ui.Dtm.SetValue("deviceTime", "5123.5");
                 ui.Pump();
