@@ -31,15 +31,12 @@ namespace DtmHost
         private const string FunctionCall =
             "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\"><FunctionCall name=\"{0}\"/></FDT>";
 
-        private Host(string kind, Form form, StandInDtm dtm, UserControl control)
+        private Host(Form form, StandInDtm dtm, UserControl control)
         {
-            Kind = kind;
             Form = form;
             Dtm = dtm;
             Control = control;
         }
-
-        public string Kind { get; private set; }
 
         public Form Form { get; private set; }
 
@@ -65,7 +62,7 @@ namespace DtmHost
             StandInDtm dtm = new StandInDtm(dataDirectory);
             UserControl control = CreateControl(progId);
             Form form = new Form { Text = "DTM host stand-in - " + kind, ClientSize = new Size(1000, 720) };
-            Host host = new Host(kind, form, dtm, control);
+            Host host = new Host(form, dtm, control);
 
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem dtmMenu = new ToolStripMenuItem("DTM");

@@ -71,12 +71,6 @@ namespace DtmHost
             get { return _controls.Keys; }
         }
 
-        /// <summary>The DTM state as DTMInfo writes it (a DtmState name).</summary>
-        public string State
-        {
-            get { return _dtmInfo.DocumentElement.GetAttribute("state"); }
-        }
-
         /// <summary>Goes online as a DTM does: GoingOnline, then Online, each sent as UpdateUI(1).</summary>
         public void Connect()
         {
