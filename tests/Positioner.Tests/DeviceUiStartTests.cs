@@ -128,7 +128,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C5
+        // J-C5: a wizard's step views are not nodes of their own, so no node locks the tree.
         [Theory]
         [InlineData("Parameterize", "Parameters", "3", "ParameterizeViewActivated")]
         [InlineData("Diagnosis", "Trend", "31", "DiagnosisViewActivated")]
@@ -140,6 +140,18 @@ namespace Positioner.Tests
                 Assert.Equal(viewId, ui.CurrentViewId);
                 Assert.True(ui.CurrentView.Visible);
                 Assert.Equal(new KeyValuePair<string, string>(key, viewId), ui.SetItems.Last());
+
+                // Online, each node of the tree opens its view, and after all of them another node still opens.
+                ui.Dtm.Connect();
+                ui.Pump();
+                string[] viewIds = RootViewIds(ui);
+                for (int i = 0; i < viewIds.Length; i++)
+                {
+                    ui.ClickNode(ui.NodeLabels[i]);
+                    Assert.Equal(viewIds[i], ui.CurrentViewId);
+                }
+                ui.ClickNode(node);
+                Assert.Equal(viewId, ui.CurrentViewId);
             }
         }
 

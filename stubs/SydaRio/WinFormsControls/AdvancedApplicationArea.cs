@@ -128,7 +128,7 @@ namespace SydaRio.DtmManager.DtmUi.WinFormsControls
     /// <summary>
     /// The navigation tree: one node per element (root nodes in the order of RootElements).
     /// Selecting a node activates its element; an element activated elsewhere gets its node
-    /// selected.
+    /// selected, or the collapsed node that holds it.
     /// </summary>
     public class NavigationAreaControl : TreeView
     {
@@ -201,12 +201,21 @@ namespace SydaRio.DtmManager.DtmUi.WinFormsControls
             {
                 if (pair.Value == e.NavigationElement)
                 {
-                    if (SelectedNode != pair.Key)
+                    // A node under a collapsed parent is not shown: its outermost collapsed ancestor is selected.
+                    TreeNode shown = pair.Key;
+                    for (TreeNode parent = shown.Parent; parent != null; parent = parent.Parent)
+                    {
+                        if (!parent.IsExpanded)
+                        {
+                            shown = parent;
+                        }
+                    }
+                    if (SelectedNode != shown)
                     {
                         _selecting = true;
                         try
                         {
-                            SelectedNode = pair.Key;
+                            SelectedNode = shown;
                         }
                         finally
                         {
