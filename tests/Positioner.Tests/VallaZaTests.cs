@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using NDXDTMConfigurator.Properties;
+using SydaRio.DtmManager.DtmUi.WinFormsControls;
 using VallaZa;
 using Xunit;
 
@@ -104,6 +105,10 @@ namespace Positioner.Tests
             Assert.Equal(new[] { "1000", "1000", "5000", "60000" }, Intervals.Select(n => Child(n, "_textBox").Text));
             Assert.Equal(Saved("DataPath")[0], Find<Label>("labelDataFolder").Text);
             Assert.Equal("", Find<Label>("labelInfo").Text);
+            // The hover text MainForm gives the Position Info interval stays once its view model is attached.
+            Control box = Child("positionInfoInterval", "_textBox");
+            var toolTip = (ToolTip)typeof(FdtControl).GetField("_toolTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box.Parent);
+            Assert.Equal("Has no effect when Observe UI is open.", toolTip.GetToolTip(box));
         }
 
         [Fact]

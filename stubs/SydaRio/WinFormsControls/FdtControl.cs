@@ -127,7 +127,8 @@ namespace SydaRio.DtmManager.DtmUi.WinFormsControls
             ParameterControlViewModel parameter = control as ParameterControlViewModel;
             if (parameter != null)
             {
-                if (all || propertyName == "Tooltip")
+                // A view model without a tooltip leaves the control's own.
+                if ((all || propertyName == "Tooltip") && parameter.Tooltip != null)
                 {
                     Tooltip = parameter.Tooltip;
                 }
