@@ -340,6 +340,7 @@ namespace Positioner.Tests
                     new object[] { new DataGridViewCellMouseEventArgs(grid.Columns["addColumn"].Index, -1, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
                 ui.Pump();
                 Assert.Equal(new[] { "Setpoint", "60", "60", "" }, Row(grid, 3));
+                Assert.Equal(new[] { "Parameter", "Step 1", "Step2", "" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
                 Assert.NotEqual("", grid[1, 1].ErrorText);
                 Assert.False(ui.ActionButton("Next").Enabled);
                 Assert.Equal(Item("SetValue::offlineTestParameters", "10;300;1;60"), ui.SetItems.Last());

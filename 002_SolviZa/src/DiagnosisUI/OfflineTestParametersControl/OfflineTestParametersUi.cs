@@ -604,6 +604,8 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
         {
             // clone second last column
             var newCol = (DataGridViewColumn)parameterGrid.Columns[parameterGrid.Columns.Count - 2].Clone();           
+            // Mono's Clone shares the header cell with the cloned column, so the clone gets its own.
+            newCol.HeaderCell = new DataGridViewColumnHeaderCell();
             // Step number equals the column count minus one, e.g. 4 columns before insert give
             // "Step3".
             int numberPostfix = parameterGrid.Columns.Count - 1;
