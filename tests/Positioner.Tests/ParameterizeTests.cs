@@ -290,8 +290,8 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P2: Back goes one step back and sends nothing (G10: the UI's own handler takes Back for no Refresh of
-        // the refreshable view 42); Cancel while an action runs cancels it and leaves the wizard for the view before it.
+        // J-P2: Back goes one step back and sends nothing; Cancel while an action runs cancels it and leaves the wizard
+        // for the view before it.
         [Fact]
         public void WizardBackAndCancel()
         {
