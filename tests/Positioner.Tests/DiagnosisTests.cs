@@ -201,7 +201,7 @@ namespace Positioner.Tests
         }
 
         // J-D3: with private dialogs enabled the grid's context menu copies the rows (tab-separated, the class as its
-        // NAMUR text) to the clipboard; without them the grid has no context menu.
+        // NAMUR text) to the clipboard, and Ctrl+C the selected cells; without them the grid has no context menu.
         [Fact]
         public void CopyToClipboardOnlyWithPrivateDialogs()
         {
@@ -218,6 +218,11 @@ namespace Positioner.Tests
                 Assert.Equal(8, lines.Length);
                 Assert.StartsWith("Out of specification\t", lines[0]);
                 Assert.EndsWith("\tCalibration done\t49000\t1", lines[0]);
+
+                // Ctrl+C with no cell selected leaves the clipboard as it is.
+                grid.ClearSelection();
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Control | Keys.C) });
+                Assert.Equal(8, Clipboard.GetText().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Length);
             }
 
             using (HostedUi ui = HostedUi.Open("Diagnosis"))

@@ -328,7 +328,11 @@ namespace SolviZa.DiagnosisUI.EventPanel
         private void eventGrid_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.C && e.Control)
-                Clipboard.SetDataObject(eventGrid.GetClipboardContent());
+            {
+                DataObject content = eventGrid.GetClipboardContent();
+                if (content != null)
+                    Clipboard.SetDataObject(content);
+            }
         }
 
         #region Event List Formatting
