@@ -176,7 +176,7 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
             }
 
             // A value of "SaveImage" requests an export; it is never set back to false here.
-            if (controlDataInfo.Value.Equals("SaveImage"))
+            if ("SaveImage".Equals(controlDataInfo.Value))
             {
                 controlViewModel.SaveImage = true;
             }
