@@ -6,13 +6,17 @@ namespace System.Windows.Forms.DataVisualization.Charting
     /// labels). Handlers may replace LocalizedValue; all handlers share one args object.</summary>
     public class FormatNumberEventArgs : EventArgs
     {
-        internal FormatNumberEventArgs(double value, string localizedValue)
+        internal FormatNumberEventArgs(double value, string format, string localizedValue)
         {
             Value = value;
+            Format = format;
             LocalizedValue = localizedValue;
         }
 
         public double Value { get; private set; }
+
+        /// <summary>The format string the label was formatted with (LabelStyle.Format).</summary>
+        public string Format { get; private set; }
 
         public string LocalizedValue { get; set; }
     }

@@ -395,6 +395,20 @@ namespace Positioner.Tests
             }
         }
 
+        // J-D6: a graph takes more series than it has line colours.
+        [Fact]
+        public void GraphTakesAFifthSeries()
+        {
+            using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
+            {
+                ui.ClickNode("Online signature");
+                ui.Dtm.UpdateUi(100, "<ViewData>" + string.Concat(Enumerable.Range(3, 3).Select(i => "<ControlData tag=\"sig" + i +
+                    "\" value=\"1;2\" xValues=\"0;100\"><DestinationControl tag=\"onlineSignature\"/></ControlData>")) + "</ViewData>");
+                ui.Pump();
+                Assert.Equal(5, ChartOf(ui, "onlineSignature").Series.Count);
+            }
+        }
+
         // J-D6: dragging a rectangle over the plot zooms into it; zoom out shows the whole graph again.
         [Fact]
         public void DraggingARectangleZoomsAGraphAndZoomOutShowsItWhole()

@@ -150,7 +150,7 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
             }
             else
             {
-                e.LocalizedValue = e.Value.ToString("0.00");
+                e.LocalizedValue = e.Value.ToString(string.IsNullOrEmpty(e.Format) ? "0.00" : e.Format);
             }
         }
 
@@ -467,12 +467,11 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
                 {
                     series = new Series();
                     series.ChartArea = _chartAreaName;
-                    series.Legend = "legendCommon";
+                    if (_graphChart.Legends.FindByName("legendCommon") != null) series.Legend = "legendCommon";
                     series.Name = graphSeries.Tag;
-                    // The colour is picked by the current series count, so only four series can be
-                    // created. A fifth new series throws ArgumentOutOfRangeException from the
-                    // colour list.
-                    series.Color = _lineColors[_graphChart.Series.Count];
+                    // The colour is picked by the current series count. After four series the
+                    // colours of the list repeat.
+                    series.Color = _lineColors[_graphChart.Series.Count % _lineColors.Count];
                     series.ChartType = _viewModel.ChartType;
                     _graphChart.Series.Add(series);
                 }
