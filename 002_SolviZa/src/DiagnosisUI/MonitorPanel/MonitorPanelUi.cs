@@ -111,7 +111,10 @@ namespace SolviZa.DiagnosisUI.MonitorPanel
             foreach(var curve in _viewModel.Controls.OfType<CurveViewModel>())
             {
                 curve.PropertyChanged += HandleCurveChanged;
-                graphControl.AddCurve(curve);
+                if (graphControl.Curves.IndexOf(curve) < 0)
+                {
+                    graphControl.AddCurve(curve);
+                }
             }
             monitorGraph.AttachViewModelElement(graphControl);
         }
