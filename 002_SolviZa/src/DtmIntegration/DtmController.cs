@@ -338,6 +338,7 @@ namespace SolviZa.DtmIntegration
             // Get log configuration form dtm.
             string logConfigurationXml;
             string log_directory = "";
+            LogLevel logLevel = LogLevel.Warning;
 
             try
             {
@@ -361,10 +362,13 @@ namespace SolviZa.DtmIntegration
                     // or null, and the temp path is used below.
                     log_directory = Path.GetDirectoryName(logConfigurationInfo.LogFile);
 
-                    // This parses the level but discards the result, and the service is always
-                    // initialised at Warning. An unparsable level throws FormatException, which
-                    // the catch below does not handle.
-                    int.Parse(logConfigurationInfo.LogLevel);
+                    // A numeric level is used for the service. An unparsable level keeps the
+                    // default of Warning.
+                    int level;
+                    if (int.TryParse(logConfigurationInfo.LogLevel, out level))
+                    {
+                        logLevel = (LogLevel)level;
+                    }
                 }
                 catch (InvalidOperationException)
                 {
@@ -381,7 +385,7 @@ namespace SolviZa.DtmIntegration
             }
 
             // Inits the log service
-            ((LogService)ViewModel.LogService).Initialize(LogLevel.Warning, logFileName, log_directory);
+            ((LogService)ViewModel.LogService).Initialize(logLevel, logFileName, log_directory);
             // The DTM receives the chosen directory through the logTrace item, so its own log
             // records where the UI log is written.
             this.SetItemToDtm(LogTrace, "Initialized UI log using path '" + log_directory + "'");
