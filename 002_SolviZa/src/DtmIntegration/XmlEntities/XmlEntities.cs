@@ -158,11 +158,12 @@ namespace SolviZa.DtmIntegration.XmlEntities
             if (reader.GetAttribute("nil") == "true")
             {
                 HasValue = false;
+                reader.Skip();
                 return;
             }
 
             // Convert.ChangeType throws if the text does not parse as TBaseType.
-            Value = (TBaseType)Convert.ChangeType(reader.Value, typeof(TBaseType));
+            Value = (TBaseType)Convert.ChangeType(reader.ReadElementContentAsString(), typeof(TBaseType));
             HasValue = true;
         }
 
