@@ -446,7 +446,7 @@ namespace SolviZa.ObserveUI.MonitorPanel.GraphControl
                     for (int i = 0; i < _monitorChart.Series.Count; i++)
                     {
                         // Remove the oldest fifth of the points
-                        for (int j = 0; j < (this._viewModel.MaxPointCount / 5); j++)
+                        for (int j = 0; (j < (this._viewModel.MaxPointCount / 5)) && (_monitorChart.Series[i].Points.Count > 0); j++)
                         {
                             _monitorChart.Series[i].Points.RemoveAt(0);
                         }
@@ -721,7 +721,7 @@ namespace SolviZa.ObserveUI.MonitorPanel.GraphControl
 
                 // Clicking does not toggle the series directly. It sets Show on the view model
                 // curve, and the change is expected to come back through EnableSeries.
-                if (series != null)
+                if ((series != null) && (this._viewModel != null) && (_monitorChart.Series.IndexOf(series) < this._viewModel.Curves.Count))
                 {
                     // Enable/Disable series visibilty
                     if (series.Enabled)
