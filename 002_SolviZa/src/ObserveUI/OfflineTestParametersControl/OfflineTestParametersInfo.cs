@@ -48,9 +48,9 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
         public object Clone()
         {
             // The copy shares the same list instances as this object, so changing a list's
-            // contents changes both. FileValues, FileName and the key figure lists are not carried
-            // over and stay null in the copy.
-            return new OfflineTestConfiguration() { TestType = this.TestType, ParamNames = this.ParamNames, DefaultValues = this.DefaultValues, ExecutedValues = this.ExecutedValues, Unit = this.Unit };
+            // contents changes both. All properties, including FileValues, FileName and the key
+            // figure lists, are carried over.
+            return new OfflineTestConfiguration() { TestType = this.TestType, ParamNames = this.ParamNames, DefaultValues = this.DefaultValues, ExecutedValues = this.ExecutedValues, FileValues = this.FileValues, FileName = this.FileName, KeyFigureNames = this.KeyFigureNames, KeyFigureValues = this.KeyFigureValues, Unit = this.Unit };
         }
 
         public bool Equals(OfflineTestConfiguration other)
