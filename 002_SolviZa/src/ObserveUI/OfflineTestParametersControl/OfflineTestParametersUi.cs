@@ -271,6 +271,10 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
             // values, adds nothing.
             foreach (DataGridViewRow row in parameterGrid.Rows)
             {
+                if (row.Index >= testConfig.ParamNames.Count)
+                {
+                    break;
+                }
                 for (int col = 1; col < row.Cells.Count; col++)
                 {
                     if (row.Cells[col].Value != null)
