@@ -333,7 +333,11 @@ namespace SolviZa.ObserveUI.TrendGraphControl
 
             _viewModel.PropertyChanged += new PropertyChangedEventHandler(HandleViewModelPropertyChanged);
 
-            UpdateProperty(null);
+            UpdateProperty("Trend-Unit");
+            UpdateProperty("Trend-Time");
+            UpdateProperty(_viewModel.HighLimit);
+            UpdateProperty(_viewModel.LowLimit);
+            UpdateProperty(_viewModel.WindowLimit);
         }
 
         void HandleViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
