@@ -430,7 +430,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P7: the picked date goes to the DTM in device hours, counted from the device time the DTM synchronised.
+        // J-P7: the picked date goes to the DTM in device hours, counted from the device time the DTM synchronised last.
         [Fact]
         public void PickedDateIsSentInDeviceHours()
         {
@@ -443,6 +443,12 @@ namespace Positioner.Tests
                 picker.Value = new DateTime(2024, 7, 28);
                 ui.Pump();
                 Assert.Equal(new[] { Item("SetValue::installDate", "1232") }, ui.SentSince(before));
+
+                // A new synchronisation, a day later on both clocks, keeps the date.
+                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"deviceTime\" value=\"5024\" OleDateTime=\"45659.5\">" +
+                    "<DestinationControl tag=\"installDate\"/></ControlData></ViewData>");
+                ui.Pump();
+                Assert.Equal(new DateTime(2024, 7, 28), picker.Value.Date);
             }
         }
 

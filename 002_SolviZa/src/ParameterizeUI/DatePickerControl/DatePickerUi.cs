@@ -66,7 +66,8 @@ namespace SolviZa.ParameterizeUI.DatePickerControl
                     _dateTimePicker.Value = ViewModelElement.FireEstimate;
                     CheckDisableStatus();
                 }
-                if (updateAll || propertyName == DatePickerViewModel.PropertyNames.TimeSyncDevice)
+                if (updateAll || propertyName == DatePickerViewModel.PropertyNames.TimeSyncDevice
+                    || propertyName == DatePickerViewModel.PropertyNames.TimeSyncCalendar)
                     _dateTimePicker.Value = ViewModelElement.FireEstimate;
                 if (updateAll || propertyName == "Enabled")
                     _dateTimePicker.Enabled = ViewModelElement.Enabled;
