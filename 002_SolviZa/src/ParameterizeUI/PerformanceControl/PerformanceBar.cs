@@ -8,6 +8,7 @@ namespace SolviZa.ParameterizeUI.PerformanceControl
     public partial class PerformanceBar : UserControl
     {
         private Image _image;
+        private Font _labelFont;
         /// <summary>
         /// PerformanceIndex starts at 3.
         /// </summary>
@@ -24,7 +25,8 @@ namespace SolviZa.ParameterizeUI.PerformanceControl
 
             barPictureBox.Size = new Size((int)Math.Ceiling(image.Width / scaleFactor), (int)Math.Ceiling(image.Height / scaleFactor));
 
-            nameLabel.Font = new Font("Maven Pro Light", 9.75f, FontStyle.Regular);
+            _labelFont = new Font("Maven Pro Light", 9.75f, FontStyle.Regular);
+            nameLabel.Font = _labelFont;
             nameLabel.Width = (int)Math.Ceiling(nameLabel.Width / scaleFactor);
             // The label is placed 4 px under the picture box.
             nameLabel.Location = new Point(0, barPictureBox.Top + barPictureBox.Height + 4);
@@ -104,10 +106,11 @@ namespace SolviZa.ParameterizeUI.PerformanceControl
             }
             // The label font is created in the constructor, so it is disposed here and the
             // reference cleared.
-            if (nameLabel.Font != null)
+            if (_labelFont != null)
             {
-                nameLabel.Font.Dispose();
                 nameLabel.Font = null;
+                _labelFont.Dispose();
+                _labelFont = null;
             }
             base.Dispose(disposing);
         }
