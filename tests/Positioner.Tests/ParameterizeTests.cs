@@ -391,7 +391,7 @@ namespace Positioner.Tests
         }
 
         // J-P6: a grid edit sends the curve (a point is kept between its neighbours); so does dragging a point of
-        // the graph.
+        // the graph. A disabled curve cannot be edited.
         [Fact]
         public void CharacterizationCurveEditedInGridOrGraphIsSent()
         {
@@ -427,6 +427,13 @@ namespace Positioner.Tests
                 double dragged = double.Parse(sent.Value.Split(';')[4], CultureInfo.InvariantCulture);
                 Assert.Equal(chart.ChartAreas[0].AxisY.PixelPositionToValue(targetY), dragged, 3);
                 Assert.InRange(dragged, 21, 22);
+
+                // A curve the DTM disables stays so when the characterization changes back to the user curve.
+                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"characterizationCurve\" enabled=\"false\" value=\"" + sent.Value + "\"/></ViewData>");
+                ui.Dtm.SetValue("characterizationType", "1");
+                ui.Dtm.SetValue("characterizationType", "0");
+                ui.Pump();
+                Assert.False(grid.Enabled);
             }
         }
 

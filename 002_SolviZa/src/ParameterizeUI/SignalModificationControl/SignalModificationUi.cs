@@ -140,7 +140,7 @@ namespace SolviZa.ParameterizeUI.SignalModificationControl
                 // Redrawn for every change of the type because Linear and ShapeFactor overwrite
                 // CurveValues inside DrawGraph.
                 DrawGraph(ViewModelElement.CharactType);
-                SetControlEnabled(ViewModelElement.CharactType == SignalModificationViewModel.CharacterizationType.UserCurve);
+                SetControlEnabled(ViewModelElement.Enabled && ViewModelElement.CharactType == SignalModificationViewModel.CharacterizationType.UserCurve);
             }
 
             if (propertyName == SignalModificationViewModel.PropertyNames.ShapeFactor && ViewModelElement.CharactType == SignalModificationViewModel.CharacterizationType.ShapeFactor)
@@ -212,8 +212,8 @@ namespace SolviZa.ParameterizeUI.SignalModificationControl
                 // moved; its value is left unchanged.
                 if (lowerLimit >= 0 && upperLimit <= 100)
                 {
-                    var lowerValue = double.Parse(signalModGrid[lowerLimit.ToString(), 0].Value.ToString(), CultureInfo.InvariantCulture);
-                    var upperValue = double.Parse(signalModGrid[upperLimit.ToString(), 0].Value.ToString(), CultureInfo.InvariantCulture);
+                    Conversion.ParseFloat(Conversion.ValidateDecimal(signalModGrid[lowerLimit.ToString(), 0].Value.ToString()), out var lowerValue);
+                    Conversion.ParseFloat(Conversion.ValidateDecimal(signalModGrid[upperLimit.ToString(), 0].Value.ToString()), out var upperValue);
 
                     // Point value within the range of lower and upper limits
                     if (newY < lowerValue)
