@@ -318,8 +318,8 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P2 and J-C4 (wizard): progress of the running calibration fills taskProgressWiz; its failure jumps to
-        // the last step, marked failed, where Finish starts the wizard again.
+        // J-P2 and J-C4 (wizard): progress of the running calibration fills taskProgressWiz; its failure, or that of
+        // the first step, jumps to the last step, marked failed, where Finish starts the wizard again.
         [Fact]
         public void WizardShowsProgressAndFailureOfTheRunningStep()
         {
@@ -346,6 +346,15 @@ namespace Positioner.Tests
                 Assert.Equal("41", ui.CurrentViewId);
                 Assert.True(ui.ActionButton("Next").Enabled);
                 Assert.False(ui.ActionButton("Finish").Enabled);
+
+                // A failed first step (the download) leads there too, and Finish starts again without calibrating.
+                ui.Click(ui.ActionButton("Next"));
+                Notify(ui, 7, 3, "No answer");
+                Assert.Equal("43", ui.CurrentViewId);
+                int before = ui.SetItems.Count;
+                ui.Click(ui.ActionButton("Finish"));
+                Assert.Equal("41", ui.CurrentViewId);
+                Assert.DoesNotContain(Item("Action", "3"), ui.SentSince(before));
             }
         }
 

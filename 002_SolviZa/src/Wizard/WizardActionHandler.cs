@@ -269,7 +269,7 @@ namespace SolviZa.Wizard
 				case WizardButtonAction.Finish:
 					// A Failed last step means an earlier action failed, so Deactivate then
 					// Activate restores the original buttons and restarts at step 0.
-					if (_wizardSteps[_wizardState].State == WizardStepState.Failed)
+					if (_wizardSteps[_maxState].State == WizardStepState.Failed)
 					{
 						DeactivateWizard();
 						ActivateWizard();
