@@ -119,9 +119,9 @@ namespace SolviZa.Wizard.WizardStepControl
             int stepDiameter = 40; // Step diameter in pixels
             int stepDist = stepDiameter * 5; // Distance between steps in pixels
 
-            // The handler reads _viewModel directly, so it relies on a view model being attached
-            // before the panel first paints.
-            if (_viewModel.Steps == null)
+            // The handler reads _viewModel directly, so nothing is drawn while no view model is
+            // attached.
+            if (_viewModel == null || _viewModel.Steps == null)
             {
                 return;
             }
@@ -331,7 +331,7 @@ namespace SolviZa.Wizard.WizardStepControl
 
             // The label font was created in the constructor and is owned by this control, so it is
             // disposed here and cleared so it is not reused.
-            if (wizardLabel.Font != null)
+            if (!IsDisposed && wizardLabel.Font != null)
             {
                 wizardLabel.Font.Dispose();
                 wizardLabel.Font = null;
