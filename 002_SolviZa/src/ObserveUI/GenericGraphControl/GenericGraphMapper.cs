@@ -100,7 +100,7 @@ namespace SolviZa.ObserveUI.GenericGraphControl
 
             // Exact, case-sensitive match; other values leave SaveImage as it is rather than
             // clearing it.
-            if (controlDataInfo.Value.Equals("SaveImage"))
+            if ("SaveImage".Equals(controlDataInfo.Value))
             {
                 controlViewModel.SaveImage = true;
             }
