@@ -167,14 +167,14 @@ namespace SolviZa.ObserveUI.GenericGraphControl
         private void _graphChart_FormatNumber(object sender, System.Windows.Forms.DataVisualization.Charting.FormatNumberEventArgs e)
         {
             // Infinite or NaN values print as empty labels instead of symbols; all other values
-            // use two decimals.
+            // use the label format set by AdjustAxisDecimals, or two decimals when none is set.
             if (double.IsInfinity(e.Value) || double.IsNaN(e.Value))
             {
                 e.LocalizedValue = "";
             }
             else
             {
-                e.LocalizedValue = e.Value.ToString("0.00");
+                e.LocalizedValue = e.Value.ToString(string.IsNullOrEmpty(e.Format) ? "0.00" : e.Format);
             }
         }
         #endregion
