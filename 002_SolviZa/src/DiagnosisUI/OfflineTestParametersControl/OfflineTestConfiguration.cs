@@ -59,14 +59,18 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
 
         public object Clone()
         {
-            // This is a shallow copy: the lists are shared with the source. FileName, FileValues
-            // and the key figures are not copied.
+            // This is a shallow copy: the lists are shared with the source. All properties,
+            // including FileName, FileValues and the key figures, are copied.
             var cloned = new OfflineTestConfiguration
             {
                 TestType = TestType,
                 ParamNames = ParamNames,
                 DefaultValues = DefaultValues,
                 ExecutedValues = ExecutedValues,
+                FileValues = FileValues,
+                FileName = FileName,
+                KeyFigureNames = KeyFigureNames,
+                KeyFigureValues = KeyFigureValues,
                 Unit = Unit
             };
 
