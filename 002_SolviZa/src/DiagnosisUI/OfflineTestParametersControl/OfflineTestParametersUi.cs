@@ -233,9 +233,14 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
             var testData = _viewModel.TestData[testType];
 
             // Values are written column by column within each row, skipping the name column and
-            // empty cells, so an empty cell shifts every later value in the saved file.
+            // empty cells, so an empty cell shifts every later value in the saved file. The key
+            // figure rows after the parameters are not written.
             foreach (DataGridViewRow row in parameterGrid.Rows)
             {
+                if (row.Index >= testData.ParamNames.Count)
+                {
+                    break;
+                }
                 for (int i = 1; i < row.Cells.Count; i++)
                 {
                     if (row.Cells[i].Value != null)
