@@ -110,7 +110,7 @@ namespace SolviZa.ObserveUI.MonitorPanel
             foreach (var c in _viewModel.Controls) {
                 if (c is CurveViewModel) {
                     c.PropertyChanged += HandleCurveChanged;
-                    if (this.monitorGraph.ViewModelElement != null) {
+                    if ((this.monitorGraph.ViewModelElement != null) && (this.monitorGraph.ViewModelElement.Curves.IndexOf(c as CurveViewModel) < 0)) {
                         this.monitorGraph.ViewModelElement.AddCurve(c as CurveViewModel);
                     }
                 } else if (c is TextControlViewModel) {
