@@ -589,7 +589,7 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
             {
                 LegendItem legendItem = (LegendItem)result.Object;
                 Series series = (Series)legendItem.Tag;
-                if (series != null)
+                if (series != null && _viewModel != null)
                 {
                     // The click only flips Show in the view model. The series itself is not
                     // changed here.
