@@ -198,7 +198,7 @@ namespace SolviZa.Theme
 
         protected override void Dispose(bool disposing)
         {
-            if (NavigationArea.Font != null)
+            if (!IsDisposed && NavigationArea.Font != null)
             {
                 NavigationArea.Font.Dispose();
                 NavigationArea.Font = null;

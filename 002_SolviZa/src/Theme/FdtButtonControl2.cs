@@ -135,7 +135,7 @@ namespace SolviZa.Theme
         {
             // This assumes the child button exists and owns the font set in the constructor. If it
             // was never found, this throws.
-            if (_buttonControl.Font != null)
+            if (!IsDisposed && _buttonControl.Font != null)
             {
                 _buttonControl.Font.Dispose();
                 _buttonControl.Font = null;

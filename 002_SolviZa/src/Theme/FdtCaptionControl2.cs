@@ -31,7 +31,7 @@ namespace SolviZa.Theme
             // Detaches from the view model before the label font is disposed.
             ReleaseViewModelElement();
 
-            if (_label != null && _label.Font != null)
+            if (!IsDisposed && _label != null && _label.Font != null)
             {
                 _label.Font.Dispose();
                 _label.Font = null;

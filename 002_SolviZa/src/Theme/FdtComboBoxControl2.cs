@@ -123,7 +123,7 @@ namespace SolviZa.Theme
         protected override void Dispose(bool disposing)
         {
             base.ReleaseViewModelElement();
-            if (this.Font != null)
+            if (!IsDisposed && this.Font != null)
             {
                 this.Font.Dispose();
                 this.Font = null;

@@ -115,13 +115,13 @@ namespace SolviZa.Theme
         protected override void Dispose(bool disposing)
         {
             base.ReleaseViewModelElement();
-            if (this.Font != null)
+            if (!IsDisposed && this.Font != null)
             {
                 this.Font.Dispose();
                 this.Font = null;
             }
 
-            if (base.TextControl.Font != null)
+            if (!IsDisposed && base.TextControl.Font != null)
             {
                 base.TextControl.Font.Dispose();
                 base.TextControl.Font = null;

@@ -18,7 +18,7 @@ namespace SolviZa.Theme
         {
             // The view-model element is released before the font and base disposal.
             base.ReleaseViewModelElement();
-            if (this.Font != null)
+            if (!IsDisposed && this.Font != null)
             {
                 this.Font.Dispose();
                 this.Font = null;

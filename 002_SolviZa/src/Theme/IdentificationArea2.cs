@@ -118,25 +118,25 @@ namespace SolviZa.Theme
 		/// <param name="disposing"><c>true</c> to release both managed and unmanaged resources; <c>false</c> to release only unmanaged resources.</param>
 		protected override void Dispose(bool disposing)
 		{
-			if (this.Font != null)
+			if (!IsDisposed && this.Font != null)
 			{
 				this.Font.Dispose();
 				this.Font = null;
 			}
 			// This assumes "_deviceNameLabel" exists; the constructor only sets its font when it
 			// does.
-			if (Controls["_deviceNameLabel"].Font != null)
+			if (!IsDisposed && Controls["_deviceNameLabel"].Font != null)
 			{
 				Controls["_deviceNameLabel"].Font.Dispose();
 				Controls["_deviceNameLabel"].Font = null;
 			}
-			if (_dtmTitle.Font != null)
+			if (!IsDisposed && _dtmTitle.Font != null)
 			{
 				_dtmTitle.Font.Dispose();
 				_dtmTitle.Font = null;
 			}
 
-			if (_uiTitle.Font != null)
+			if (!IsDisposed && _uiTitle.Font != null)
 			{
 				_uiTitle.Font.Dispose();
 				_uiTitle.Font = null;

@@ -99,7 +99,7 @@ namespace SolviZa.Theme
 		/// <param name="disposing"><c>true</c> to release both managed and unmanaged resources; <c>false</c> to release only unmanaged resources.</param>
 		protected override void Dispose(bool disposing)
 		{
-			if (this.Font != null)
+			if (!IsDisposed && this.Font != null)
 			{
 				this.Font.Dispose();
 				this.Font = null;

@@ -127,7 +127,7 @@ namespace SolviZa.ParameterizeUI.DatePickerControl
                 components.Dispose();
             }
             // The font created in the constructor is owned here and released with the control.
-            if (Font != null)
+            if (!IsDisposed && Font != null)
             {
                 Font.Dispose();
                 Font = null;

@@ -359,7 +359,7 @@ namespace SolviZa.ParameterizeUI.PerformanceControl
                     this.infoDataGridView.Rows[1].DefaultCellStyle.Font = null;
                 }
             }
-            if (this.statusLabel.Font != null)
+            if (!IsDisposed && this.statusLabel.Font != null)
             {
                 this.statusLabel.Font.Dispose();                
                 this.statusLabel.Font = null;

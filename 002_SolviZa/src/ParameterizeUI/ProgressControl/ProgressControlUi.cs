@@ -137,13 +137,13 @@ namespace SolviZa.ParameterizeUI.ProgressControl
 
             // These fonts were created in the constructor and are owned here, so they are disposed
             // together with the control.
-            if (lblAction.Font != null)
+            if (!IsDisposed && lblAction.Font != null)
             {
                 lblAction.Font.Dispose();
                 lblAction.Font = null;
             }
 
-            if (lblProgress.Font != null)
+            if (!IsDisposed && lblProgress.Font != null)
             {
                 lblProgress.Font.Dispose();
                 lblProgress.Font = null;

@@ -152,7 +152,7 @@ namespace SolviZa.ParameterizeUI.StampControl
                 components.Dispose();
             }
 
-            if (Font != null)
+            if (!IsDisposed && Font != null)
             {
                 Font.Dispose();
                 Font = null;
