@@ -1,5 +1,5 @@
 // Stand-in for the DTM driver's frame (the host program, which is not here) that opens a device
-// UI of 002_SolviZa: it creates the user control named by its ProgId, starts it with
+// UI of SolviZa: it creates the user control named by its ProgId, starts it with
 // IDtmActiveXControl.Init on the stand-in DTM and shows it in a window.
 
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the DTM driver (the host program, which is not here): its start command opens one
-// device UI of 002_SolviZa on the stand-in DTM.
+// device UI of SolviZa on the stand-in DTM.
 
 using System;
 using System.Windows.Forms;

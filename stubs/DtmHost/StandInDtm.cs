@@ -1,5 +1,5 @@
 // Stand-in for the DTM object of the DTM driver (the host program, which is not here); written
-// from what the user controls of 002_SolviZa call on it. It serves the layouts, log configuration
+// from what the user controls of SolviZa call on it. It serves the layouts, log configuration
 // and data set from the XML files in Data, keeps the data set as the UI changes it, and pushes
 // updates to the registered controls through IUpdateUI.
 

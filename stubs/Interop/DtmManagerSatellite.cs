@@ -1,5 +1,5 @@
 // Stand-in for the DTM driver's COM interop (namespace Interop.dtmMANAGERSatellite_01), which is
-// not here; written from its callers in 002_SolviZa. Plain C# interfaces with only the members the
+// not here; written from its callers in SolviZa. Plain C# interfaces with only the members the
 // code uses.
 
 namespace Interop.dtmMANAGERSatellite_01

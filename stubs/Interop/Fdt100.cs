@@ -1,5 +1,5 @@
 // Stand-in for the FDT 1.x COM interop (namespace Jigfdt.Fdt100), which is not here; written from
-// its callers in 002_SolviZa. Plain C# interfaces with only the members the code uses.
+// its callers in SolviZa. Plain C# interfaces with only the members the code uses.
 
 namespace Jigfdt.Fdt100
 {

@@ -10,7 +10,7 @@ using SydaRio.DtmManager.DtmUi.WinFormsControls;
 
 namespace Positioner.Tests
 {
-    // A device UI of 002_SolviZa opened the way its start command opens it (DtmHost.Host.Open: the control of the
+    // A device UI of SolviZa opened the way its start command opens it (DtmHost.Host.Open: the control of the
     // ProgId, Init on the stand-in DTM, shown in a window), driven as a user and the DTM would: it runs the posted
     // UpdateUI work, finds controls, clicks tree nodes and buttons, and reads the DTM's SetItem log. Dispose closes
     // the window, which releases the UI. Run under Xvfb (and MONO_IOMAP=all, as .ci/run does).

@@ -1,5 +1,5 @@
 // Stand-in for the SydaRio DtmManager UI framework, which is not here; written from its callers in
-// 002_SolviZa/003_VallaZa.
+// SolviZa/VallaZa.
 
 namespace SydaRio.DtmManager.DtmUi.ViewModel
 {
