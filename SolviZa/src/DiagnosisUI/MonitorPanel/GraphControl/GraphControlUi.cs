@@ -380,7 +380,7 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
                         curvLegend.Cells[3].Text = strValue;//latest value
                     }
 
-                    //793: reset value to NaN after it's been drawn.
+                    //reset value to NaN after it's been drawn.
                     _viewModel.Curves[i].PointValue = Double.NaN;
 
                     // At the limit, the oldest 1080 points are dropped in one batch rather than
