@@ -160,7 +160,7 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
             newChartArea.AxisY.TitleForeColor = labelForeColorY;
             newChartArea.AxisY2.TitleFont = new System.Drawing.Font("Arial", 8.0f);
             newChartArea.AxisY2.TitleForeColor = labelForeColorY;
-            //700 change first Y-axis header style  
+            // first Y-axis label style
             newChartArea.AxisY.LabelStyle.Font = new System.Drawing.Font("Arial", 8.0f);
             newChartArea.AxisY.LabelStyle.ForeColor = labelForeColorY;
             //second Y axis
@@ -718,7 +718,6 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
                 }
             }
 
-            //582
             for (int i = 0; i < 8 && i < _monitorChart.Legends[0].CustomItems.Count; i++)
             {
                 LegendCell cell = _monitorChart.Legends[0].CustomItems[i].Cells["Cell" + (i * 5 + 1)];
