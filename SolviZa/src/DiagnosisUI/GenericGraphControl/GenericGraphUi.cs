@@ -610,28 +610,27 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
         /// <returns>Small image</returns>
         private Bitmap ResizeReportImage(Bitmap bmp)
         {
-            // Despite their names, h holds the width and w the height, and ResizeImage receives
-            // them in that order. Both sides are capped at 660 pixels with the aspect ratio kept.
-            // Example: 1320x400 becomes h=660, w=400*660/1320=200. A bitmap that already fits is
-            // returned as is, so the caller's using block disposes the same object twice.
-            int h = bmp.Width;
-            int w = bmp.Height;
-            if (h > 660)
+            // Both sides are capped at 660 pixels with the aspect ratio kept. Example: 1320x400
+            // becomes width=660, height=400*660/1320=200. A bitmap that already fits is returned
+            // as is, so the caller's using block disposes the same object twice.
+            int width = bmp.Width;
+            int height = bmp.Height;
+            if (width > 660)
             {
-                h = 660;
-                w = bmp.Height * 660 / bmp.Width;
+                width = 660;
+                height = bmp.Height * 660 / bmp.Width;
             }
 
             // This runs after the width cap, so a tall image is scaled again by its original
-            // proportions. Example: 400x1320 gives h=400*660/1320=200, w=660.
-            if (w > 660)
+            // proportions. Example: 400x1320 gives width=400*660/1320=200, height=660.
+            if (height > 660)
             {
-                h = bmp.Width * 660 / bmp.Height;
-                w = 660;
+                width = bmp.Width * 660 / bmp.Height;
+                height = 660;
             }
-            if (h != bmp.Width || w != bmp.Height)
+            if (width != bmp.Width || height != bmp.Height)
             {
-                return ResizeImage(bmp, h, w);
+                return ResizeImage(bmp, width, height);
             }
             return bmp;
         }

@@ -162,22 +162,22 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
 
                 // The names given here are used as lookup keys throughout the class and in the
                 // drag handler.
-                var a = new HorizontalLineAnnotation();
-                InitializeAnnotation(a, "highLimit", 10);
-                trendGraphChart.Annotations.Add(a);
-                var b = new HorizontalLineAnnotation();
-                InitializeAnnotation(b, "lowLimit", 1);
-                trendGraphChart.Annotations.Add(b);
-                var c = new HorizontalLineAnnotation();
-                InitializeAnnotation(c, "warnLimit", 1);
-                c.LineColor = Color.Orange;
-                trendGraphChart.Annotations.Add(c);
-                var d = new HorizontalLineAnnotation();
-                InitializeAnnotation(d, "alarmLimit+", 10);
-                trendGraphChart.Annotations.Add(d);
-                var e = new HorizontalLineAnnotation();
-                InitializeAnnotation(e, "alarmLimit-", -10);
-                trendGraphChart.Annotations.Add(e);
+                var highLimitLine = new HorizontalLineAnnotation();
+                InitializeAnnotation(highLimitLine, "highLimit", 10);
+                trendGraphChart.Annotations.Add(highLimitLine);
+                var lowLimitLine = new HorizontalLineAnnotation();
+                InitializeAnnotation(lowLimitLine, "lowLimit", 1);
+                trendGraphChart.Annotations.Add(lowLimitLine);
+                var warnLimitLine = new HorizontalLineAnnotation();
+                InitializeAnnotation(warnLimitLine, "warnLimit", 1);
+                warnLimitLine.LineColor = Color.Orange;
+                trendGraphChart.Annotations.Add(warnLimitLine);
+                var alarmHighLine = new HorizontalLineAnnotation();
+                InitializeAnnotation(alarmHighLine, "alarmLimit+", 10);
+                trendGraphChart.Annotations.Add(alarmHighLine);
+                var alarmLowLine = new HorizontalLineAnnotation();
+                InitializeAnnotation(alarmLowLine, "alarmLimit-", -10);
+                trendGraphChart.Annotations.Add(alarmLowLine);
             
                 trendGraphChart.AnnotationPositionChanged += trendGraphChart_AnnotationPositionChanged;
         }
@@ -228,8 +228,8 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
             // <= end.
             if (beginDeviceTime > endDeviceTime)
             {
-                int dum;
-                dum = beginDeviceTime; beginDeviceTime = endDeviceTime; endDeviceTime = dum;
+                int swap;
+                swap = beginDeviceTime; beginDeviceTime = endDeviceTime; endDeviceTime = swap;
             }
             // A range that begins before device time 1 is ignored and nothing is sent.
             if (beginDeviceTime < 1) return;
@@ -253,42 +253,42 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
         // Annotations are the lines in display area 
         private void trendGraphChart_AnnotationPositionChanged(object sender, EventArgs e)
         {
-            var t = sender as Annotation;
-            if (t == null) return;
-            if (double.IsNaN(t.Y)) return;
+            var annotation = sender as Annotation;
+            if (annotation == null) return;
+            if (double.IsNaN(annotation.Y)) return;
 
             // The value is rounded to one decimal before it is written back. Both alarm lines
             // store the magnitude, so dragging either one sets the same value. Example: -12.34
             // gives -12.3, and the alarm value becomes 12.3.
-            double doublevalue = Math.Round(t.Y, 1);
-            double aalimit = Math.Abs(doublevalue);
-            string valuestring = doublevalue.ToString(CultureInfo.InvariantCulture);
-            string alarmstring = aalimit.ToString(CultureInfo.InvariantCulture);
+            double roundedValue = Math.Round(annotation.Y, 1);
+            double magnitude = Math.Abs(roundedValue);
+            string roundedText = roundedValue.ToString(CultureInfo.InvariantCulture);
+            string magnitudeText = magnitude.ToString(CultureInfo.InvariantCulture);
             // Annotations are told apart by their names as given in
             // InitializeComponentProgrammatically. Renaming one there breaks this mapping.
             // The high and low lines of a window limit both set its one magnitude, as its
             // mapping reads it.
             if (!String.IsNullOrEmpty(ViewModelElement.WindowLimit) &&
-                (t.Equals(trendGraphChart.Annotations["highLimit"]) || t.Equals(trendGraphChart.Annotations["lowLimit"])))
+                (annotation.Equals(trendGraphChart.Annotations["highLimit"]) || annotation.Equals(trendGraphChart.Annotations["lowLimit"])))
             {
-                ViewModelElement.WindowLimitValue = alarmstring;
+                ViewModelElement.WindowLimitValue = magnitudeText;
             }
-            else if (t.Equals(trendGraphChart.Annotations["highLimit"]))
+            else if (annotation.Equals(trendGraphChart.Annotations["highLimit"]))
             {
-                ViewModelElement.HighLimitValue = valuestring;
+                ViewModelElement.HighLimitValue = roundedText;
             }
-            else if (t.Equals(trendGraphChart.Annotations["lowLimit"]))
+            else if (annotation.Equals(trendGraphChart.Annotations["lowLimit"]))
             {
-                ViewModelElement.LowLimitValue = valuestring;
+                ViewModelElement.LowLimitValue = roundedText;
             }
-            else if (t.Equals(trendGraphChart.Annotations["warnLimit"]))
+            else if (annotation.Equals(trendGraphChart.Annotations["warnLimit"]))
             {
-                ViewModelElement.WarnLimitValue = valuestring;
+                ViewModelElement.WarnLimitValue = roundedText;
             }
-            else if (t.Equals(trendGraphChart.Annotations["alarmLimit+"]) ||
-                     t.Equals(trendGraphChart.Annotations["alarmLimit-"]))
+            else if (annotation.Equals(trendGraphChart.Annotations["alarmLimit+"]) ||
+                     annotation.Equals(trendGraphChart.Annotations["alarmLimit-"]))
             {
-                ViewModelElement.AlarmLimitValue = alarmstring;
+                ViewModelElement.AlarmLimitValue = magnitudeText;
             }
         }
         private void trendGraphChart_PostPaint(object sender, ChartPaintEventArgs e)
@@ -369,10 +369,10 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
         {
             // Device time is in hours relative to the latest sample. Example: LatestDeviceTime
             // 1000 and a timestamp of 976 give a calendar time 24 hours before LatestCalendarTime.
-            int dt = deviceTimeStamp - _viewModel.LatestDeviceTime;
-            DateTime obj = _viewModel.LatestCalendarTime;
-            obj = obj.AddHours(dt);
-            return obj.ToOADate();
+            int hoursFromLatest = deviceTimeStamp - _viewModel.LatestDeviceTime;
+            DateTime calendarTime = _viewModel.LatestCalendarTime;
+            calendarTime = calendarTime.AddHours(hoursFromLatest);
+            return calendarTime.ToOADate();
         }
         private int ConvertToDeviceTimeStamp(double OADate)
         {
@@ -632,20 +632,20 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
             // Position and InnerPlotPosition are percentages. InnerPlotPosition is relative to the
             // chart area, so the two fractions are multiplied. The button's right edge is lined up
             // with the right edge of the plot.
-            double zoomable = ca.Position.Right / 100.0f;
-            zoomable = zoomable * (ca.InnerPlotPosition.Right / 100.0f);
-            int zoomableX = (int)Math.Floor(trendGraphChart.Width * zoomable) + trendGraphChart.Location.X;
-            zoomableX = zoomableX - _zoomOutButton.Width;
+            double rightFraction = ca.Position.Right / 100.0f;
+            rightFraction = rightFraction * (ca.InnerPlotPosition.Right / 100.0f);
+            int buttonX = (int)Math.Floor(trendGraphChart.Width * rightFraction) + trendGraphChart.Location.X;
+            buttonX = buttonX - _zoomOutButton.Width;
 
             // Vertically, the button is centred in the space above the chart area and kept at
             // least 2 px from the top.
-            double zoomableY = (ca.Position.Y / 100.0f);
-            int zoomableX2 = (int)Math.Floor(trendGraphChart.Height * zoomableY) + trendGraphChart.Location.Y;
-            zoomableX2 = zoomableX2 - _zoomOutButton.Height;
-            zoomableX2 = zoomableX2 / 2;
-            if (zoomableX2 < 2) zoomableX2 = 2;
+            double topFraction = (ca.Position.Y / 100.0f);
+            int buttonY = (int)Math.Floor(trendGraphChart.Height * topFraction) + trendGraphChart.Location.Y;
+            buttonY = buttonY - _zoomOutButton.Height;
+            buttonY = buttonY / 2;
+            if (buttonY < 2) buttonY = 2;
 
-            var point = new Point(zoomableX, zoomableX2);
+            var point = new Point(buttonX, buttonY);
             // The location is set only when it changes, so a repaint does not cause another layout
             // pass without need.
             if (_zoomOutButton.Location != point)

@@ -275,12 +275,12 @@ namespace SolviZa.ObserveUI.GenericGraphControl
             // Position and InnerPlotPosition are percentages (0..100), so the right edge of the
             // plot area is the chart width times both fractions; the button is placed with its
             // right side on that edge.
-            int yMax = _graphChart.Location.X + Convert.ToInt32(_graphChart.Width * (chartArea.Position.Right / 100) * (chartArea.InnerPlotPosition.Right / 100 )) - _zoomOutButton.Width;
+            int x = _graphChart.Location.X + Convert.ToInt32(_graphChart.Width * (chartArea.Position.Right / 100) * (chartArea.InnerPlotPosition.Right / 100 )) - _zoomOutButton.Width;
             // Vertical position centres the button in the gap above the chart area, clamped to at
             // least 2 pixels from the top.
-            int xMin = (_graphChart.Location.Y + Convert.ToInt32(_graphChart.Height * chartArea.Position.Y / 100) - _zoomOutButton.Height) / 2;
-            if (xMin < 2) xMin = 2;
-            Point p = new Point(yMax, xMin);
+            int y = (_graphChart.Location.Y + Convert.ToInt32(_graphChart.Height * chartArea.Position.Y / 100) - _zoomOutButton.Height) / 2;
+            if (y < 2) y = 2;
+            Point p = new Point(x, y);
             // Location is only assigned when it changed, because this runs on every axis view
             // change and setting it triggers layout.
             if (_zoomOutButton.Location != p)
