@@ -36,7 +36,7 @@ namespace SolviZa.DiagnosisUI.EventPanel
             eventGrid.DefaultCellStyle.SelectionBackColor = Theme.Constants.DTMControlGreen;
             eventGrid.DefaultCellStyle.SelectionForeColor = Theme.Constants.DTMEnabledBackground;
             eventGrid.ShowCellToolTips = true;
-            eventGrid.CellFormatting += new DataGridViewCellFormattingEventHandler(dataGridView1_CellFormatting);
+            eventGrid.CellFormatting += new DataGridViewCellFormattingEventHandler(eventGrid_CellFormatting);
 
             imageListNamur.Images.Add("1", SolviZa.Properties.Resources.Namur_1maintenance_required);
             imageListNamur.Images.Add("2", SolviZa.Properties.Resources.Namur_2out_of_specification);
@@ -49,7 +49,7 @@ namespace SolviZa.DiagnosisUI.EventPanel
         /// <summary>
         /// Formats the class, offset and operation time cells for display.
         /// </summary>
-        private void dataGridView1_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        private void eventGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             string columnName = eventGrid.Columns[e.ColumnIndex].Name;
 

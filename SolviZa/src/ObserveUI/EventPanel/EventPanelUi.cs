@@ -57,7 +57,7 @@ namespace SolviZa.ObserveUI.EventPanel
             eventGrid.ShowCellToolTips = true;
 
 
-            eventGrid.CellFormatting += new DataGridViewCellFormattingEventHandler(dataGridView1_CellFormatting);
+            eventGrid.CellFormatting += new DataGridViewCellFormattingEventHandler(eventGrid_CellFormatting);
 
             // Keys are the class numbers as text: 1, 2, 4 and 8 each name one status icon, 0 the
             // disabled icon and 15 the info icon. The class column looks icons up by these
@@ -77,7 +77,7 @@ namespace SolviZa.ObserveUI.EventPanel
         /// <summary>
         /// Display only: the values stored in the rows stay raw; this changes what the grid paints.
         /// </summary>
-        private void dataGridView1_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        private void eventGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         { 
             string columnName = eventGrid.Columns[e.ColumnIndex].Name;
             if (columnName.Equals(ClassColumn.Name))

@@ -560,17 +560,17 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
         private float CalculateMultipointTestDuration()
         {
             float baseDuration = 0f;
-            float mulitplyDuration = 0f;
+            float stepDuration = 0f;
             // Steps are counted as all columns except the name and "+/-" columns; with columns
             // Parameter, Step1, Step2, "+/-" that gives 2.
             float stepNumber = parameterGrid.Columns.Count - 2;
             // Row 0 is the base time and row 1 the time per step, both from the first step column;
             // text that cannot be parsed counts as 0.
             float.TryParse(parameterGrid[MultipointTestStepDurationColIndex, 0].Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out baseDuration);
-            float.TryParse(parameterGrid[MultipointTestStepDurationColIndex, MultipointTestStepDurationRowIndex].Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out mulitplyDuration);
+            float.TryParse(parameterGrid[MultipointTestStepDurationColIndex, MultipointTestStepDurationRowIndex].Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stepDuration);
             // For base 30 s, 20 s per step and 5 steps: 5*20 + 30 = 130 s, which is under the 600
             // s limit.
-            return (stepNumber * mulitplyDuration) + baseDuration;
+            return (stepNumber * stepDuration) + baseDuration;
         }
 
         private void ValidateAllValues()
