@@ -16,13 +16,12 @@ namespace SolviZa.DiagnosisUI.MonitorPanel
         /// </summary>
         public override MonitorPanelViewModel CreateViewModel(MonitorPanelInfo layoutInfo, ApplicationAreaInfo applicationAreaInfo)
         {
-            MonitorPanelViewModel tempViewModel = new MonitorPanelViewModel
+            MonitorPanelViewModel viewModel = new MonitorPanelViewModel
                                                                   {
                                                                       ApplicationViewId = layoutInfo.ViewId,
                                                                       HelpContextId = layoutInfo.HelpContextId,
                                                                       Label = layoutInfo.Label
                                                                   };
-            MonitorPanelViewModel viewModel = tempViewModel;
             MapFdtControls(viewModel, layoutInfo, applicationAreaInfo);
 
             return viewModel;

@@ -46,8 +46,7 @@ namespace SolviZa.DiagnosisUI.TrendControl
             }
             var values = Conversion.DelimitedStringToFloatList(xData, ";");
             // Parse values to ArrayList 
-            ArrayList list = new ArrayList(values);
-            return list;
+            return new ArrayList(values);
         }
 
         public override List<float> ExtractYValues(ControlDataInfo controlDataInfo, TrendViewModel controlViewModel)

@@ -672,7 +672,7 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
         private void parameterGrid_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
             // Paint the +/- -column
-            bool containsCol = parameterGrid.Columns.Contains(_addColumn) ? true : false;
+            bool containsCol = parameterGrid.Columns.Contains(_addColumn);
             // Only the header cell of the "+/-" column is custom painted: the add icon on the
             // left, the remove icon after a 1-pixel gap.
             if (e.RowIndex < 0 && containsCol && e.ColumnIndex == parameterGrid.Columns[_addColumn].Index)
@@ -694,7 +694,7 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
 
         private void parameterGrid_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            bool containsCol = parameterGrid.Columns.Contains(_addColumn) ? true : false;
+            bool containsCol = parameterGrid.Columns.Contains(_addColumn);
             if (containsCol && e.ColumnIndex == parameterGrid.Columns[_addColumn].Index)
             {
 

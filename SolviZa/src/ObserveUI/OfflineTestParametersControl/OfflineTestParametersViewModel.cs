@@ -246,19 +246,19 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
                         OfflineTestConfiguration tests = null;
                         if ((controlDataInfo.Tag == "testExecutedMultipointParams") || (controlDataInfo.Tag == "testKeyFiguresMultipoint"))
                         {
-                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypeMultipoint] as OfflineTestConfiguration;
+                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypeMultipoint];
                         }
                         else if ((controlDataInfo.Tag == "testExecutedDeadbandParams") || (controlDataInfo.Tag == "testKeyFiguresDeadband"))
                         {
-                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypeDeadbandTest] as OfflineTestConfiguration;
+                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypeDeadbandTest];
                         }
                         else if ((controlDataInfo.Tag == "testExecutedSignatureParams") || (controlDataInfo.Tag == "testKeyFiguresSignature"))
                         {
-                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypeSignature] as OfflineTestConfiguration;
+                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypeSignature];
                         }
                         else if ((controlDataInfo.Tag == "testExecutedPstParams") || (controlDataInfo.Tag == "testKeyFiguresPst"))
                         {
-                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypePst] as OfflineTestConfiguration;
+                            tests = controlViewModel.TestData[(ushort)nDtmTestType.nDtmTestTypePst];
                         }
                         if (tests != null)
                         {

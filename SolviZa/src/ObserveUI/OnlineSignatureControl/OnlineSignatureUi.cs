@@ -108,7 +108,7 @@ namespace SolviZa.ObserveUI.OnlineSignatureControl
                         double index = 0;
                         foreach (string label in labels)
                         {
-                            c.AxisX.CustomLabels.Add(index, index + 1, label.ToString());
+                            c.AxisX.CustomLabels.Add(index, index + 1, label);
                             index++;
                         }
                         c.AxisX.IntervalOffset = -2.5;
