@@ -107,7 +107,7 @@ namespace SolviZa.ObserveUI
                     SetItemToDtm(key, value);
                     // Reason 100 routes the DTM's current data set back through OnUpdateUi into
                     // UpdateViewData, so the screen shows what the DTM holds after the write.
-                    UpdateUi(new UpdateUiArgs(100, GetItemFromDtm<string>(ItemkeyDataSet)));
+                    UpdateUi(new UpdateUiArgs((int)DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
                 }
             }
             else if (trendGraphViewModel != null)
@@ -118,13 +118,13 @@ namespace SolviZa.ObserveUI
                 {
                     var key = string.Format("{0}{1}", ItemKeySetValue, args.PropertyName);
                     SetItemToDtm(key, trendGraphViewModel.HighLimitValue);
-                    UpdateUi(new UpdateUiArgs(100, GetItemFromDtm<string>(ItemkeyDataSet)));
+                    UpdateUi(new UpdateUiArgs((int)DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
                 }
                 else if (args.PropertyName == trendGraphViewModel.LowLimit)
                 {
                     var key = string.Format("{0}{1}", ItemKeySetValue, args.PropertyName);
                     SetItemToDtm(key, trendGraphViewModel.LowLimitValue);
-                    UpdateUi(new UpdateUiArgs(100, GetItemFromDtm<string>(ItemkeyDataSet)));
+                    UpdateUi(new UpdateUiArgs((int)DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
                 }
                 else if (args.PropertyName == "Trend-Selection")
                 {
@@ -185,7 +185,7 @@ namespace SolviZa.ObserveUI
                     SetItemToDtm(key, browseEnabled);
                 }
 
-                UpdateUi(new UpdateUiArgs(100, GetItemFromDtm<string>(ItemkeyDataSet)));
+                UpdateUi(new UpdateUiArgs((int)DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
             }
         }
 
@@ -202,7 +202,7 @@ namespace SolviZa.ObserveUI
                 return true; // already handled by parent
             }
 
-            if (args.Reason == 100)
+            if (args.Reason == (int)DtmUiUpdateReason.UpdateViewData)
             {
                 // Reason 100 counts as handled even when no string details came with it.
                 if (args.Details != null && args.Details is string)
@@ -212,7 +212,7 @@ namespace SolviZa.ObserveUI
                 return true; // handled
             }
 
-            if (args.Reason == 102)
+            if (args.Reason == (int)DtmUiUpdateReason.LoadLayout)
             {
                 // The current view is read before the layout is reloaded, so it can be selected
                 // again afterwards.

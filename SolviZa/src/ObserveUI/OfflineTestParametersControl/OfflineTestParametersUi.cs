@@ -334,19 +334,19 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
             // add this offset.
             int keyFigureValueOffsetCount = 2; //Always two Key Figures are shown in the grid
 
-            string valStr = testTypeNumber == 3 ? ViewModelElement.GetLocalized("localizedStep") : ViewModelElement.GetLocalized("localizedValue");
+            string valStr = testTypeNumber == _allStepsParamId ? ViewModelElement.GetLocalized("localizedStep") : ViewModelElement.GetLocalized("localizedValue");
             parameterGrid.Columns.Add("Parameter", ViewModelElement.GetLocalized("localizedParameter"));
             int numberOfSteps = 0;
             if (values != null)
             {
                 // Calculate from values the number of columns, exclude trailing NaN values
-                numberOfSteps = testTypeNumber == 3 ? values.Where(f => !f.Equals(float.NaN)).ToList().Count - 3 : 1;
+                numberOfSteps = testTypeNumber == _allStepsParamId ? values.Where(f => !f.Equals(float.NaN)).ToList().Count - 3 : 1;
             }
             // A single value column is used for test types 1 and 2 and for a multipoint test with
             // at most one step.
             if (numberOfSteps <= 1 || testTypeNumber == 1 || testTypeNumber == 2 )
             {
-                parameterGrid.Columns.Add(valStr, testTypeNumber == 3 ? valStr + " " + 1.ToString() : valStr);
+                parameterGrid.Columns.Add(valStr, testTypeNumber == _allStepsParamId ? valStr + " " + 1.ToString() : valStr);
                 for (int i = 0; i < testConfig.ParamNames.Count; i++)
                 {
                     parameterGrid.Rows.Add(new object[]
@@ -441,7 +441,7 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
             }
 
             // For multiple point test add fixed +/- value selection control
-            if (testTypeNumber == 3 && !_viewModel.ReadOnly) 
+            if (testTypeNumber == _allStepsParamId && !_viewModel.ReadOnly) 
             {
                 // The "+/-" column is always last, and the add, remove and duration code depend on
                 // that position.
@@ -598,7 +598,7 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
             }
             // The duration check runs only when every cell is valid, so a parse error is reported
             // before any duration error.
-            if(valid && int.Parse(_viewModel.TestType) == 3 && CalculateMultipointTestDuration() > MultipointTestMaxDuration)
+            if(valid && int.Parse(_viewModel.TestType) == _allStepsParamId && CalculateMultipointTestDuration() > MultipointTestMaxDuration)
             {
                 valid = false;
                 // The message is not localized, unlike the invalid-value text.
