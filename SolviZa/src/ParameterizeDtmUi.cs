@@ -280,10 +280,10 @@ namespace SolviZa
 
         private void ConfigureIdentificationArea()
         {
-            var deviceName = ViewModel.StatusArea.ConnectionState == SydaRio.DtmManager.DtmUi.ViewModel.ConnectionState.Online
+            var uiTitle = ViewModel.StatusArea.ConnectionState == SydaRio.DtmManager.DtmUi.ViewModel.ConnectionState.Online
                 ? _dtmController.TranslateText(TextEnum.IdentificationAreaUiTitleOnline)
                 : _dtmController.TranslateText(TextEnum.IdentificationAreaUiTitleOffline);
-            _identificationArea.SetUiTitle(deviceName);
+            _identificationArea.SetUiTitle(uiTitle);
         }
 
         private void ConfigureStatusArea()

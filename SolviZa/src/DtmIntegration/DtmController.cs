@@ -786,15 +786,15 @@ namespace SolviZa.DtmIntegration
         /// <summary>
         /// Collects the controls for the given connection states.
         /// </summary>
-        /// <param name="aaInfo">The ApplicationAreaInfo.</param>
-        private void CollectConnStateControls(ApplicationAreaInfo aaInfo)
+        /// <param name="applicationAreaInfo">The ApplicationAreaInfo.</param>
+        private void CollectConnStateControls(ApplicationAreaInfo applicationAreaInfo)
         {
             // HashSets remove duplicate tags across views. Each tag is searched only once, and
             // FindControlsByTag returns every matching control.
             HashSet<string> onlineTags = new HashSet<string>();
             HashSet<string> offlineTags = new HashSet<string>();
 
-            foreach (ViewLayoutInfo viewLayoutInfo in aaInfo.ApplicationViews)
+            foreach (ViewLayoutInfo viewLayoutInfo in applicationAreaInfo.ApplicationViews)
             {
                 foreach (FdtControlInfo controlInfo in (viewLayoutInfo as GenericViewInfo)?.FdtControls ?? new FdtControlInfo[0])
                 {

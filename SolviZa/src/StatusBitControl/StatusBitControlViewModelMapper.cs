@@ -49,14 +49,14 @@ namespace SolviZa.StatusBitControl
             }
 
             // Parse from a specified string to a boolean.
-            bool b;
+            bool bitSet;
             // bool.TryParse accepts only "true" or "false", in any letter case, with surrounding
             // whitespace allowed. Values such as "1", null or empty fall through to the else
             // branch.
-            if (bool.TryParse(controlDataInfo.Value, out b))
+            if (bool.TryParse(controlDataInfo.Value, out bitSet))
             {
                 //Map the valid Control Value to the View Model
-                controlViewModel.BitSet = b;
+                controlViewModel.BitSet = bitSet;
             }
             else
             {//If not able to set the bit shared send a false status to view Model

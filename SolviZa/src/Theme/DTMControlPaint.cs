@@ -25,7 +25,7 @@ namespace SolviZa.Theme
             // 99, the last pixel column.
             var right = rect.Width - borderWidth;
             var bottom = rect.Height - borderWidth;
-            using (Graphics fc = Graphics.FromImage(offscreenImage))
+            using (Graphics graphics = Graphics.FromImage(offscreenImage))
             {
                 using (Pen penBorder = new Pen(Constants.DTMEnabledBorder))
                 {
@@ -35,21 +35,21 @@ namespace SolviZa.Theme
                         {
                             // The full rectangle is drawn first so the diagonal corner strokes
                             // that follow overwrite its square corners.
-                            fc.DrawRectangle(penBorder, left, top, right, bottom);
+                            graphics.DrawRectangle(penBorder, left, top, right, bottom);
 
                             // outer border
-                            fc.DrawLine(penBorderRounding, left, top + borderRounding, left + borderRounding, top);
+                            graphics.DrawLine(penBorderRounding, left, top + borderRounding, left + borderRounding, top);
                             // With borderRounding 1 each stroke joins the pixel one step in from
                             // the corner on both edges, softening the corner by one pixel.
-                            fc.DrawLine(penBorderRounding, right, top + borderRounding, right - borderRounding, top);
-                            fc.DrawLine(penBorderRounding, right, bottom - borderRounding, right - borderRounding, bottom);
-                            fc.DrawLine(penBorderRounding, left, bottom - borderRounding, left + borderRounding, bottom);
+                            graphics.DrawLine(penBorderRounding, right, top + borderRounding, right - borderRounding, top);
+                            graphics.DrawLine(penBorderRounding, right, bottom - borderRounding, right - borderRounding, bottom);
+                            graphics.DrawLine(penBorderRounding, left, bottom - borderRounding, left + borderRounding, bottom);
 
                             // second border
-                            fc.DrawLine(penBorderCorner, left, top, left + borderRounding, top + borderRounding);
-                            fc.DrawLine(penBorderCorner, right, top, right - borderRounding, top + borderRounding);
-                            fc.DrawLine(penBorderCorner, right, bottom, right - borderRounding, bottom - borderRounding);
-                            fc.DrawLine(penBorderCorner, left, bottom, left + borderRounding, bottom - borderRounding);
+                            graphics.DrawLine(penBorderCorner, left, top, left + borderRounding, top + borderRounding);
+                            graphics.DrawLine(penBorderCorner, right, top, right - borderRounding, top + borderRounding);
+                            graphics.DrawLine(penBorderCorner, right, bottom, right - borderRounding, bottom - borderRounding);
+                            graphics.DrawLine(penBorderCorner, left, bottom, left + borderRounding, bottom - borderRounding);
                         }
                     }
                 }

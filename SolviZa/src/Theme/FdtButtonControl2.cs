@@ -101,11 +101,11 @@ namespace SolviZa.Theme
                     {
                         e.Graphics.FillRectangle(graybackBrush, bounds);
                     }
-                    using (var grayformBrush = new SolidBrush(_buttonControl.ForeColor))
+                    using (var grayTextBrush = new SolidBrush(_buttonControl.ForeColor))
                     {
                         using (StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                         {
-                            e.Graphics.DrawString(_buttonControl.Text, _buttonControl.Font, grayformBrush, bounds, format);
+                            e.Graphics.DrawString(_buttonControl.Text, _buttonControl.Font, grayTextBrush, bounds, format);
                         }
                     }
                 }

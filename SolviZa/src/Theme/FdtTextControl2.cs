@@ -177,9 +177,9 @@ namespace SolviZa.Theme
                 // Text is reformatted only when a separator exists and is not the last character,
                 // the text parses, it has no exponent, and it does not end in 0, so entries like
                 // "1." or "1.50" are not cut off mid-typing.
-                int selectionStart = text.IndexOf(SolviZa.Common.Conversion.AllowedDecimalSeparator);
+                int decimalSeparatorIndex = text.IndexOf(SolviZa.Common.Conversion.AllowedDecimalSeparator);
                 if (
-                    selectionStart >= 0 && selectionStart < (base.TextControl.TextLength - 1)
+                    decimalSeparatorIndex >= 0 && decimalSeparatorIndex < (base.TextControl.TextLength - 1)
                     && Conversion.ParseFloat(text, out num) && !text.Contains("e") && !text.Contains("E")
                     && text.LastIndexOf('0') < (base.TextControl.TextLength - 1))
                 {
@@ -190,10 +190,10 @@ namespace SolviZa.Theme
                     {
                         base.TextControl.Text = textReplace;
                         (this.ViewModelElement as TypedParameterControlViewModel<string>).Value = textReplace;
-                        int newDecimalSeparator = base.TextControl.Text.IndexOf(SolviZa.Common.Conversion.AllowedDecimalSeparator);
+                        int newDecimalSeparatorIndex = base.TextControl.Text.IndexOf(SolviZa.Common.Conversion.AllowedDecimalSeparator);
                         // The caret keeps its distance from the decimal separator across
                         // reformatting.
-                        base.TextControl.SelectionStart = newDecimalSeparator + oriSelectionStart - selectionStart;
+                        base.TextControl.SelectionStart = newDecimalSeparatorIndex + oriSelectionStart - decimalSeparatorIndex;
                     }
                 }
             }

@@ -70,7 +70,7 @@ namespace SolviZa.Wizard
 
 		private DtmController _dtmController;
 		private ReadOnlyCollection<ActionAreaStandardButtonViewModel> _standardButtons;
-		private ReadOnlyCollection<ActionAreaCustomButtonViewModel> _muggleCustomButtons;
+		private ReadOnlyCollection<ActionAreaCustomButtonViewModel> _originalCustomButtons;
 		private List<ActionAreaCustomButtonViewModel> _customButtons;
 		private int _wizardState;
 		private int _maxState;
@@ -107,7 +107,7 @@ namespace SolviZa.Wizard
 
 			// The original buttons are saved so DeactivateWizard can restore them.
 			_standardButtons = _dtmController.ViewModel.ActionArea.StandardButtons;
-			_muggleCustomButtons = _dtmController.ViewModel.ActionArea.CustomButtons;
+			_originalCustomButtons = _dtmController.ViewModel.ActionArea.CustomButtons;
 
 			ConfigureCustomButtons();
 			_dtmController.ViewModel.ActionArea.SetCustomButtons(_customButtons);
@@ -134,7 +134,7 @@ namespace SolviZa.Wizard
 			_wizardSteps.ForEach(s => s.State = WizardStepState.NotExecuted);
 
 			_customButtons = null;
-			_dtmController.ViewModel.ActionArea.SetCustomButtons(_muggleCustomButtons);
+			_dtmController.ViewModel.ActionArea.SetCustomButtons(_originalCustomButtons);
 			_dtmController.ViewModel.ActionArea.CustomButtonActivated -= HandleActionAreaCustomButtonActivated;
 		}
 

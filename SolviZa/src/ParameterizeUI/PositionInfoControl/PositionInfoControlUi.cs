@@ -141,7 +141,7 @@ namespace SolviZa.ParameterizeUI.PositionInfoControl
         /// Joins the details of notifications with DtmActionEvent 3 and non-empty details, one per
         /// line; empty when there are none.
         /// </summary>
-        private string GetErrorNofications()
+        private string GetErrorNotifications()
         {
             if (_viewModel.Notifications == null)
             {
@@ -320,7 +320,7 @@ namespace SolviZa.ParameterizeUI.PositionInfoControl
         {
             if (e.ColumnIndex == 0)
             {
-                ShowInfoToolTip(GetErrorNofications());
+                ShowInfoToolTip(GetErrorNotifications());
             }
         }
 

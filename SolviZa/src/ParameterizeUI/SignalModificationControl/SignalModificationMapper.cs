@@ -11,21 +11,21 @@ namespace SolviZa.ParameterizeUI.SignalModificationControl
     {
         public override SignalModificationViewModel CreateViewModel(SignalModificationInfo layoutInfo)
         {
-            SignalModificationViewModel textBoxControl = new SignalModificationViewModel();
-            MapLayoutAttributes(textBoxControl, layoutInfo);
-            textBoxControl.AutoSize = layoutInfo.AutoSize;
-            textBoxControl.StringLength = layoutInfo.StringLength;
+            SignalModificationViewModel viewModel = new SignalModificationViewModel();
+            MapLayoutAttributes(viewModel, layoutInfo);
+            viewModel.AutoSize = layoutInfo.AutoSize;
+            viewModel.StringLength = layoutInfo.StringLength;
             if (layoutInfo.OverwriteSize != null)
             {
-                textBoxControl.ControlHeight = layoutInfo.OverwriteSize.ControlHeight;
-                textBoxControl.ControlWidth = layoutInfo.OverwriteSize.ControlWidth;
+                viewModel.ControlHeight = layoutInfo.OverwriteSize.ControlHeight;
+                viewModel.ControlWidth = layoutInfo.OverwriteSize.ControlWidth;
             }
             if (layoutInfo.OverwriteLabelLines != null)
             {
-                textBoxControl.LabelLines = layoutInfo.OverwriteLabelLines.LabelLines;
+                viewModel.LabelLines = layoutInfo.OverwriteLabelLines.LabelLines;
             }
-            textBoxControl.Validator = CreateValidator(layoutInfo.Validator);
-            return textBoxControl;
+            viewModel.Validator = CreateValidator(layoutInfo.Validator);
+            return viewModel;
         }
 
         public override void MapControlData(ControlDataInfo controlDataInfo, SignalModificationViewModel controlViewModel)

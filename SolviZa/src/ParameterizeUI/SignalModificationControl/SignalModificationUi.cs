@@ -196,12 +196,12 @@ namespace SolviZa.ParameterizeUI.SignalModificationControl
                 if (posY < 0) posY = 0;
                 if (posY > graph.Size.Height - 1) posY = graph.Size.Height - 1;
 
-                var scaleY = signalModGraph.CommonChartArea;
-                var newY = scaleY.AxisY.PixelPositionToValue(posY);
+                var chartArea = signalModGraph.CommonChartArea;
+                var newY = chartArea.AxisY.PixelPositionToValue(posY);
 
                 // Check value within reasonable range
-                newY = Math.Min(newY, scaleY.AxisY.Maximum);
-                newY = Math.Max(newY, scaleY.AxisY.Minimum);
+                newY = Math.Min(newY, chartArea.AxisY.Maximum);
+                newY = Math.Max(newY, chartArea.AxisY.Minimum);
 
                 // The neighbours are read from the columns 5 units on either side, so the columns
                 // are expected to step by 5 from 0 to 100.

@@ -170,11 +170,11 @@ namespace SolviZa.Wizard.WizardStepControl
         }
 
         // Draw an round step in different colors
-        private void DrawStep(Graphics graphics, WizardActionHandler.WizardStepState state, int stepNum, string name, int cX, int cY, int cD)
+        private void DrawStep(Graphics graphics, WizardActionHandler.WizardStepState state, int stepNum, string name, int x, int y, int diameter)
         {
             // The one-pixel shift applies to everything drawn for this step, including the number
             // and the name.
-            cX += 1; // Move one pixel because of precision problems when drawing borders
+            x += 1; // Move one pixel because of precision problems when drawing borders
 
             // One brush is reused for the fill, number, border and name, so its Color is set again
             // before each of those draws.
@@ -221,7 +221,7 @@ namespace SolviZa.Wizard.WizardStepControl
                 }
 
                 // Draw filled circle
-                graphics.FillEllipse(solidBrushBackground, new Rectangle(cX, cY, cD, cD));
+                graphics.FillEllipse(solidBrushBackground, new Rectangle(x, y, diameter, diameter));
 
                 // Draw step number
                 solidBrushBackground.Color = numberColor;
@@ -229,7 +229,7 @@ namespace SolviZa.Wizard.WizardStepControl
                 {
                     // The number is placed at a third of the width and a quarter of the height, so
                     // it is only roughly centred. It does not adjust for wide numbers.
-                    graphics.DrawString(stepNum.ToString(), font, solidBrushBackground, new PointF(cX + cD / 3, cY + cD / 4));
+                    graphics.DrawString(stepNum.ToString(), font, solidBrushBackground, new PointF(x + diameter / 3, y + diameter / 4));
                 }
 
                 // Draw border around step if this step has border
@@ -239,7 +239,7 @@ namespace SolviZa.Wizard.WizardStepControl
                     using (Pen pen = new Pen(solidBrushBackground))
                     {
                         pen.Width = 2;
-                        graphics.DrawEllipse(pen, new Rectangle(cX, cY, cD, cD));
+                        graphics.DrawEllipse(pen, new Rectangle(x, y, diameter, diameter));
                     }
                 }
 
@@ -250,13 +250,13 @@ namespace SolviZa.Wizard.WizardStepControl
                     // Make sure the step name is align center if possible
                     SizeF stepNameSize = graphics.MeasureString(name, font);
                     // Centres the name under the circle with a 3-pixel nudge. The vertical
-                    // position uses cD rather than cY, so it assumes the row starts at y = 0.
-                    PointF point = new PointF(cX + cD / 2 - stepNameSize.Width / 2 + 3, cD + cD / 3);
+                    // position uses diameter rather than y, so it assumes the row starts at y = 0.
+                    PointF point = new PointF(x + diameter / 2 - stepNameSize.Width / 2 + 3, diameter + diameter / 3);
                     // If centring would push the name past the left edge, as with a long name on
                     // the first step, the name is left-aligned at the circle instead.
-                    if(cX + cD / 2 - stepNameSize.Width / 2 + 3 < 0)
+                    if(x + diameter / 2 - stepNameSize.Width / 2 + 3 < 0)
                     {
-                        point = new PointF(cX - 3, cD + cD /3);
+                        point = new PointF(x - 3, diameter + diameter /3);
                     }
                     
                     graphics.DrawString(name, font, solidBrushBackground, point);
