@@ -204,8 +204,7 @@ namespace SolviZa
                 // handled, so no other handler sees it.
                 if (args.Details != null && args.Details is string)
                 {
-                    var data = args.Details.ToString();
-                    UpdateViewData(data);   // UpdateViewData may NOT cause jumping from one view to another
+                    UpdateViewData(args.Details.ToString());   // UpdateViewData may NOT cause jumping from one view to another
                 }
                 return true;
             }

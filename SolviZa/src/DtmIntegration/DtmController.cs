@@ -1145,12 +1145,9 @@ namespace SolviZa.DtmIntegration
                 var tabbedApplicationViewViewModel = applicationView as TabbedApplicationViewViewModel;
                 if (tabbedApplicationViewViewModel != null)
                 {
-                    // This second cast repeats the "as" result above. The recursion reaches
-                    // controls in tabbed views nested to any depth.
-                    TabbedApplicationViewViewModel tabbedApplicationViewViewModel1 = (TabbedApplicationViewViewModel)applicationView;
-
-                    // Handle child views
-                    this.ConnectToValueChangedEvents(tabbedApplicationViewViewModel1.ApplicationViews, connect);
+                    // Handle child views. The recursion reaches controls in tabbed views nested to any
+                    // depth.
+                    this.ConnectToValueChangedEvents(tabbedApplicationViewViewModel.ApplicationViews, connect);
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace SolviZa.Theme
             // every call and not cached.
             using (var graphics = Graphics.FromHwnd(IntPtr.Zero))
             {
-                res = (float)96 / (float)graphics.DpiY;
+                res = (float)96 / graphics.DpiY;
             }
             return res;
         }

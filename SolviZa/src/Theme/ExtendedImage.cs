@@ -89,8 +89,7 @@ namespace SolviZa.Theme
                     new float[]{bias,bias,bias,  0, 1}
                 };
 
-            System.Drawing.Imaging.ColorMatrix colorMatrix = new System.Drawing.Imaging.ColorMatrix(colorMatrixElements);
-            return colorMatrix;
+            return new System.Drawing.Imaging.ColorMatrix(colorMatrixElements);
         }
 
     }

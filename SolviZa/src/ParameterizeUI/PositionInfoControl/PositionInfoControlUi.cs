@@ -164,7 +164,7 @@ namespace SolviZa.ParameterizeUI.PositionInfoControl
 
             if (activeNotification && !_notificationActive)
             {
-                (controlDataGridView.Columns[0] as DataGridViewImageColumn).Image = Resources.CommFail as Image;
+                (controlDataGridView.Columns[0] as DataGridViewImageColumn).Image = Resources.CommFail;
                 _notificationActive = true;
             }
             else if (!activeNotification && _notificationActive)

@@ -112,7 +112,6 @@ namespace SolviZa.ParameterizeUI.StampControl
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
-            var offset = this.Location;
 
             // A control still at the origin is treated as unplaced and moved to the view model
             // coordinates.
