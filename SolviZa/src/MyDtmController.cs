@@ -259,22 +259,22 @@ namespace SolviZa
                 new WizardActionHandler.WizardStep() {
                     ViewId = "41", 
                     ActionId = DtmActionId.DownloadAll, 
-                    Name = TranslateText(59), 
-                    Description = TranslateText(60), 
-                    ExecuteDescription = string.Format(TranslateText(67), TranslateText(59))
+                    Name = TranslateText(DefaultStrings.WIZ_TEXT_ASSEMBLY), 
+                    Description = TranslateText(DefaultStrings.WIZ_TEXT_ASSEMBLY_DESC), 
+                    ExecuteDescription = string.Format(TranslateText(DefaultStrings.WIZ_TEXT_IN_PROGRESS), TranslateText(DefaultStrings.WIZ_TEXT_ASSEMBLY))
                 },
                 new WizardActionHandler.WizardStep() {
                     ViewId = "42", 
                     ActionId = DtmActionId.Calibrate, 
-                    Name = TranslateText(61), 
-                    Description = string.Format("{0} {1}", TranslateText(62), TranslateText(63)),
-                    ExecuteDescription = string.Format(TranslateText(67), TranslateText(61))
+                    Name = TranslateText(DefaultStrings.WIZ_TEXT_CALIBRATION), 
+                    Description = string.Format("{0} {1}", TranslateText(DefaultStrings.WIZ_TEXT_CALIBRATION_DESC), TranslateText(63)),
+                    ExecuteDescription = string.Format(TranslateText(DefaultStrings.WIZ_TEXT_IN_PROGRESS), TranslateText(DefaultStrings.WIZ_TEXT_CALIBRATION))
                 },
                 new WizardActionHandler.WizardStep() {
                     ViewId = "43", 
                     ActionId = DtmActionId.NoAction, 
-                    Name = TranslateText(64), 
-                    Description = TranslateText(65), 
+                    Name = TranslateText(DefaultStrings.WIZ_TEXT_FINISH), 
+                    Description = TranslateText(DefaultStrings.WIZ_TEXT_FINISH_DESC), 
                 }
             };
 

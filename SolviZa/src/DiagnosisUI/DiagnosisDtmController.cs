@@ -298,23 +298,23 @@ namespace SolviZa.DiagnosisUI
                                                   // since they are matched against the shared enums.
                                                   ViewId = TestWizardViewId,
                                                   ActionId = SharedEnums.DtmActionId.NoAction,
-                                                  Name = TranslateText(73),
-                                                  Description = TranslateText(74)
+                                                  Name = TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_TEST_INPUT),
+                                                  Description = TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_TEST_INPUT_DESC)
                                               },
                                           new WizardActionHandler.WizardStep
                                               {
                                                   ViewId = TestWizardViewId2,
                                                   ActionId = SharedEnums.DtmActionId.OfflineTest,
-                                                  Name = TranslateText(75),
-                                                  Description = TranslateText(69) + " " + TranslateText("valveMomementWarning"),
-                                                  ExecuteDescription = string.Format(TranslateText(67), TranslateText(68))
+                                                  Name = TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_TEST_EXECUTE),
+                                                  Description = TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_TEST_DESC) + " " + TranslateText("valveMomementWarning"),
+                                                  ExecuteDescription = string.Format(TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_IN_PROGRESS), TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_TEST))
                                               },
                                           new WizardActionHandler.WizardStep
                                               {
                                                   ViewId = TestWizardViewId3,
                                                   ActionId = SharedEnums.DtmActionId.ReadOfflineTest,
-                                                  Name = TranslateText(76),
-                                                  Description = TranslateText(77)
+                                                  Name = TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_TEST_RESULTS),
+                                                  Description = TranslateText(DtmIntegration.DefaultStrings.WIZ_TEXT_TEST_FINISH_DESC)
                                               },
                                       };
            // TestResultsViewId is passed as the results view for this wizard.

@@ -377,7 +377,7 @@ namespace SolviZa.DiagnosisUI
             //Apply changes button
             ActionAreaStandardButtonViewModel applyButton = new ActionAreaStandardButtonViewModel()
             {
-                Text = _dtmController.TranslateText(53),
+                Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_APPLY),
                 ButtonId = StandardActionButtonId.Apply,
             };
             standardButtons.Add(applyButton);
@@ -385,7 +385,7 @@ namespace SolviZa.DiagnosisUI
             //close DTM
             ActionAreaStandardButtonViewModel closeButton = new ActionAreaStandardButtonViewModel()
             {
-                Text = _dtmController.TranslateText(55),
+                Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_CLOSE),
                 ButtonId = StandardActionButtonId.Close,
             };
             standardButtons.Add(closeButton);
@@ -396,14 +396,14 @@ namespace SolviZa.DiagnosisUI
             // Refresh data
             ActionAreaCustomButtonViewModel refreshButton = new ActionAreaCustomButtonViewModel()
             {
-                Text = _dtmController.TranslateText(78),
+                Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_REFRESH),
                 State = DtmController.CustomButtonAction.Refresh,
                 Enabled = true
             };
             customButtons.Add(refreshButton);
 
             // disable all buttons and switch to read-only mode depending on the data set lock and the user information
-            if (!_dataSetLocked || ViewModel.StatusArea.UserInfo.Equals(_dtmController.TranslateText(45)))
+            if (!_dataSetLocked || ViewModel.StatusArea.UserInfo.Equals(_dtmController.TranslateText(DefaultStrings.SB_TEXT_OBSERVER)))
             {
                 // Only Enabled is changed here; the buttons are still added to the action area
                 // below.
@@ -428,7 +428,7 @@ namespace SolviZa.DiagnosisUI
         private void ConfigureIdentificationArea()
         {
             // set the custom title for the Dtm
-            _identificationArea.SetUiTitle(_dtmController.TranslateText(81));
+            _identificationArea.SetUiTitle(_dtmController.TranslateText(DefaultStrings.TITLE_DIAGNOSIS));
         }
 
         /// <summary>
@@ -452,7 +452,7 @@ namespace SolviZa.DiagnosisUI
 
             ViewModel.StatusArea.DeviceDiagnosisStateVisible = true;
             ViewModel.StatusArea.DeviceDiagnosisState = DeviceDiagnosisState.Ok;
-            ViewModel.StatusArea.DeviceDiagnosisStateText = _dtmController.TranslateText(18);
+            ViewModel.StatusArea.DeviceDiagnosisStateText = _dtmController.TranslateText(DefaultStrings.SB_TIPTEXT_DIAGNOSIS_DEACTIVATED);
 
             // by default the status area displays device parameter state
             ViewModel.StatusArea.DirectMode = false;

@@ -320,7 +320,7 @@ namespace SolviZa.DtmIntegration
             ViewModel.StatusArea = new StatusAreaViewModel
             {
                 ConnectionState = ConnectionState.PhysicallyUnavailable,
-                ConnectionStateText = this._textResources.TranslateText(1) // Offline as default. Later updated from DTM
+                ConnectionStateText = this._textResources.TranslateText(DefaultStrings.SB_TEXT_DISCONNECTED) // Offline as default. Later updated from DTM
             };
             ViewModel.ActionArea = new ActionAreaViewModel();
 

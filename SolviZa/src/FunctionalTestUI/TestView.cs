@@ -302,7 +302,7 @@ namespace SolviZa.FunctionalTestUI
       // HandleActionAreaStandardButtonActivated if another source raises them.
       var standardButtonVm = new ActionAreaStandardButtonViewModel
                              {
-                               Text = _dtmController.TranslateText( 55 ),
+                               Text = _dtmController.TranslateText( DefaultStrings.BTN_TEXT_CLOSE ),
                                ButtonId = StandardActionButtonId.Close
                              };
       standardButtons.Add( standardButtonVm );
@@ -329,7 +329,7 @@ namespace SolviZa.FunctionalTestUI
 
       ViewModel.StatusArea.DeviceDiagnosisStateVisible = true;
       ViewModel.StatusArea.DeviceDiagnosisState = DeviceDiagnosisState.Device;
-      ViewModel.StatusArea.DeviceDiagnosisStateText = _dtmController.TranslateText( 18 );
+      ViewModel.StatusArea.DeviceDiagnosisStateText = _dtmController.TranslateText( DefaultStrings.SB_TIPTEXT_DIAGNOSIS_DEACTIVATED );
 
       ViewModel.StatusArea.DirectMode = false;
       ViewModel.StatusArea.DirectModeText = string.Empty;

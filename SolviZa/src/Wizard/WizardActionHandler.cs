@@ -170,7 +170,7 @@ namespace SolviZa.Wizard
 				_wizardSteps[_maxState].State = WizardStepState.Failed;
 				// The message names the failed step and appends details only when non-empty;
 				// details must not be null here.
-				_wizardSteps[_maxState].FailDescription = _wizardSteps[_wizardState - 1].Name + " failed. " + (details.Length > 0 ? details + ". " : "") + _dtmController.TranslateText(66);
+				_wizardSteps[_maxState].FailDescription = _wizardSteps[_wizardState - 1].Name + " failed. " + (details.Length > 0 ? details + ". " : "") + _dtmController.TranslateText(DefaultStrings.WIZ_TEXT_FINISH_DESC_FAIL);
 			}
 			else if (actionEvent == SharedEnums.DtmActionEvent.Progress)
 			{
@@ -198,16 +198,16 @@ namespace SolviZa.Wizard
 			_customButtons = new List<ActionAreaCustomButtonViewModel>();
 			// Button order must match WizardButtonAction values, because buttons are looked up by
 			// casting the enum to an index; Refresh is fifth and outside that enum.
-			ActionAreaCustomButtonViewModel prev = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(57), State = WizardButtonAction.Back, Enabled = false };
+			ActionAreaCustomButtonViewModel prev = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_BACK), State = WizardButtonAction.Back, Enabled = false };
 			_customButtons.Add(prev);
 			// Next starts disabled when the controller is read-only, so no action can be sent.
-			ActionAreaCustomButtonViewModel next = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(56), State = WizardButtonAction.Next, Enabled = !_dtmController.ReadOnly };
+			ActionAreaCustomButtonViewModel next = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_NEXT), State = WizardButtonAction.Next, Enabled = !_dtmController.ReadOnly };
 			_customButtons.Add(next);
-			ActionAreaCustomButtonViewModel cancel = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(52), State = WizardButtonAction.Cancel };
+			ActionAreaCustomButtonViewModel cancel = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_CANCEL), State = WizardButtonAction.Cancel };
 			_customButtons.Add(cancel);
-			ActionAreaCustomButtonViewModel finish = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(58), State = WizardButtonAction.Finish, Enabled = false };
+			ActionAreaCustomButtonViewModel finish = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_FINISH), State = WizardButtonAction.Finish, Enabled = false };
 			_customButtons.Add(finish);
-			ActionAreaCustomButtonViewModel refreshValue = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(78), State = DtmController.CustomButtonAction.Refresh, Enabled = true };
+			ActionAreaCustomButtonViewModel refreshValue = new ActionAreaCustomButtonViewModel { Text = _dtmController.TranslateText(DefaultStrings.BTN_TEXT_REFRESH), State = DtmController.CustomButtonAction.Refresh, Enabled = true };
 			_customButtons.Add(refreshValue);
 			OfflineTestParametersControl.CustomButtonAccess.Set(_customButtons);
 		}

@@ -180,7 +180,7 @@ namespace SolviZa.DtmIntegration.Mapping
             if (dtmInfo.IsCommunicatingSpecified)
             {
                 ViewModel.StatusArea.CommunicationInProgress = dtmInfo.IsCommunicating;
-                ViewModel.StatusArea.CommunicationInProgressText = dtmInfo.IsCommunicating ? TextResources.TranslateText(7) : string.Empty;
+                ViewModel.StatusArea.CommunicationInProgressText = dtmInfo.IsCommunicating ? TextResources.TranslateText(DefaultStrings.SB_TIPTEXT_COMMUNICATING) : string.Empty;
             }
 
             if (!string.IsNullOrEmpty(dtmInfo.State))
@@ -191,23 +191,23 @@ namespace SolviZa.DtmIntegration.Mapping
                 {
                     case Constants.DtmState.Online:
                         ViewModel.StatusArea.ConnectionState = ConnectionState.Online;
-                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(0);
+                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(DefaultStrings.SB_TEXT_CONNECTED);
                         break;
                     case Constants.DtmState.GoingOnline:
                         ViewModel.StatusArea.ConnectionState = ConnectionState.GoingOnline;
-                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(41);
+                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(DefaultStrings.SB_TEXT_CONNECTING);
                         break;
                     case Constants.DtmState.Aborted:
                         ViewModel.StatusArea.ConnectionState = ConnectionState.Aborted;
-                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(44);
+                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(DefaultStrings.SB_TEXT_DISTURBED);
                         break;
                     case Constants.DtmState.GoingOffline:
                         ViewModel.StatusArea.ConnectionState = ConnectionState.GoingOffline;
-                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(42);
+                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(DefaultStrings.SB_TEXT_DISCONNECTING);
                         break;
                     default:
                         ViewModel.StatusArea.ConnectionState = ConnectionState.Offline;
-                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(1);
+                        ViewModel.StatusArea.ConnectionStateText = TextResources.TranslateText(DefaultStrings.SB_TEXT_DISCONNECTED);
                         break;
                 }
             }
@@ -241,22 +241,22 @@ namespace SolviZa.DtmIntegration.Mapping
                     switch ((Constants.UserRole)Enum.Parse(typeof(Constants.UserRole), dtmInfo.UserLevel, true))
                     {
                         case Constants.UserRole.Administrator:
-                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(49);
+                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(DefaultStrings.SB_TEXT_ADMINISTRATOR);
                             break;
                         case Constants.UserRole.Maintenance:
-                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(47);
+                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(DefaultStrings.SB_TEXT_MAINTENANCE);
                             break;
                         case Constants.UserRole.Observer:
-                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(45);
+                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(DefaultStrings.SB_TEXT_OBSERVER);
                             break;
                         case Constants.UserRole.OEMService:
-                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(50);
+                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(DefaultStrings.SB_TEXT_OEM_SERVICE);
                             break;
                         case Constants.UserRole.Operator:
-                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(46);
+                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(DefaultStrings.SB_TEXT_OPERATOR);
                             break;
                         case Constants.UserRole.PlanningEngineer:
-                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(48);
+                            ViewModel.StatusArea.UserInfo = TextResources.TranslateText(DefaultStrings.SB_TEXT_PLANNING_ENGINEER);
                             break;
                     }
                 }
