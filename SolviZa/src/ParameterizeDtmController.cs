@@ -41,16 +41,16 @@ namespace SolviZa
         /// View ids are kept as strings because the layout identifies views by string id, for
         /// example "41" for the first commissioning step.
         /// </summary>
-        private static readonly string PerformanceViewId = 1.ToString();
-        private static readonly string StatusViewId1 = 2.ToString();
-        private static readonly string StatusViewId3 = 201.ToString();
-        private static readonly string AllParametersViewId = 3.ToString();
-        private static readonly string InfoViewId = 4.ToString();
-        private static readonly string CommissioningWizardViewId1 = 41.ToString();
-        private static readonly string CommissioningWizardViewId2 = 42.ToString();
-        private static readonly string CommissioningWizardViewId3 = 43.ToString();
-        private static readonly string FwDownloadViewId = 5.ToString();
-        private static readonly string ServiceParametersViewId = 100.ToString();
+        private static readonly string PerformanceViewId = ((int)ParameterizeViewIds.PerformanceViewId).ToString();
+        private static readonly string StatusViewId1 = ((int)ParameterizeViewIds.StatusViewId1).ToString();
+        private static readonly string StatusViewId3 = ((int)ParameterizeViewIds.StatusViewId3).ToString();
+        private static readonly string AllParametersViewId = ((int)ParameterizeViewIds.AllParametersViewId).ToString();
+        private static readonly string InfoViewId = ((int)ParameterizeViewIds.InfoViewId).ToString();
+        private static readonly string CommissioningWizardViewId1 = ((int)ParameterizeViewIds.CommissioningWizardViewId1).ToString();
+        private static readonly string CommissioningWizardViewId2 = ((int)ParameterizeViewIds.CommissioningWizardViewId2).ToString();
+        private static readonly string CommissioningWizardViewId3 = ((int)ParameterizeViewIds.CommissioningWizardViewId3).ToString();
+        private static readonly string FwDownloadViewId = ((int)ParameterizeViewIds.FwDownloadViewId).ToString();
+        private static readonly string ServiceParametersViewId = ((int)ParameterizeViewIds.ServiceParametersViewId).ToString();
 
         /// <summary>
         /// Root elements shown while connected and while disconnected; both are rebuilt by
@@ -282,8 +282,8 @@ namespace SolviZa
                     Description = TranslateText(TextId.WizardDescriptionForFinish)
                 }
             };
-            // When the wizard ends it returns to view "1", the same id as PerformanceViewId.
-            _wizards.Add(new WizardActionHandler(this, stepsCommissioning, "") { ReturnViewId = "1" });
+            // When the wizard ends it returns to the performance view.
+            _wizards.Add(new WizardActionHandler(this, stepsCommissioning, "") { ReturnViewId = PerformanceViewId });
         }
 
         #endregion

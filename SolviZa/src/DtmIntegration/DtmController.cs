@@ -486,7 +486,7 @@ namespace SolviZa.DtmIntegration
             // After the DTM applies the changes, the full data set is read back so the UI shows
             // the values the DTM actually accepted. The 100 is passed as the UpdateUiArgs reason,
             // and OnUpdateUi here only acts on reasons 1 and 101.
-            this.UpdateUi(new UpdateUiArgs(100, this.GetItemFromDtm<string>(ItemkeyDataSet)));
+            this.UpdateUi(new UpdateUiArgs((int)DtmUiUpdateReason.UpdateViewData, this.GetItemFromDtm<string>(ItemkeyDataSet)));
         }
 
         /// <summary>
@@ -660,7 +660,7 @@ namespace SolviZa.DtmIntegration
 
                 // The reload runs even when SetItem failed, so the UI always shows the DTM's
                 // current data after an action.
-                this.UpdateUi(new UpdateUiArgs(100, this.GetItemFromDtm<string>(ItemkeyDataSet)));
+                this.UpdateUi(new UpdateUiArgs((int)DtmUiUpdateReason.UpdateViewData, this.GetItemFromDtm<string>(ItemkeyDataSet)));
             }
 
             return result;
@@ -909,7 +909,7 @@ namespace SolviZa.DtmIntegration
                     itemKey = string.Format("{0}{1}", ItemKeyGetValue, propertyTag);
                     // The untyped GetItemFromDtm is used here, so a reply that is not a string is
                     // passed to UpdateUi unchanged, and a missing reply is passed as null.
-                    this.UpdateUi(new UpdateUiArgs(100, this.GetItemFromDtm(itemKey)));
+                    this.UpdateUi(new UpdateUiArgs((int)DtmUiUpdateReason.UpdateViewData, this.GetItemFromDtm(itemKey)));
                     return;
                 }
             }
@@ -948,7 +948,7 @@ namespace SolviZa.DtmIntegration
         {
             // Reason 1 is a connection-state change, and Details is expected to be DtmInfo XML. If
             // Details is not a string, the change is still reported as handled.
-            if (args.Reason == 1)
+            if (args.Reason == Constants.UpdateReason.DtmStatusChanged)
             {
                 // Connection state change.
                 var deserializer = new XmlEntityDeserializer();
@@ -984,7 +984,7 @@ namespace SolviZa.DtmIntegration
 
             // Reason 101 carries a NotificationInfo XML. It goes to every positionInfo control and
             // to the first active wizard only. This path returns false.
-            if (args.Reason == 101)//OnGetNotification for Wizard
+            if (args.Reason == (int)DtmUiUpdateReason.Notify)//OnGetNotification for Wizard
             {
                 var deserializer = new XmlEntityDeserializer();
 

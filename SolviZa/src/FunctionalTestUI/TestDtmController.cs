@@ -82,7 +82,7 @@ namespace SolviZa.FunctionalTestUI
 
 			// Reason 100 is the code this controller handles in OnUpdateUi as a UI-update log
 			// entry; the data set string read back from the DTM becomes its details.
-			UpdateUi(new UpdateUiArgs(100, GetItemFromDtm<string>(ItemkeyDataSet)));
+			UpdateUi(new UpdateUiArgs((int)SharedEnums.DtmUiUpdateReason.UpdateViewData, GetItemFromDtm<string>(ItemkeyDataSet)));
         }
 
 		protected override bool OnUpdateUi(UpdateUiArgs args)
@@ -105,7 +105,7 @@ namespace SolviZa.FunctionalTestUI
 
 			// Reasons 100 and 101 are only handled when the base controller returns false for
 			// them, because the base result is checked first.
-			if (args.Reason == 100)
+			if (args.Reason == (int)SharedEnums.DtmUiUpdateReason.UpdateViewData)
 			{
 				if (args.Details != null && args.Details is string)
 				{
@@ -119,7 +119,7 @@ namespace SolviZa.FunctionalTestUI
 				return true;
 			}
 
-			if (args.Reason == 101)
+			if (args.Reason == (int)SharedEnums.DtmUiUpdateReason.Notify)
 			{
 				XmlEntityDeserializer reader = new XmlEntityDeserializer();
 				// Details must be notification XML here; a null Details throws before anything is
@@ -130,7 +130,7 @@ namespace SolviZa.FunctionalTestUI
 
 				// Event 4 is written inline with only a trailing space and no line break; every
 				// other event is written as "action - event - details" on its own line.
-				var result = (notification.DtmActionEvent == 4)
+				var result = (notification.DtmActionEvent == (int)SharedEnums.DtmActionEvent.Progress)
 					? resultLabel.Append(notification.Details).Append(" ").ToString()
 					: resultLabel.Append(((SharedEnums.DtmActionId)notification.DtmActionId).ToString())
 						.Append(" - ").Append(((SharedEnums.DtmActionEvent)notification.DtmActionEvent).ToString())

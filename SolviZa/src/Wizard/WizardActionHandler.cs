@@ -152,8 +152,8 @@ namespace SolviZa.Wizard
 				_customButtons[(int)WizardButtonAction.Cancel].Enabled = _wizardState < _maxState;
 				_customButtons[(int)WizardButtonAction.Finish].Enabled = _wizardState == _maxState;
 				_customButtons[(int)WizardButtonAction.Back].Enabled = _wizardState > 0;
-				// Passing -1 resets every tagged progress control after a step succeeds.
-				ActionProgress((-1).ToString());
+				// Passing Hide resets every tagged progress control after a step succeeds.
+				ActionProgress(((int)SharedEnums.DtmProgress.Hide).ToString());
 				_wizardSteps[_wizardState - 1].State = WizardStepState.Succeeded;
 				_wizardSteps[_wizardState].State = WizardStepState.Active;
 			}

@@ -150,7 +150,7 @@ namespace SolviZa.ParameterizeUI.PositionInfoControl
 
             return String.Join(Environment.NewLine,
                 _viewModel.Notifications.Values
-                    .Where(n => n.DtmActionEvent == 3 && n.Details.Length > 0)
+                    .Where(n => n.DtmActionEvent == (int)SharedEnums.DtmActionEvent.Failed && n.Details.Length > 0)
                     .Select(n => n.Details).ToArray());
         }
 
@@ -160,7 +160,7 @@ namespace SolviZa.ParameterizeUI.PositionInfoControl
         private void UpdateNotificationIcon()
         {
             var activeNotification = _viewModel.Notifications.Values
-                .Count(n => n.DtmActionEvent == 3 && n.Details.Length > 0) > 0;
+                .Count(n => n.DtmActionEvent == (int)SharedEnums.DtmActionEvent.Failed && n.Details.Length > 0) > 0;
 
             if (activeNotification && !_notificationActive)
             {

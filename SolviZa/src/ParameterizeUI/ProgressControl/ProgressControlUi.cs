@@ -27,8 +27,8 @@ namespace SolviZa.ParameterizeUI.ProgressControl
             lblAction.ForeColor = Constants.DTMEffectColor;
 
             progressBar.ForeColor = Constants.DTMControlGreen;
-            progressBar.Minimum = 0;
-            progressBar.Maximum = 100;
+            progressBar.Minimum = (int)SharedEnums.DtmProgress.Minimum;
+            progressBar.Maximum = (int)SharedEnums.DtmProgress.Maximum;
             lblProgress.Font = new Font("Maven Pro Light", 10f);
             Visible = false;
         }

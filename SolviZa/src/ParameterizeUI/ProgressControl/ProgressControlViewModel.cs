@@ -18,7 +18,7 @@ namespace SolviZa.ParameterizeUI.ProgressControl
         /// <summary>
         /// -1 stands for no value received yet.
         /// </summary>
-        private int _progressValue = -1;
+        private int _progressValue = (int)SharedEnums.DtmProgress.Hide;
 
         public ProgressControlViewModel()
         {
