@@ -12,8 +12,7 @@ namespace SolviZa.Theme
     class FdtPackedAsciiControl2 : SydaRio.DtmManager.DtmUi.WinFormsControls.FdtPackedAsciiControl
     {
         /// <summary>
-        /// Three values are not used: _leftPadding, _topPadding, and the literal 5 used below
-        /// instead of _leftPadding.
+        /// _topPadding is not used; the layout uses the literal value.
         /// </summary>
         const int _leftPadding = 5;
         const int _topPadding = 2;
@@ -84,7 +83,7 @@ namespace SolviZa.Theme
 
             // The frame is 5 pixels wider than the original text box, minus the border. It always
             // starts at x 0 of this control.
-            var w = _widthOriginal + 5 - DTMControlPaint.borderWidth;
+            var w = _widthOriginal + _leftPadding - DTMControlPaint.borderWidth;
             var h = _heightOriginal;
 
             var textBoxBoundsInternal = new Rectangle(0, 0, w, h);
@@ -93,8 +92,8 @@ namespace SolviZa.Theme
             // corners and the border. With rounding 1, the top is at 4 and the height is the
             // original minus 6.
             base.TextControl.Top = _cornerHeight + 2;
-            base.TextControl.Size = new System.Drawing.Size(_widthOriginal - (2 * DTMControlPaint.borderWidth) - 5, h - (2 * _cornerHeight) - 2);
-            base.TextControl.Left = _leftOriginal + 5 - DTMControlPaint.borderWidth;
+            base.TextControl.Size = new System.Drawing.Size(_widthOriginal - (2 * DTMControlPaint.borderWidth) - _leftPadding, h - (2 * _cornerHeight) - 2);
+            base.TextControl.Left = _leftOriginal + _leftPadding - DTMControlPaint.borderWidth;
 
             using (Image offscreenImage = new Bitmap(w, h))
             {
@@ -108,7 +107,7 @@ namespace SolviZa.Theme
                 }
                 // This is drawn after the text box moves, so the frame lines up with its new
                 // position, 5 plus the border to its left.
-                e.Graphics.DrawImage(offscreenImage, base.TextControl.Location.X - DTMControlPaint.borderWidth - 5, 0);
+                e.Graphics.DrawImage(offscreenImage, base.TextControl.Location.X - DTMControlPaint.borderWidth - _leftPadding, 0);
             }
         }
 

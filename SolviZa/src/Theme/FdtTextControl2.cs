@@ -18,7 +18,7 @@ namespace SolviZa.Theme
     public class FdtTextControl2 : SydaRio.DtmManager.DtmUi.WinFormsControls.FdtTextControl
     {
         /// <summary>
-        /// _leftPadding and _topPadding are not used; the layout uses the literal values.
+        /// _topPadding is not used; the layout uses the literal value.
         /// </summary>
         const int _leftPadding = 5;
         const int _topPadding = 2;
@@ -110,14 +110,14 @@ namespace SolviZa.Theme
 
             // The layout matches FdtPackedAsciiControl2: the original size is captured once, then
             // a frame 5 pixels wider is drawn behind the moved text box.
-            var w = _widthOriginal + 5 - DTMControlPaint.borderWidth;
+            var w = _widthOriginal + _leftPadding - DTMControlPaint.borderWidth;
             var h = _heightOriginal;
 
             var textBoxBoundsInternal = new Rectangle(0, 0, w, h);
 
             base.TextControl.Top = _cornerHeight + 2;
-            base.TextControl.Size = new System.Drawing.Size(_widthOriginal - ( 2 * DTMControlPaint.borderWidth) - 5 , h - (2 * _cornerHeight) - 2);
-            base.TextControl.Left = _leftOriginal + 5 - DTMControlPaint.borderWidth;
+            base.TextControl.Size = new System.Drawing.Size(_widthOriginal - ( 2 * DTMControlPaint.borderWidth) - _leftPadding , h - (2 * _cornerHeight) - 2);
+            base.TextControl.Left = _leftOriginal + _leftPadding - DTMControlPaint.borderWidth;
 
             using (Image offscreenImage = new Bitmap(w, h))
             {
@@ -129,7 +129,7 @@ namespace SolviZa.Theme
                         DTMControlPaint.DrawBorder(offscreenGraphics, textBoxBoundsInternal);
                     }
                 }
-                e.Graphics.DrawImage(offscreenImage, base.TextControl.Location.X  - DTMControlPaint.borderWidth - 5, 0);
+                e.Graphics.DrawImage(offscreenImage, base.TextControl.Location.X  - DTMControlPaint.borderWidth - _leftPadding, 0);
             }
         }
 
