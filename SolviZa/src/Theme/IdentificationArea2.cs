@@ -33,7 +33,7 @@ namespace SolviZa.Theme
 			float scaleFactor = Constants.ScaleFactor();
 
 			// The child labels belong to the base control and are looked up by name, so each is
-			// checked before use. The lookups at 47 and 64 assume "_deviceNameLabel" and
+			// checked before use. The later lookups assume "_deviceNameLabel" and
 			// "_devicePictureBox" exist.
 			if (Controls.ContainsKey("_deviceNameLabel"))
 			{

@@ -40,7 +40,7 @@ namespace SolviZa.Theme
 				{
 					_buttonControl.Image = _imageSource;
 					// The button is fixed to the bitmap size, so setting ButtonBitmap to null
-					// throws here or at 224.
+					// throws here.
 					_buttonControl.Size = _imageSource.Size;
 
 					_buttonControl.MaximumSize = _buttonControl.Size;

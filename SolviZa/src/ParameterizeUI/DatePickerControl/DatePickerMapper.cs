@@ -42,7 +42,7 @@ namespace SolviZa.ParameterizeUI.DatePickerControl
 				viewModel.LabelLines = layoutInfo.OverwriteLabelLines.LabelLines;
 			}
 
-			// The layout validator is only the initial one; device data at 484 may replace it.
+			// The layout validator is only the initial one; device data (MapControlData) may replace it.
 			viewModel.Validator = this.CreateValidator(layoutInfo.Validator); 
 
 			return viewModel;
