@@ -34,43 +34,43 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
         /// </summary>
         public override OfflineTestParametersViewModel CreateViewModel(OfflineTestParametersInfo layoutInfo)
         {
-            OfflineTestParametersViewModel viewModel1 = new OfflineTestParametersViewModel(TextResources);
-            string dword = ";";
-            MapLayoutAttributes(viewModel1, layoutInfo);
+            OfflineTestParametersViewModel viewModel = new OfflineTestParametersViewModel(TextResources);
+            string delimiter = ";";
+            MapLayoutAttributes(viewModel, layoutInfo);
 
             // Each test type gets its own slot, indexed by its enum value. Names are split on ";"
             // keeping empty entries, so "a;;b" gives three names and stays aligned position by
             // position with the default values. Executed values and key figures start null and are
             // filled in later from control data.
-            viewModel1.TestData[(int)SharedEnums.OfflineTestType.Multipoint] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.Multipoint,
-                                                                                                          ParamNames = layoutInfo.MultipointParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
+            viewModel.TestData[(int)SharedEnums.OfflineTestType.Multipoint] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.Multipoint,
+                                                                                                          ParamNames = layoutInfo.MultipointParams.Split(new string[] { delimiter }, StringSplitOptions.None).ToList<string>(),
                                                                                                           DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.MultipointDefaults,
                                                                                                                                                                  ";"),
                                                                                                           ExecutedValues = null,
                                                                                                           KeyFigureNames = null,
                                                                                                           KeyFigureValues = null};
-            viewModel1.TestData[(int)SharedEnums.OfflineTestType.ValveDeadband] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.ValveDeadband,
-                                                                                                        ParamNames = layoutInfo.DeadbandParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
+            viewModel.TestData[(int)SharedEnums.OfflineTestType.ValveDeadband] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.ValveDeadband,
+                                                                                                        ParamNames = layoutInfo.DeadbandParams.Split(new string[] { delimiter }, StringSplitOptions.None).ToList<string>(),
                                                                                                         DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.DeadbandDefaults,
                                                                                                                                                                ";"),
                                                                                                         ExecutedValues = null,
                                                                                                         KeyFigureNames = null,
                                                                                                         KeyFigureValues = null};
-            viewModel1.TestData[(int)SharedEnums.OfflineTestType.ValveSignature] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.ValveSignature,
-                                                                                                         ParamNames = layoutInfo.SignatureParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
+            viewModel.TestData[(int)SharedEnums.OfflineTestType.ValveSignature] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.ValveSignature,
+                                                                                                         ParamNames = layoutInfo.SignatureParams.Split(new string[] { delimiter }, StringSplitOptions.None).ToList<string>(),
                                                                                                          DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.SignatureDefaults,
                                                                                                                                                                 ";"),
                                                                                                          ExecutedValues = null,
                                                                                                          KeyFigureNames = null,
                                                                                                          KeyFigureValues = null};
-            viewModel1.TestData[(int)SharedEnums.OfflineTestType.PartialStroke] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.PartialStroke,
-                                                                                                   ParamNames = layoutInfo.PstParams.Split(new string[] { dword }, StringSplitOptions.None).ToList<string>(),
+            viewModel.TestData[(int)SharedEnums.OfflineTestType.PartialStroke] = new OfflineTestConfiguration { TestType = (int)SharedEnums.OfflineTestType.PartialStroke,
+                                                                                                   ParamNames = layoutInfo.PstParams.Split(new string[] { delimiter }, StringSplitOptions.None).ToList<string>(),
                                                                                                    DefaultValues = Conversion.DelimitedStringToDoubleList(layoutInfo.PstDefaults,
                                                                                                                                                           ";"),
                                                                                                    ExecutedValues = null,
                                                                                                    KeyFigureNames = null,
                                                                                                    KeyFigureValues = null};
-            return viewModel1;
+            return viewModel;
         }
 
         /// <summary>

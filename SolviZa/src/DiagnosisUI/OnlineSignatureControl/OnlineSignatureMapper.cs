@@ -20,9 +20,9 @@ namespace SolviZa.DiagnosisUI.OnlineSignatureControl
         {
             // The view model is created empty. Only the layout attributes are mapped here, and the
             // control data comes later through MapControlData.
-            OnlineSignatureViewModel historicalViewModel = new OnlineSignatureViewModel();
-            MapLayoutAttributes(historicalViewModel, layoutInfo);
-            return historicalViewModel;
+            OnlineSignatureViewModel viewModel = new OnlineSignatureViewModel();
+            MapLayoutAttributes(viewModel, layoutInfo);
+            return viewModel;
         }
 
         /// <summary>

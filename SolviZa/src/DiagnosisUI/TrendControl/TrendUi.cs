@@ -39,13 +39,13 @@ namespace SolviZa.DiagnosisUI.TrendControl
             // graph chart updates
             //
             _bottomMargin = 50;
-            var caX = _graphChart.ChartAreas[0];
+            var chartArea = _graphChart.ChartAreas[0];
             // NaN lets the chart pick the X minimum automatically.
-            caX.AxisX.Minimum = double.NaN;
-            caX.AxisX.MajorGrid.Enabled = false;
-            caX.AxisX.MajorTickMark.Enabled = true;
+            chartArea.AxisX.Minimum = double.NaN;
+            chartArea.AxisX.MajorGrid.Enabled = false;
+            chartArea.AxisX.MajorTickMark.Enabled = true;
 
-            caX.AxisY.MajorTickMark.Interval = 5.0;
+            chartArea.AxisY.MajorTickMark.Interval = 5.0;
 
             //
             // limit line annotations
@@ -89,7 +89,7 @@ namespace SolviZa.DiagnosisUI.TrendControl
             highLimitStripLine.IntervalOffset = 0.0;
             highLimitStripLine.StripWidth = 100.0;
             highLimitStripLine.BackColor = Color.FromArgb(64, Color.LightGreen);
-            caX.AxisY.StripLines.Add(highLimitStripLine);
+            chartArea.AxisY.StripLines.Add(highLimitStripLine);
             
             // Strip 1 starts at the high limit and gets its width in UpdateProperty; it must
             // remain second.
@@ -97,7 +97,7 @@ namespace SolviZa.DiagnosisUI.TrendControl
             highOutlierStripLine.IntervalOffset = 100.0;
             highOutlierStripLine.StripWidth = 0.0;
             highOutlierStripLine.BackColor = Color.FromArgb(64, Color.LightYellow);
-            caX.AxisY.StripLines.Add(highOutlierStripLine);
+            chartArea.AxisY.StripLines.Add(highOutlierStripLine);
             #endregion
 
             //

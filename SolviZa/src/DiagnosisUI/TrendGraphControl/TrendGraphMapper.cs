@@ -59,8 +59,8 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
 
                 if (controlDataInfo.XAttributes != null)
                 {
-                    bool graphDataListenerRequest = false;
-                    bool graphStateListenerRequest = false;
+                    bool hasNewGraphData = false;
+                    bool stateParseFailed = false;
                     foreach (System.Xml.XmlAttribute attribute in controlDataInfo.XAttributes)
                     {
                         if (attribute.Name.Equals("trend-resolution"))
@@ -89,17 +89,17 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
                             // later message carrying only one of them can still trigger a redraw
                             // using the earlier values.
                             controlViewModel.Min = attribute.Value;
-                            graphDataListenerRequest = true;
+                            hasNewGraphData = true;
                         }
                         else if (attribute.Name.Equals("trend-max"))
                         {
                             controlViewModel.Max = attribute.Value;
-                            graphDataListenerRequest = true;
+                            hasNewGraphData = true;
                         }
                         else if (attribute.Name.Equals("trend-avg"))
                         {
                             controlViewModel.Avg = attribute.Value;
-                            graphDataListenerRequest = true;
+                            hasNewGraphData = true;
                         }
                         else if (attribute.Name.Equals("trend-imagepath"))
                         {
@@ -119,7 +119,7 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
                                 // Only FormatException is handled. A bad time marks the state as
                                 // incomplete and suppresses the redraw, leaving the previous time
                                 // in place.
-                                graphStateListenerRequest = true;
+                                stateParseFailed = true;
                             }
                         }
                         else if (attribute.Name.Equals("latest-time-device"))
@@ -131,7 +131,7 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
                             }
                             catch (FormatException)
                             {
-                                graphStateListenerRequest = true;
+                                stateParseFailed = true;
                             }
                         }
                         else if (attribute.Name.Equals("trend-isrunning"))
@@ -144,13 +144,13 @@ namespace SolviZa.DiagnosisUI.TrendGraphControl
                             }
                             catch (FormatException)
                             {
-                                graphStateListenerRequest = true;
+                                stateParseFailed = true;
                             }
                         }
                     }
                     // A redraw needs new graph data in this message, well-formed state, all three
                     // series non-empty, and a positive resolution.
-                    if (graphDataListenerRequest && !graphStateListenerRequest && !string.IsNullOrEmpty(controlViewModel.Min) && !string.IsNullOrEmpty(controlViewModel.Max) && !string.IsNullOrEmpty(controlViewModel.Avg) && controlViewModel.Resolution > 0)
+                    if (hasNewGraphData && !stateParseFailed && !string.IsNullOrEmpty(controlViewModel.Min) && !string.IsNullOrEmpty(controlViewModel.Max) && !string.IsNullOrEmpty(controlViewModel.Avg) && controlViewModel.Resolution > 0)
                     {
                         controlViewModel.TriggerApplyGraph();
                     }

@@ -18,12 +18,12 @@ namespace SolviZa.ObserveUI.EventPanel
             if(eventtime==0)
                 return "--";
 
-            DateTime firsteventtime = DateTime.Now;
+            DateTime eventTimeStamp = DateTime.Now;
             TimeSpan timepassed = TimeSpan.FromSeconds(totaloperationtime - eventtime);
-            firsteventtime = firsteventtime.Subtract(timepassed);
+            eventTimeStamp = eventTimeStamp.Subtract(timepassed);
 
             // Uses the current culture's date and time format.
-            return firsteventtime.ToString();
+            return eventTimeStamp.ToString();
         }
 
         /// <summary>

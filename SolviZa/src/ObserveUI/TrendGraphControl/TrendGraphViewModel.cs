@@ -222,13 +222,13 @@ namespace SolviZa.ObserveUI.TrendGraphControl
     {
         private double _x; 
         private double _y; 
-        private int _res;
+        private int _resolution;
 
         public TrendPoint(double x, double y, int res)
         {
             _x = x;
             _y = y;
-            _res = res;
+            _resolution = res;
         }
 
         /// <summary>
@@ -254,8 +254,8 @@ namespace SolviZa.ObserveUI.TrendGraphControl
 
          public int Resolution
         {
-            get { return _res; }
-            set { _res = value; }
+            get { return _resolution; }
+            set { _resolution = value; }
         }
     }
 }
