@@ -83,27 +83,27 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
         public bool Equals(OfflineTestConfiguration other)
         {
             // True when exactly one side is null; such a pair is never equal.
-            var nullCheck = other.ExecutedValues == null && ExecutedValues != null ||
+            var exactlyOneIsNull = other.ExecutedValues == null && ExecutedValues != null ||
                             other.ExecutedValues != null && ExecutedValues == null;
 
             var bothAreNull = other.ExecutedValues == null && ExecutedValues == null;
 
-            bool areExecutedValuesEqual = other.TestType.Equals(TestType) &&
-                                   (bothAreNull || !nullCheck && other.ExecutedValues.SequenceEqual(ExecutedValues));
+            bool isEqual = other.TestType.Equals(TestType) &&
+                                   (bothAreNull || !exactlyOneIsNull && other.ExecutedValues.SequenceEqual(ExecutedValues));
 
-            if (areExecutedValuesEqual)
+            if (isEqual)
             {
                 // The key figures are checked only once the executed values have already matched.
-                nullCheck = other.KeyFigureValues == null && KeyFigureValues != null ||
+                exactlyOneIsNull = other.KeyFigureValues == null && KeyFigureValues != null ||
                             other.KeyFigureValues != null && KeyFigureValues == null;
 
                 bothAreNull = other.KeyFigureValues == null && KeyFigureValues == null;
 
-                areExecutedValuesEqual = other.TestType.Equals(TestType) &&
-                                      (bothAreNull || !nullCheck && other.KeyFigureValues.SequenceEqual(KeyFigureValues));
+                isEqual = other.TestType.Equals(TestType) &&
+                                      (bothAreNull || !exactlyOneIsNull && other.KeyFigureValues.SequenceEqual(KeyFigureValues));
             }
 
-            return areExecutedValuesEqual;
+            return isEqual;
         }
         #endregion
     }

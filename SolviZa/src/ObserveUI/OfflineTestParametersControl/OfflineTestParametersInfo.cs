@@ -55,28 +55,28 @@ namespace SolviZa.ObserveUI.OfflineTestParametersControl
 
         public bool Equals(OfflineTestConfiguration other)
         {
-            // b is true when exactly one side has a null list; such a pair never compares equal.
-            bool b = (other.ExecutedValues == null && ExecutedValues != null) || (other.ExecutedValues != null && ExecutedValues == null);
-            // c is true when both sides have a null list, which counts as equal without a sequence
+            // True when exactly one side has a null list; such a pair never compares equal.
+            bool exactlyOneIsNull = (other.ExecutedValues == null && ExecutedValues != null) || (other.ExecutedValues != null && ExecutedValues == null);
+            // True when both sides have a null list, which counts as equal without a sequence
             // check.
-            bool c = (other.ExecutedValues == null && ExecutedValues == null);
+            bool bothAreNull = (other.ExecutedValues == null && ExecutedValues == null);
 
             // Executed values must match element by element and in order. For example, [1, 2] and
             // [2, 1] are not equal.
-            bool eval = (other.TestType.Equals(this.TestType) && (c || (!b && other.ExecutedValues.SequenceEqual(ExecutedValues))));
+            bool isEqual = (other.TestType.Equals(this.TestType) && (bothAreNull || (!exactlyOneIsNull && other.ExecutedValues.SequenceEqual(ExecutedValues))));
 
             // Key figures are only checked once the type and executed values already match.
-            if (eval)
+            if (isEqual)
             {
-                b = (other.KeyFigureValues == null && KeyFigureValues != null) || (other.KeyFigureValues != null && KeyFigureValues == null);
-                c = (other.KeyFigureValues == null && KeyFigureValues == null);
+                exactlyOneIsNull = (other.KeyFigureValues == null && KeyFigureValues != null) || (other.KeyFigureValues != null && KeyFigureValues == null);
+                bothAreNull = (other.KeyFigureValues == null && KeyFigureValues == null);
 
                 // Parameter names, default values, file values, file name and unit are left out of
                 // equality. Two configurations with different defaults but the same type, executed
                 // values and key figure values are equal.
-                eval = (other.TestType.Equals(this.TestType) && (c || (!b && other.KeyFigureValues.SequenceEqual(KeyFigureValues))));
+                isEqual = (other.TestType.Equals(this.TestType) && (bothAreNull || (!exactlyOneIsNull && other.KeyFigureValues.SequenceEqual(KeyFigureValues))));
             }
-            return eval;
+            return isEqual;
         }
     }
 
