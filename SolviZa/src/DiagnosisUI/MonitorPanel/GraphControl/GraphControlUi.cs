@@ -206,7 +206,7 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
             _monitorChart.Series.Clear();
             _legendCommon.CustomItems.Clear();
 
-            foreach (var curValue in _viewModel.Curves)
+            foreach (var curve in _viewModel.Curves)
             {
                 int count = _monitorChart.Series.Count;
                 Series newSeries = new Series();
@@ -255,7 +255,7 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
                 LegendCell cell1 = new LegendCell();
                 cell1.Alignment = System.Drawing.ContentAlignment.MiddleLeft;
                 cell1.Name = "Cell" + (count * 5 + 1);
-                cell1.Text = curValue.Label;
+                cell1.Text = curve.Label;
                 cell1.Font = new System.Drawing.Font("Arial", 10);
 
                 LegendCell cell2 = new LegendCell();
@@ -285,11 +285,11 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
                 //Set a tag here for the series for searching StripLines
                 _legendCommon.CustomItems[count].Tag = _monitorChart.Series[count];
                 //gets and sets units
-                UpdateUnit(count, curValue.Unit);
+                UpdateUnit(count, curve.Unit);
 
                 // Visibility is applied after the item exists, because EnableSeries reads both the
                 // series and the item at this index.
-                EnableSeries(count, curValue.Show);
+                EnableSeries(count, curve.Show);
             }
         }
 
@@ -361,23 +361,23 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
                 for (int i = 0; i < _viewModel.Curves.Count && i < _monitorChart.Series.Count; i++)
                 {
                     //Get the current curve and its legend, and series
-                    var curV = _viewModel.Curves[i];
-                    var curvLegend = _monitorChart.Legends["legendCommon"].CustomItems[i];
-                    var newSeries = _monitorChart.Series[i];
+                    var curve = _viewModel.Curves[i];
+                    var legendItem = _monitorChart.Legends["legendCommon"].CustomItems[i];
+                    var series = _monitorChart.Series[i];
                     string strValue = "";
                     // The point is always added, even when PointValue is NaN, so every series
                     // stays aligned on the same timestamps.
-                    newSeries.Points.AddXY(timeStamp.ToOADate(), curV.PointValue);
+                    series.Points.AddXY(timeStamp.ToOADate(), curve.PointValue);
                     // A NaN value leaves the latest-value cell blank instead of printing "NaN".
-                    if (!Double.IsNaN(curV.PointValue))
+                    if (!Double.IsNaN(curve.PointValue))
                     {
                         // N2 gives two decimals with the user's group and decimal separators. For
                         // example, 1234.5 shows as "1,234.50" under en-US.
-                        strValue = curV.PointValue.ToString("N2", CultureInfo.CurrentCulture);
+                        strValue = curve.PointValue.ToString("N2", CultureInfo.CurrentCulture);
                     }
-                    if (curvLegend != null)
+                    if (legendItem != null)
                     {
-                        curvLegend.Cells[3].Text = strValue;//latest value
+                        legendItem.Cells[3].Text = strValue;//latest value
                     }
 
                     //reset value to NaN after it's been drawn.
@@ -385,11 +385,11 @@ namespace SolviZa.DiagnosisUI.MonitorPanel.GraphControl
 
                     // At the limit, the oldest 1080 points are dropped in one batch rather than
                     // one per draw.
-                    if (newSeries.Points.Count >= _viewModel.MaxPointCount)
+                    if (series.Points.Count >= _viewModel.MaxPointCount)
                     {
                         for (int deleteOneNthPoint = 0; deleteOneNthPoint < 1080; ++deleteOneNthPoint)
                         {
-                            newSeries.Points.RemoveAt(0);
+                            series.Points.RemoveAt(0);
                         }
                     }
 
