@@ -7,14 +7,13 @@ using Xunit;
 namespace Positioner.Tests
 {
     // The three device UIs as the stand-in DTM host opens them (stubs/DtmHost, layouts and data in its Data folder):
-    // opening (J-P1, J-D1, J-T1) and the jobs they share (J-C1, J-C2, J-C3, J-C5, J-C12).
+    // opening and the jobs they share.
     public class DeviceUiStartTests
     {
         private static string[] Texts(IEnumerable<Control> controls) => controls.Select(c => c.Text).OrderBy(t => t).ToArray();
 
         private static string[] RootViewIds(HostedUi ui) => ui.ViewModel.Navigation.RootElements.Select(e => e.ApplicationViewId).ToArray();
 
-        // J-P1
         [Fact]
         public void ParameterizeOpensWithTreeAreasAndFirstView()
         {
@@ -33,7 +32,6 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D1
         [Fact]
         public void DiagnosisOpensWithTreeAreasAndFirstView()
         {
@@ -51,7 +49,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-T1. The functional test UI keeps its navigation area hidden (TestView's designer); its tree still holds the view.
+        // The functional test UI keeps its navigation area hidden (TestView's designer); its tree still holds the view.
         [Fact]
         public void FunctionalTestOpensWithItsViewAndAreas()
         {
@@ -69,7 +67,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C1 with G1: the DTM goes online (GoingOnline, Online) and offline (GoingOffline, then an offline state).
+        // The DTM goes online (GoingOnline, Online) and offline (GoingOffline, then an offline state).
         // The Diagnosis layout has online-only views but no offline-only one.
         [Theory]
         [InlineData("Parameterize", "2", "100")]
@@ -96,7 +94,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C2: the DTM's UpdateUI(100) is shown and not sent back.
+        // The DTM's UpdateUI(100) is shown and not sent back.
         [Fact]
         public void NewValuesFromTheDtmAreShown()
         {
@@ -109,7 +107,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C3: UpdateUI(102) reloads layout and data and shows the view again.
+        // UpdateUI(102) reloads layout and data and shows the view again.
         [Theory]
         [InlineData("Parameterize", "Parameters", "3")]
         [InlineData("Diagnosis", "Trend", "31")]
@@ -128,7 +126,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C5: a wizard's step views are not nodes of their own, so no node locks the tree.
+        // A wizard's step views are not nodes of their own, so no node locks the tree.
         [Theory]
         [InlineData("Parameterize", "Parameters", "3", "ParameterizeViewActivated")]
         [InlineData("Diagnosis", "Trend", "31", "DiagnosisViewActivated")]
@@ -155,7 +153,6 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C12
         [Theory]
         [InlineData("Parameterize")]
         [InlineData("Diagnosis")]

@@ -14,8 +14,8 @@ using static Positioner.Tests.HostedUi;
 
 namespace Positioner.Tests
 {
-    // The graph jobs of the Diagnosis UI as the stand-in host starts it: J-D2 monitor, J-D4 trend graph, J-D5
-    // deviation trend, J-D6 histogram, signatures and generic graphs. The user's gestures are mouse events raised
+    // The graph jobs of the Diagnosis UI as the stand-in host starts it: monitor, trend graph, deviation
+    // trend, histogram, signatures and generic graphs. The user's gestures are mouse events raised
     // on the Chart controls; what is drawn is read back from the series and annotations the chart holds, or from
     // the PNG files it saves.
     public class DiagnosisGraphTests : IDisposable
@@ -120,7 +120,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D2: the Monitor button (an in-view action button, online) starts monitoring; each "draw" then adds
+        // The Monitor button (an in-view action button, online) starts monitoring; each "draw" then adds
         // one point per curve, at one time stamp, with the value the DTM sent for that curve.
         [Fact]
         public void MonitorButtonStartsMonitoringAndEachDrawAddsOnePointPerCurve()
@@ -147,7 +147,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D2: a click on a curve's legend item hides or shows the curve and tells the DTM its show attribute.
+        // A click on a curve's legend item hides or shows the curve and tells the DTM its show attribute.
         [Fact]
         public void ClickingALegendItemTogglesItsCurveAndTellsTheDtm()
         {
@@ -171,7 +171,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D2: a sample without a value for a curve adds an empty point (a gap) to that curve and blanks its
+        // A sample without a value for a curve adds an empty point (a gap) to that curve and blanks its
         // latest value in the legend; the other curve gets its point and value as usual.
         [Fact]
         public void MonitorSampleWithoutAValueLeavesAGapInThatCurve()
@@ -191,7 +191,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D4: the trend graph draws the DTM's minimum, maximum and average series, one point per resolution
+        // The trend graph draws the DTM's minimum, maximum and average series, one point per resolution
         // step up to trend-xmax, and its high and low limit lines at their values.
         [Fact]
         public void TrendGraphDrawsMinimumMaximumAndAverageWithTheirLimits()
@@ -213,7 +213,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D4: dragging a time range over the plot asks the DTM for that range in device hours; zoom out asks
+        // Dragging a time range over the plot asks the DTM for that range in device hours; zoom out asks
         // for the next coarser view at the current resolution.
         [Fact]
         public void SelectingATimeRangeAndZoomingOutAskTheDtm()
@@ -236,7 +236,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D4: a click (no range) and a range that starts before device hour 1 ask the DTM for nothing.
+        // A click (no range) and a range that starts before device hour 1 ask the DTM for nothing.
         [Fact]
         public void TrendSelectionsWithoutARangeOrBeforeTheFirstHourAreNotSent()
         {
@@ -251,7 +251,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D4: a limit line dragged to a new height is sent to the DTM under the limit's tag; the DTM's answer
+        // A limit line dragged to a new height is sent to the DTM under the limit's tag; the DTM's answer
         // leaves the line there.
         [Fact]
         public void DraggingATrendLimitSendsItUnderItsTag()
@@ -272,7 +272,7 @@ namespace Positioner.Tests
             }
         }
 
-        // G9 (J-D4): a trend graph with only a window limit shows it as a line above and below zero; dragging
+        // A trend graph with only a window limit shows it as a line above and below zero; dragging
         // either line sends its size under the window limit's tag (not under an empty tag).
         [Fact]
         public void DraggingAWindowLimitSendsItUnderTheWindowTag()
@@ -297,7 +297,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D4: trend-imagepath saves the trend graph as a PNG: the average line, the minimum and maximum lines
+        // A trend-imagepath value saves the trend graph as a PNG: the average line, the minimum and maximum lines
         // and the limit lines are in the picture.
         [Fact]
         public void TrendImagePathSavesTheTrendGraphAsPng()
@@ -315,7 +315,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D5: the deviation trend shows the years, months, days and hours series as columns, with the reference
+        // The deviation trend shows the years, months, days and hours series as columns, with the reference
         // and the high limit lines at their values.
         [Fact]
         public void DeviationTrendShowsItsColumnsReferenceAndHighLimit()
@@ -334,7 +334,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D5 with G9: the dragged high limit goes to the DTM under the highLimit tag that the trend reads it by.
+        // The dragged high limit goes to the DTM under the highLimit tag that the trend reads it by.
         [Fact]
         public void DraggingTheDeviationLimitSendsItUnderTheTagItIsReadBy()
         {
@@ -354,7 +354,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D5: a high limit the DTM sends as disabled stays where it is when dragged, and nothing is sent.
+        // A high limit the DTM sends as disabled stays where it is when dragged, and nothing is sent.
         [Fact]
         public void DisabledDeviationLimitCannotBeDragged()
         {
@@ -373,7 +373,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D6: each graph view draws one series per series tag the DTM routes to it, with the DTM's values.
+        // Each graph view draws one series per series tag the DTM routes to it, with the DTM's values.
         [Theory]
         [InlineData("Histogram", "histogram", "histMonths;histYears")]
         [InlineData("Counters", "counters", "counterValues")]
@@ -395,7 +395,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D6: a graph takes more series than it has line colours.
+        // A graph takes more series than it has line colours.
         [Fact]
         public void GraphTakesAFifthSeries()
         {
@@ -409,7 +409,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D6: dragging a rectangle over the plot zooms into it; zoom out shows the whole graph again.
+        // Dragging a rectangle over the plot zooms into it; zoom out shows the whole graph again.
         [Fact]
         public void DraggingARectangleZoomsAGraphAndZoomOutShowsItWhole()
         {
@@ -434,7 +434,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D6: "SaveImage" from the DTM writes the graph as a PNG named by imageFileName in imagePath.
+        // "SaveImage" from the DTM writes the graph as a PNG named by imageFileName in imagePath.
         [Fact]
         public void SaveImageWritesTheGraphAsPng()
         {

@@ -12,8 +12,8 @@ using static Positioner.Tests.HostedUi;
 
 namespace Positioner.Tests
 {
-    // The Diagnosis UI as the stand-in DTM host opens it: the items of its tab (J-C6 to J-C10), the event log (J-D3),
-    // the offline test wizard (J-D7) and the offline test results (J-D8).
+    // The Diagnosis UI as the stand-in DTM host opens it: the items of its tab, the event log,
+    // the offline test wizard and the offline test results.
     public class DiagnosisTests
     {
         // The grid of a shown control, or of the shown view when the tag is null (the event panel).
@@ -46,7 +46,6 @@ namespace Positioner.Tests
             return ((XmlElement)dataSet.SelectSingleNode("/ViewData/ControlData[@tag='" + tag + "']")).GetAttribute("value");
         }
 
-        // J-C6
         [Fact]
         public void ChangedValueIsSentAsSetValue()
         {
@@ -61,7 +60,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C7: an in-view action button sends its action id.
+        // An in-view action button sends its action id.
         [Fact]
         public void ActionButtonSendsItsAction()
         {
@@ -75,7 +74,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C8: Refresh sends RefreshDiagnosisView for a view marked refresh="true" (8), and the refresh actions of the
+        // Refresh sends RefreshDiagnosisView for a view marked refresh="true" (8), and the refresh actions of the
         // views that have them: events (2) and event history (502) ReadEvents, valve signature (72) ReadPremiumOnlineSignature.
         [Theory]
         [InlineData("Performance", "8", "RefreshDiagnosisView", "8")]
@@ -95,7 +94,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C8: Refresh is enabled only while connected and only on a view that has something to refresh.
+        // Refresh is enabled only while connected and only on a view that has something to refresh.
         [Fact]
         public void RefreshIsEnabledOnlyOnlineOnRefreshableViews()
         {
@@ -114,7 +113,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C9: Apply sends the view id under the tab's Apply key; a view marked disableApply="true" (events) turns it off.
+        // Apply sends the view id under the tab's Apply key; a view marked disableApply="true" (events) turns it off.
         [Fact]
         public void ApplySendsTheViewIdExceptWhereDisabled()
         {
@@ -133,7 +132,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C10: Close asks the DTM to close the UI (CloseRequest); the host then closes the window, which releases it.
+        // Close asks the DTM to close the UI (CloseRequest); the host then closes the window, which releases it.
         [Fact]
         public void CloseRequestsTheDtmToCloseTheUi()
         {
@@ -145,7 +144,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D3: one row per event of the `events` value ("<total time>#<key>;<class>;<time>#..."): class icon with its
+        // One row per event of the `events` value ("<total time>#<key>;<class>;<time>#..."): class icon with its
         // NAMUR class as tooltip, estimated date (update time minus the time since the event; "--" for time 0), text
         // and operation time in hours. The event history view (502, id above 500) hides the class column.
         [Fact]
@@ -175,7 +174,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D3: More sends ReadMoreEvents; the longer value the DTM then sends adds the older events below the shown
+        // More sends ReadMoreEvents; the longer value the DTM then sends adds the older events below the shown
         // ones, and More goes off when fewer than eight were added.
         [Fact]
         public void MoreReadsOlderEventsAndAddsThem()
@@ -200,7 +199,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D3: with private dialogs enabled the grid's context menu copies the rows (tab-separated, the class as its
+        // With private dialogs enabled the grid's context menu copies the rows (tab-separated, the class as its
         // NAMUR text) to the clipboard, and Ctrl+C the selected cells; without them the grid has no context menu.
         [Fact]
         public void CopyToClipboardOnlyWithPrivateDialogs()
@@ -234,7 +233,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D7: the test wizard (views 41, 42, 43). The template fills the parameter grid, which sends its values; Next
+        // The test wizard (views 41, 42, 43). The template fills the parameter grid, which sends its values; Next
         // runs the test (OfflineTest), whose progress and end the DTM reports; Finish reads the results (ReadOfflineTest)
         // and shows them (view 5).
         [Fact]
@@ -278,7 +277,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D7 with G8: choosing a template reaches the grid (selectedTemplate): "Read template" reads
+        // Choosing a template reaches the grid (selectedTemplate): "Read template" reads
         // <folder><Key>TestTemplate.txt of the test type, and a new test type reads its own; browsing is offered.
         [Fact]
         public void TemplateAndTestTypeChooseTheGridValues()
@@ -316,7 +315,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D7: each grid edit is validated; a value that is not a number, or a multipoint test longer than 600 s
+        // Each grid edit is validated; a value that is not a number, or a multipoint test longer than 600 s
         // (start time + steps x step time; a step is added with the header's add part), marks the cell and turns Next
         // off without sending the values.
         [Fact]
@@ -356,7 +355,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-D8: the results view (5) shows the executed parameters and the key figures of each step, read only, and the
+        // The results view (5) shows the executed parameters and the key figures of each step, read only, and the
         // offline test graph from its x/y attributes (series name by text key); Run again (testReExecute) opens the test
         // wizard again.
         [Fact]

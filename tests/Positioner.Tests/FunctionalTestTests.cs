@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Positioner.Tests
 {
-    // The functional test UI (TestView) as the stand-in DTM host opens it: its test buttons (J-T2), its two logs
-    // (J-T3) and its Close button.
+    // The functional test UI (TestView) as the stand-in DTM host opens it: its test buttons, its two logs
+    // and its Close button.
     public class FunctionalTestTests
     {
         private static readonly string NL = Environment.NewLine;
@@ -19,7 +19,7 @@ namespace Positioner.Tests
         // The name the results log gives an action id: the one of the project's DtmActionId.
         private static string ActionName(int id) => Enum.ToObject(typeof(SolviZa.FunctionalTestUI.TestView).Assembly.GetType("SharedEnums.DtmActionId"), id).ToString();
 
-        // J-T2 and J-T3: a test action button sends its action (Download first sets the HART tag), the data set read
+        // A test action button sends its action (Download first sets the HART tag), the data set read
         // back after it goes to the UI-update log, and the DTM's Started and Succeeded notifications to the results log.
         [Theory]
         [InlineData("testUpload", 2, new[] { "Action=2" })]
@@ -40,7 +40,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-T2 and J-T3: Set value sends the typed tag and value; the DTM's UpdateUI(100) answer is added to the log.
+        // Set value sends the typed tag and value; the DTM's UpdateUI(100) answer is added to the log.
         [Fact]
         public void SetValueSendsTheTypedTagAndValueAndLogsTheAnswer()
         {
@@ -59,7 +59,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-T2: Apply sends ApplyChanges for all views and logs the data set read back; no action is reported.
+        // Apply sends ApplyChanges for all views and logs the data set read back; no action is reported.
         [Fact]
         public void ApplySendsApplyChangesAndLogsTheDataSet()
         {
@@ -74,7 +74,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-T3 as the DTM pushes: progress details are written inline, other events as a line of their own; every
+        // What the DTM pushes: progress details are written inline, other events as a line of their own; every
         // UpdateUI(100) is added to the UI-update log.
         [Fact]
         public void LogsCollectWhatTheDtmPushes()
@@ -93,7 +93,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-T2: a button whose tag TestView does not know sends nothing and is written to the UI's log file.
+        // A button whose tag TestView does not know sends nothing and is written to the UI's log file.
         [Fact]
         public void UnknownTagIsLoggedAndSendsNothing()
         {

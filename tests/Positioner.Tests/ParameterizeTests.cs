@@ -16,9 +16,8 @@ using ThemeConstants = SolviZa.Theme.Constants;
 namespace Positioner.Tests
 {
     // The jobs of the Parameterize UI (SolviZa.ParameterizeDtmUi) as the stand-in DTM host opens it (layout
-    // Data/LayoutDescriptionParameterize.xml): editing (J-C6), in-view actions (J-C7), Refresh, Apply, OK, Cancel
-    // and Help (J-C8 to J-C11), notifications (J-C4), the commissioning wizard (J-P2) and the special controls
-    // (J-P3 to J-P8).
+    // Data/LayoutDescriptionParameterize.xml): editing, in-view actions, Refresh, Apply, OK, Cancel
+    // and Help, notifications, the commissioning wizard and the special controls.
     public class ParameterizeTests
     {
         private const int WmChar = 0x0102;
@@ -74,7 +73,7 @@ namespace Positioner.Tests
         private static readonly int Failed = ThemeConstants.DTMStepFailedColor.ToArgb();
         private static readonly int NotDone = ThemeConstants.DTMStepInactiveColor.ToArgb();
 
-        // J-C6: each kind of parameter control sends its value as the DTM reads it.
+        // Each kind of parameter control sends its value as the DTM reads it.
         [Fact]
         public void EditedValuesAreSentConverted()
         {
@@ -103,7 +102,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C6: the validator's error is shown (state icon, parameter state) and the value stays in the UI.
+        // The validator's error is shown (state icon, parameter state) and the value stays in the UI.
         [Fact]
         public void OutOfRangeValueShowsTheValidatorErrorAndIsNotSent()
         {
@@ -125,7 +124,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C7: the reload shows the DTM's data again, so a value the DTM never got is replaced.
+        // The reload shows the DTM's data again, so a value the DTM never got is replaced.
         [Fact]
         public void ActionButtonSendsItsActionAndReloadsTheDataSet()
         {
@@ -142,7 +141,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C7: actionId 7 (DownloadViewParameters) downloads the current view and reloads nothing.
+        // An actionId of 7 (DownloadViewParameters) downloads the current view and reloads nothing.
         [Fact]
         public void DownloadViewButtonSendsTheCurrentView()
         {
@@ -158,7 +157,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C8: Refresh is offered online on a view the layout marks refresh="true", and asks the DTM to refresh it.
+        // Refresh is offered online on a view the layout marks refresh="true", and asks the DTM to refresh it.
         [Fact]
         public void RefreshAsksTheDtmToRefreshTheView()
         {
@@ -178,7 +177,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C9: Apply applies the current view and reloads the DTM's data; a disableApply="true" view has no Apply.
+        // Apply applies the current view and reloads the DTM's data; a disableApply="true" view has no Apply.
         [Fact]
         public void ApplySendsTheViewAndReloadsTheDataSet()
         {
@@ -197,7 +196,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C10: OK asks to close the tab, Cancel to cancel it and then cancels the changes; the DTM agrees and the
+        // OK asks to close the tab, Cancel to cancel it and then cancels the changes; the DTM agrees and the
         // host closes the window (which releases the UI: view "0").
         [Theory]
         [InlineData("OK", new[] { "RequestCloseParameterizeTab" })]
@@ -215,7 +214,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C11: Help asks for the help of the shown view (its helpContextId) with private dialogs enabled by the
+        // Help asks for the help of the shown view (its helpContextId) with private dialogs enabled by the
         // DTMInfo; the handler hands it to Help.ShowHelp (the host's viewer; an empty stub on Mono, so the call itself
         // leaves no trace here: the test sees the request the handler gets and that it completes).
         [Fact]
@@ -234,7 +233,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-C4 (position info) and J-P5: the strip shows each reading in its columns; a Failed action with details
+        // Position info: the strip shows each reading in its columns; a Failed action with details
         // shows the error icon until that action reports again.
         [Fact]
         public void PositionStripShowsReadingsAndFailedActions()
@@ -260,7 +259,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P2 (with G16, the wizard's texts): the wizard takes over the action area; Next downloads view 41, then calibrates; the
+        // The wizard takes over the action area; Next downloads view 41, then calibrates; the
         // step control shows the steps done; Finish returns to the view before the wizard with the usual buttons.
         [Fact]
         public void CommissioningWizardWalksToFinish()
@@ -290,7 +289,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P2: Back goes one step back and sends nothing; Cancel while an action runs cancels it and leaves the wizard
+        // Back goes one step back and sends nothing; Cancel while an action runs cancels it and leaves the wizard
         // for the view before it.
         [Fact]
         public void WizardBackAndCancel()
@@ -318,7 +317,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P2 and J-C4 (wizard): progress of the running calibration fills taskProgressWiz; its failure, or that of
+        // Progress of the running calibration fills taskProgressWiz; its failure, or that of
         // the first step, jumps to the last step, marked failed, where Finish starts the wizard again.
         [Fact]
         public void WizardShowsProgressAndFailureOfTheRunningStep()
@@ -358,7 +357,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P3: a lamp is lit for "true"; a value that is no boolean turns it off.
+        // A lamp is lit for "true"; a value that is no boolean turns it off.
         [Fact]
         public void StatusLampsFollowTheirBits()
         {
@@ -376,7 +375,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P4: read performance data; the details of the worst bar show first, a click shows another bar's.
+        // Read performance data; the details of the worst bar show first, a click shows another bar's.
         [Fact]
         public void PerformanceOverviewShowsTheDetailsOfTheClickedBar()
         {
@@ -399,7 +398,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P6: a grid edit sends the curve (a point is kept between its neighbours); so does dragging a point of
+        // A grid edit sends the curve (a point is kept between its neighbours); so does dragging a point of
         // the graph. A disabled curve cannot be edited.
         [Fact]
         public void CharacterizationCurveEditedInGridOrGraphIsSent()
@@ -446,7 +445,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P7: the picked date goes to the DTM in device hours, counted from the device time the DTM synchronised last.
+        // The picked date goes to the DTM in device hours, counted from the device time the DTM synchronised last.
         [Fact]
         public void PickedDateIsSentInDeviceHours()
         {
@@ -468,7 +467,7 @@ namespace Positioner.Tests
             }
         }
 
-        // J-P8: the timestamp shows the DTM's value as it is; the progress shows 0-100 % and hides for a negative one.
+        // The timestamp shows the DTM's value as it is; the progress shows 0-100 % and hides for a negative one.
         [Fact]
         public void TimestampAndProgressShowTheDtmValues()
         {
