@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using DtmHost;
 using SydaRio.DtmManager.DtmUi.WinFormsControls;
 using Xunit;
 
@@ -118,7 +119,7 @@ namespace Positioner.Tests
                 ui.ClickNode(node);
                 var before = ui.ViewModel.ApplicationArea;
 
-                ui.Dtm.UpdateUi(102, null);
+                ui.Dtm.UpdateUi(StandInDtm.ReasonLayout, null);
                 ui.Pump();
                 Assert.NotSame(before, ui.ViewModel.ApplicationArea);
                 Assert.Equal(viewId, ui.CurrentViewId);

@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml.Linq;
+using DtmHost;
 using Xunit;
 using static Positioner.Tests.HostedUi;
 
@@ -47,7 +48,7 @@ namespace Positioner.Tests
         // Sends one monitor sample as the DTM does: the curve values, then "draw" for the graph.
         private static void Sample(HostedUi ui, string position, string setpoint)
         {
-            ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"curvePosition\" value=\"" + position + "\"/>" +
+            ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"curvePosition\" value=\"" + position + "\"/>" +
                 "<ControlData tag=\"curveSetpoint\" value=\"" + setpoint + "\"/><ControlData tag=\"monitorGraph\" value=\"draw\"/></ViewData>");
             ui.Pump();
         }
@@ -306,7 +307,7 @@ namespace Positioner.Tests
             {
                 ui.ClickNode("Trend");
                 string file = Path.Combine(_folder, "trend.png");
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"trendTravel\" value=\"\" trend-imagepath=\"" + file + "\"/></ViewData>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"trendTravel\" value=\"\" trend-imagepath=\"" + file + "\"/></ViewData>");
                 ui.Pump();
 
                 Assert.True(PixelsOf(file, Color.Blue) > 100);
@@ -361,7 +362,7 @@ namespace Positioner.Tests
             using (HostedUi ui = HostedUi.Open("Diagnosis"))
             {
                 ui.ClickNode("Deviation trend");
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"deviationHigh\" value=\"5\" enabled=\"false\"><DestinationControl tag=\"deviationTrend\"/></ControlData></ViewData>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"deviationHigh\" value=\"5\" enabled=\"false\"><DestinationControl tag=\"deviationTrend\"/></ControlData></ViewData>");
                 ui.Pump();
                 Chart chart = ChartOf(ui, "deviationTrend");
                 Annotation high = chart.Annotations["highLimit"];
@@ -402,7 +403,7 @@ namespace Positioner.Tests
             using (HostedUi ui = HostedUi.OpenOnline("Diagnosis"))
             {
                 ui.ClickNode("Online signature");
-                ui.Dtm.UpdateUi(100, "<ViewData>" + string.Concat(Enumerable.Range(3, 3).Select(i => "<ControlData tag=\"sig" + i +
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData>" + string.Concat(Enumerable.Range(3, 3).Select(i => "<ControlData tag=\"sig" + i +
                     "\" value=\"1;2\" xValues=\"0;100\"><DestinationControl tag=\"onlineSignature\"/></ControlData>")) + "</ViewData>");
                 ui.Pump();
                 Assert.Equal(5, ChartOf(ui, "onlineSignature").Series.Count);
@@ -441,7 +442,7 @@ namespace Positioner.Tests
             using (HostedUi ui = HostedUi.Open("Diagnosis"))
             {
                 ui.ClickNode("Counters");
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"counters\" value=\"SaveImage\" imagePath=\"" + _folder + "\" imageFileName=\"counters.png\"/></ViewData>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"counters\" value=\"SaveImage\" imagePath=\"" + _folder + "\" imageFileName=\"counters.png\"/></ViewData>");
                 ui.Pump();
 
                 string file = Path.Combine(_folder, "counters.png");

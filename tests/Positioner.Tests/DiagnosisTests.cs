@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml;
+using DtmHost;
 using Xunit;
 using static Positioner.Tests.HostedUi;
 
@@ -226,7 +227,7 @@ namespace Positioner.Tests
 
             using (HostedUi ui = HostedUi.Open("Diagnosis"))
             {
-                ui.Dtm.UpdateUi(1, ui.Dtm.GetDTMInfo().Replace("isPrivateDialogEnabled=\"true\"", "isPrivateDialogEnabled=\"false\""));
+                ui.Dtm.UpdateUi(StandInDtm.ReasonDtmInfo, ui.Dtm.GetDTMInfo().Replace("isPrivateDialogEnabled=\"true\"", "isPrivateDialogEnabled=\"false\""));
                 ui.Pump();
                 ui.ClickNode("Event history");
                 Assert.Null(Grid(ui, null).ContextMenuStrip);
@@ -260,11 +261,11 @@ namespace Positioner.Tests
                 Assert.Equal(Item("Action", "20"), ui.SentSince(before).Single(i => i.Key == "Action"));
                 Assert.False(ui.ActionButton("Next").Enabled);
 
-                ui.Dtm.UpdateUi(101, "<NotificationInfo dtmActionId=\"20\" dtmActionEvent=\"4\" details=\"40\"/>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonNotification, "<NotificationInfo dtmActionId=\"20\" dtmActionEvent=\"4\" details=\"40\"/>");
                 ui.Pump();
                 Assert.Equal("42", ui.CurrentViewId);
                 Assert.Contains("40 %", ui.FindAll<Label>(ui.Shown("taskProgressWiz")).Select(l => l.Text));
-                ui.Dtm.UpdateUi(101, "<NotificationInfo dtmActionId=\"20\" dtmActionEvent=\"2\" details=\"\"/>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonNotification, "<NotificationInfo dtmActionId=\"20\" dtmActionEvent=\"2\" details=\"\"/>");
                 ui.Pump();
                 Assert.Equal("43", ui.CurrentViewId);
                 Assert.False(ui.ActionButton("Next").Enabled);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using DtmHost;
 using Xunit;
 
 namespace Positioner.Tests
@@ -81,10 +82,10 @@ namespace Positioner.Tests
         {
             using (HostedUi ui = HostedUi.Open("FunctionalTest"))
             {
-                ui.Dtm.UpdateUi(101, "<NotificationInfo dtmActionId=\"3\" dtmActionEvent=\"4\" details=\"50%\"/>");
-                ui.Dtm.UpdateUi(101, "<NotificationInfo dtmActionId=\"3\" dtmActionEvent=\"3\" details=\"valve stuck\"/>");
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"testTag\" value=\"x\"/></ViewData>");
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"testValue\" value=\"y\"/></ViewData>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonNotification, "<NotificationInfo dtmActionId=\"3\" dtmActionEvent=\"4\" details=\"50%\"/>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonNotification, "<NotificationInfo dtmActionId=\"3\" dtmActionEvent=\"3\" details=\"valve stuck\"/>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"testTag\" value=\"x\"/></ViewData>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"testValue\" value=\"y\"/></ViewData>");
                 ui.Pump();
 
                 Assert.Equal("50% Calibrate - Failed - valve stuck" + NL, ui.TextOf("testResults"));

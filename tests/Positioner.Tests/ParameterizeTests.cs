@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
+using DtmHost;
 using SolviZa.ParameterizeUI.PerformanceControl;
 using SydaRio.DtmManager.DtmUi.ViewModel;
 using SydaRio.DtmManager.DtmUi.WinFormsControls;
@@ -28,7 +29,7 @@ namespace Positioner.Tests
 
         private static void Notify(HostedUi ui, int actionId, int actionEvent, string details)
         {
-            ui.Dtm.UpdateUi(101, string.Format(CultureInfo.InvariantCulture,
+            ui.Dtm.UpdateUi(StandInDtm.ReasonNotification, string.Format(CultureInfo.InvariantCulture,
                 "<NotificationInfo dtmActionId=\"{0}\" dtmActionEvent=\"{1}\" details=\"{2}\"/>", actionId, actionEvent, details));
             ui.Pump();
         }
@@ -248,7 +249,7 @@ namespace Positioner.Tests
 
                 ui.Dtm.SetValue("info0Pos", "43.456");
                 ui.Dtm.SetValue("info2Setp", "n/a");
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"infoSupply\" label=\"Supply\" value=\"5.5\" unit=\"bar\"><DestinationControl tag=\"positionInfo\"/></ControlData></ViewData>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"infoSupply\" label=\"Supply\" value=\"5.5\" unit=\"bar\"><DestinationControl tag=\"positionInfo\"/></ControlData></ViewData>");
                 ui.Pump();
                 Assert.Equal(new[] { "Position", "43.46", "%", "Setpoint", "--", "%", "Supply", "5.50", "bar" }, RowTexts(strip));
 
@@ -437,7 +438,7 @@ namespace Positioner.Tests
                 Assert.InRange(dragged, 21, 22);
 
                 // A curve the DTM disables stays so when the characterization changes back to the user curve.
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"characterizationCurve\" enabled=\"false\" value=\"" + sent.Value + "\"/></ViewData>");
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"characterizationCurve\" enabled=\"false\" value=\"" + sent.Value + "\"/></ViewData>");
                 ui.Dtm.SetValue("characterizationType", "1");
                 ui.Dtm.SetValue("characterizationType", "0");
                 ui.Pump();
@@ -460,7 +461,7 @@ namespace Positioner.Tests
                 Assert.Equal(new[] { Item("SetValue::installDate", "1232") }, ui.SentSince(before));
 
                 // A new synchronisation, a day later on both clocks, keeps the date.
-                ui.Dtm.UpdateUi(100, "<ViewData><ControlData tag=\"deviceTime\" value=\"5024\" OleDateTime=\"45659.5\">" +
+                ui.Dtm.UpdateUi(StandInDtm.ReasonViewData, "<ViewData><ControlData tag=\"deviceTime\" value=\"5024\" OleDateTime=\"45659.5\">" +
                     "<DestinationControl tag=\"installDate\"/></ControlData></ViewData>");
                 ui.Pump();
                 Assert.Equal(new DateTime(2024, 7, 28), picker.Value.Date);
