@@ -344,10 +344,10 @@ namespace DTMPrint
                 double startX = 5;// first positon 5%
                 foreach (var column in xColumnsFloat)
                 {
-                    float newColum = column + 2.5f; // shows average position
+                    float midPosition = column + 2.5f; // shows average position
                     // float.ToString uses the current culture, so the decimal separator in these
                     // labels depends on the machine settings.
-                    chartArea.AxisX.CustomLabels.Add(startX, startX + 5, newColum.ToString());
+                    chartArea.AxisX.CustomLabels.Add(startX, startX + 5, midPosition.ToString());
                     startX = startX + 5;
                 }
             }
@@ -817,17 +817,15 @@ namespace DTMPrint
 
         private void ApplyGraph(Chart chart, string name, string semicolonvalues, int timeDev, double timeCal, int resolution, int xminimum)
         {
-            // timeCal is an OLE Automation date, counted in days, so t is the reference time that
-            // every x value in hours is offset from.
-            var t = DateTime.FromOADate(timeCal);
+            // timeCal is an OLE Automation date, counted in days, so referenceTime is the time
+            // that every x value in hours is offset from.
+            var referenceTime = DateTime.FromOADate(timeCal);
             if (!string.IsNullOrEmpty(semicolonvalues))
             {
-                var res = resolution;
-
                 // Split values
                 string[] values = semicolonvalues.Split(';');
                 TrendCollection result = new TrendCollection();
-                AppendValuesToDataPointCollection(name, ref result, values, res, xminimum);
+                AppendValuesToDataPointCollection(name, ref result, values, resolution, xminimum);
 
                 chart.Series[name].Points.Clear();
 
@@ -836,9 +834,9 @@ namespace DTMPrint
                     // The axis minimum was set from xmin in ClearGraphs. When the first point lies
                     // earlier, the minimum is widened so that point is not clipped. The maximum is
                     // never widened, so points after xmax fall outside the plot.
-                    if (t.AddHours(result[0].XValue - timeDev).ToOADate() < chart.ChartAreas["ChartArea1"].AxisX.Minimum)
+                    if (referenceTime.AddHours(result[0].XValue - timeDev).ToOADate() < chart.ChartAreas["ChartArea1"].AxisX.Minimum)
                     {
-                        chart.ChartAreas["ChartArea1"].AxisX.Minimum = t.AddHours(result[0].XValue - timeDev).ToOADate();
+                        chart.ChartAreas["ChartArea1"].AxisX.Minimum = referenceTime.AddHours(result[0].XValue - timeDev).ToOADate();
                     }
 
                     foreach (var point in result)
@@ -846,7 +844,7 @@ namespace DTMPrint
                         // Each x value is a count of hours offset by timeDev from the OLE
                         // Automation date timeCal. For example, x 10 with timeDev 24 plots 14
                         // hours before timeCal.
-                        chart.Series[name].Points.AddXY(t.AddHours(point.XValue - timeDev), point.YValue);
+                        chart.Series[name].Points.AddXY(referenceTime.AddHours(point.XValue - timeDev), point.YValue);
                     }
                 }
             }
@@ -887,15 +885,15 @@ namespace DTMPrint
 
         private void ClearGraphs(Chart chart, int xmin, int xmax, string title, int timeDev, double timeCal, string unit)
         {
-            var t = DateTime.FromOADate(timeCal);
+            var referenceTime = DateTime.FromOADate(timeCal);
             chart.Series["Average"].Points.Clear();
             chart.Series["Minimum"].Points.Clear();
             chart.Series["Maximum"].Points.Clear();
             chart.ChartAreas["ChartArea1"].CursorX.SelectionStart = double.NaN;
             chart.ChartAreas["ChartArea1"].CursorX.SelectionEnd = double.NaN;
 
-            chart.ChartAreas["ChartArea1"].AxisX.Minimum = t.AddHours(xmin - timeDev).ToOADate();
-            chart.ChartAreas["ChartArea1"].AxisX.Maximum = t.AddHours(xmax - timeDev).ToOADate();
+            chart.ChartAreas["ChartArea1"].AxisX.Minimum = referenceTime.AddHours(xmin - timeDev).ToOADate();
+            chart.ChartAreas["ChartArea1"].AxisX.Maximum = referenceTime.AddHours(xmax - timeDev).ToOADate();
             // OA dates count days, so the max minus min difference is the span in days. The label
             // interval below is in hours because AxisX.IntervalType was set to Hours.
             double numDays = Math.Round(chart.ChartAreas["ChartArea1"].AxisX.Maximum - chart.ChartAreas["ChartArea1"].AxisX.Minimum);
@@ -961,16 +959,15 @@ namespace DTMPrint
             var list = new List<float>();
 
             if (floatString != null)
-                foreach (var inp in floatString.Split(delimiter[0]))
+                foreach (var piece in floatString.Split(delimiter[0]))
                 {
                     // Blank pieces are skipped, so "1;;2;" yields two values. Any other unparsable
                     // piece makes float.Parse throw, which aborts the whole chart.
-                    if (inp.Trim().Length > 0)
+                    if (piece.Trim().Length > 0)
                     {
                         // NumberStyles.Any with the invariant format means "," is a thousands
                         // separator, not a decimal point. "1,5" parses to 15, not 1.5.
-                        var temp = float.Parse(inp, NumberStyles.Any, FloatFormatProvider);
-                        list.Add(temp);
+                        list.Add(float.Parse(piece, NumberStyles.Any, FloatFormatProvider));
                     }
                 }
 
