@@ -37,14 +37,10 @@ namespace VallaZa {
         private const string ExecutionModeKey = "ExecutionMode";
         private const string LanguageKey = "Language";
         private const string DataFolderKey = "DataPath";
-        /// <summary>
-        /// These four constants are appSettings key names. They are separate from the lowercase
-        /// interval control fields of the same spelling.
-        /// </summary>
-        private const string MonitorInterval = "MonitorInterval";
-        private const string PositionInfoInterval = "PositionInfoInterval";
-        private const string DeviceStatusInterval = "DeviceStatusInterval";
-        private const string PerformanceInterval = "PerformanceInterval";
+        private const string MonitorIntervalKey = "MonitorInterval";
+        private const string PositionInfoIntervalKey = "PositionInfoInterval";
+        private const string DeviceStatusIntervalKey = "DeviceStatusInterval";
+        private const string PerformanceIntervalKey = "PerformanceInterval";
         private const string DtmVendorKey = "DtmVendor";
 
         public MainForm() {
@@ -57,7 +53,7 @@ namespace VallaZa {
 
             // Needs AssemblyCompanyAttribute on this assembly. The result of GetCustomAttribute is
             // cast and dereferenced without a null check.
-            string _companyName = ((AssemblyCompanyAttribute)AssemblyCompanyAttribute.GetCustomAttribute(
+            string companyName = ((AssemblyCompanyAttribute)AssemblyCompanyAttribute.GetCustomAttribute(
                 Assembly.GetExecutingAssembly(), typeof(AssemblyCompanyAttribute), inherit: false)).Company;
 
             // With CommonApplicationData at C:\ProgramData this gives
@@ -65,7 +61,7 @@ namespace VallaZa {
             // DTM\Config\TelnovoDTMProject.dll.config. The file is shared with the driver, not
             // owned by this tool.
             string configFilePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) +
-                                     "\\" + _companyName + "\\Telnovo NDX Valve Manager DTM\\Config\\TelnovoDTMProject.dll.config";
+                                     "\\" + companyName + "\\Telnovo NDX Valve Manager DTM\\Config\\TelnovoDTMProject.dll.config";
 
             if (File.Exists(configFilePath)) {
                 // Read config file settings
@@ -216,10 +212,10 @@ namespace VallaZa {
             this.Controls.Add(this.buttonCancel);
 
             // Configure form and controls
-            string configPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Images");
+            string imagesFolder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Images");
             // Replaces the icon that the designer loaded from resources.
-            this.Icon = Icon.ExtractAssociatedIcon(Path.Combine(configPath, "CompanyIconNoName.ico"));
-            this.pictureBoxDevice.Image = Image.FromFile(Path.Combine(configPath, "Device.png"));
+            this.Icon = Icon.ExtractAssociatedIcon(Path.Combine(imagesFolder, "CompanyIconNoName.ico"));
+            this.pictureBoxDevice.Image = Image.FromFile(Path.Combine(imagesFolder, "Device.png"));
 
             this.labelTitle.Font = new Font("Maven Pro Light", 16, FontStyle.Regular);
             this.labelTitle.ForeColor = Constants.BrandColorLightBlue;
@@ -241,11 +237,11 @@ namespace VallaZa {
             cancelButton.Size = buttonCancel.Size;
             cancelButton.Click += btnCancel_Click;
 
-            var logButton = buttonDataFolder.Controls["_button"] as Button;
-            logButton.Text = "Change...";
-            logButton.Font = new Font("Arial", 8, FontStyle.Regular);
-            logButton.Size = buttonDataFolder.Size;
-            logButton.Click += btnDataFolder_Click;
+            var dataFolderButton = buttonDataFolder.Controls["_button"] as Button;
+            dataFolderButton.Text = "Change...";
+            dataFolderButton.Font = new Font("Arial", 8, FontStyle.Regular);
+            dataFolderButton.Size = buttonDataFolder.Size;
+            dataFolderButton.Click += btnDataFolder_Click;
 
             buttonExpand.Image = Resources.Expand;
             buttonExpand.FlatAppearance.BorderSize = 0;
@@ -291,10 +287,10 @@ namespace VallaZa {
             ndx.loggingId = _config.AppSettings.Settings[LogLevelKey].Value;
             ndx.modeId = _config.AppSettings.Settings[ExecutionModeKey].Value;
             ndx.dataFolderPath = _config.AppSettings.Settings[DataFolderKey].Value;
-            ndx.monitorInterval = _config.AppSettings.Settings[MonitorInterval].Value;
-            ndx.positionInfoInterval = _config.AppSettings.Settings[PositionInfoInterval].Value;
-            ndx.deviceStatusInterval = _config.AppSettings.Settings[DeviceStatusInterval].Value;
-            ndx.performanceInterval = _config.AppSettings.Settings[PerformanceInterval].Value;
+            ndx.monitorInterval = _config.AppSettings.Settings[MonitorIntervalKey].Value;
+            ndx.positionInfoInterval = _config.AppSettings.Settings[PositionInfoIntervalKey].Value;
+            ndx.deviceStatusInterval = _config.AppSettings.Settings[DeviceStatusIntervalKey].Value;
+            ndx.performanceInterval = _config.AppSettings.Settings[PerformanceIntervalKey].Value;
             ndx.dtmVendor = _config.AppSettings.Settings[DtmVendorKey].Value;
             return ndx;
         }
@@ -317,16 +313,16 @@ namespace VallaZa {
                 _config.AppSettings.Settings[DataFolderKey].Value = settings.dataFolderPath;
 
             if (!string.IsNullOrEmpty(settings.monitorInterval))
-                _config.AppSettings.Settings[MonitorInterval].Value = settings.monitorInterval;
+                _config.AppSettings.Settings[MonitorIntervalKey].Value = settings.monitorInterval;
 
             if (!string.IsNullOrEmpty(settings.positionInfoInterval))
-                _config.AppSettings.Settings[PositionInfoInterval].Value = settings.positionInfoInterval;
+                _config.AppSettings.Settings[PositionInfoIntervalKey].Value = settings.positionInfoInterval;
 
             if (!string.IsNullOrEmpty(settings.deviceStatusInterval))
-                _config.AppSettings.Settings[DeviceStatusInterval].Value = settings.deviceStatusInterval;
+                _config.AppSettings.Settings[DeviceStatusIntervalKey].Value = settings.deviceStatusInterval;
 
             if (!string.IsNullOrEmpty(settings.performanceInterval))
-                _config.AppSettings.Settings[PerformanceInterval].Value = settings.performanceInterval;
+                _config.AppSettings.Settings[PerformanceIntervalKey].Value = settings.performanceInterval;
 
             if (!string.IsNullOrEmpty(settings.dtmVendor))
                 _config.AppSettings.Settings[DtmVendorKey].Value = settings.dtmVendor;
