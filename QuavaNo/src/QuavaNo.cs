@@ -22,7 +22,7 @@ namespace QuavaNo
     {
         public string LoadBinary(string jsonfile, string board)
         {
-            byte[] m_bindata = null;
+            byte[] firmwareImage = null;
             FwItem itemdata = null;
             string result = "";
 
@@ -36,8 +36,8 @@ namespace QuavaNo
                 var root = (FwItem)serializer.ReadObject(ms);
 
                 ms.Position = 0;
-                var serializer2 = new DataContractJsonSerializer(typeof(FwItem[]));
-                var root2 = (FwItem[])serializer2.ReadObject(ms);
+                var collectionSerializer = new DataContractJsonSerializer(typeof(FwItem[]));
+                var collection = (FwItem[])collectionSerializer.ReadObject(ms);
                 
                     if (root.info == "NDX Firmware")
                     {
@@ -46,7 +46,7 @@ namespace QuavaNo
                     }
                     else if (root.info == "NDX Firmware Collection")
                     {
-                        foreach (FwItem fwItem in root2)
+                        foreach (FwItem fwItem in collection)
                         {
                             if (fwItem.board == board)
                             {
@@ -73,7 +73,7 @@ namespace QuavaNo
 
             BZip2InputStream b2Stream = new BZip2InputStream(new MemoryStream(Convert.FromBase64String(itemdata.application_image)));
             
-            MemoryStream ms2 = new MemoryStream();
+            MemoryStream unpacked = new MemoryStream();
 
 
             int read;
@@ -86,7 +86,7 @@ namespace QuavaNo
                 if (read != -1)
                 {
 
-                    ms2.WriteByte((byte)read);
+                    unpacked.WriteByte((byte)read);
                 }
             }
             while (read != -1);
@@ -95,11 +95,11 @@ namespace QuavaNo
 
 
 
-            m_bindata = ms2.ToArray();
+            firmwareImage = unpacked.ToArray();
 
             MemoryStream fw = new MemoryStream();
             
-            fw.Write(m_bindata, 0, m_bindata.Length);
+            fw.Write(firmwareImage, 0, firmwareImage.Length);
 
             byte[] board_Converted = "board".Select(c => (byte)c).ToArray();
             fw.Write(board_Converted, 0, board_Converted.Length);
@@ -133,7 +133,7 @@ namespace QuavaNo
 
                 using (BinaryWriter writer = new BinaryWriter(fs))
                 {
-                    fs.Write(m_bindata, 0, m_bindata.Length);
+                    fs.Write(firmwareImage, 0, firmwareImage.Length);
 
                 }
             }
@@ -144,9 +144,9 @@ namespace QuavaNo
 
             if (itemdata.create_parameters != null)
             {
-                foreach (FwParameter parameters in itemdata.create_parameters)
+                foreach (FwParameter parameter in itemdata.create_parameters)
                 {
-                    result = result + ";" + parameters.id.ToString() + ";" + parameters.value;
+                    result = result + ";" + parameter.id.ToString() + ";" + parameter.value;
                 }
             }
 
