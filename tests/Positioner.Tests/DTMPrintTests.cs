@@ -88,9 +88,9 @@ namespace Positioner.Tests
         // The axes: the row of the X axis, the column of the Y axis and the last column of the X axis.
         private static double[] Axes(Bitmap image)
         {
-            var x = Lines(image, Axis).Last();
-            var right = Enumerable.Range(0, image.Width).Last(px => Share(image.GetPixel(px, (int)x[2]), Axis) > 0.3);
-            return new[] { x[0], Lines(image, Axis, true).First()[0], right };
+            var xAxis = Lines(image, Axis).Last();
+            var right = Enumerable.Range(0, image.Width).Last(px => Share(image.GetPixel(px, (int)xAxis[2]), Axis) > 0.3);
+            return new[] { xAxis[0], Lines(image, Axis, true).First()[0], right };
         }
 
         // The columns in the colour, left first (the colour's legend swatch last); stray text pixels stay out.
