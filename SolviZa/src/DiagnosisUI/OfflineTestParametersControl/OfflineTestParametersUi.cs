@@ -545,18 +545,18 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
         /// <returns> Total test duration in s.</returns>
         private float CalculateMultipointTestDuration()
         {
-            float halfTestTime = 0;
+            float baseDuration = 0;
             float stepTime = 0;
             // Column count minus two is the number of steps when the add column is present, e.g. 5
             // columns give 3 steps.
-            float durationMultiplier = parameterGrid.Columns.Count - 2;
+            float stepCount = parameterGrid.Columns.Count - 2;
 
             // Row 0 holds the fixed part and row 1 the step duration, both read from the first
             // value column; unparsable text counts as 0.
-            float.TryParse(parameterGrid[MultipointTestStepDurationColIndex, 0].Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out halfTestTime);
+            float.TryParse(parameterGrid[MultipointTestStepDurationColIndex, 0].Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out baseDuration);
             float.TryParse(parameterGrid[MultipointTestStepDurationColIndex, MultipointTestStepDurationRowIndex].Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stepTime);
 
-            return durationMultiplier * stepTime + halfTestTime;
+            return stepCount * stepTime + baseDuration;
         }
 
         private void ValidateAllValues()
@@ -670,9 +670,9 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
         private void parameterGrid_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
             // Paint Add / Remove buttons on column header of the grid since these would not be rendered properly as default
-            bool check = parameterGrid.Columns.Contains(_addColumn);
+            bool hasAddColumn = parameterGrid.Columns.Contains(_addColumn);
             // Header cells have a negative row index; only the add column header is drawn by hand.
-            bool isColHeader = e.RowIndex < 0 && check && e.ColumnIndex == parameterGrid.Columns[_addColumn].Index;
+            bool isColHeader = e.RowIndex < 0 && hasAddColumn && e.ColumnIndex == parameterGrid.Columns[_addColumn].Index;
             
             if (isColHeader)
             {

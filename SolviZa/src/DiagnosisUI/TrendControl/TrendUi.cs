@@ -85,11 +85,11 @@ namespace SolviZa.DiagnosisUI.TrendControl
             //
             // strip lines
             //
-            var highLimitStripLine = new StripLine();
-            highLimitStripLine.IntervalOffset = 0.0;
-            highLimitStripLine.StripWidth = 100.0;
-            highLimitStripLine.BackColor = Color.FromArgb(64, Color.LightGreen);
-            chartArea.AxisY.StripLines.Add(highLimitStripLine);
+            var normalZoneStripLine = new StripLine();
+            normalZoneStripLine.IntervalOffset = 0.0;
+            normalZoneStripLine.StripWidth = 100.0;
+            normalZoneStripLine.BackColor = Color.FromArgb(64, Color.LightGreen);
+            chartArea.AxisY.StripLines.Add(normalZoneStripLine);
             
             // Strip 1 starts at the high limit and gets its width in UpdateProperty; it must
             // remain second.

@@ -61,7 +61,7 @@ namespace SolviZa.ObserveUI.GenericGraphControl
         internal static void InitZoom(this ChartArea c)
         {
             // 100 is used for red, green and blue alike, giving a mid grey cursor line.
-            uint value = 100;
+            int gray = 100;
 
             // Zoom property
             c.AxisX.ScaleView.Zoomable = true;
@@ -76,7 +76,7 @@ namespace SolviZa.ObserveUI.GenericGraphControl
             c.CursorX.IsUserSelectionEnabled = true;
             c.CursorX.LineWidth = 1;
             c.CursorX.LineDashStyle = ChartDashStyle.Dash;
-            c.CursorX.LineColor = Color.FromArgb(255, (int)value, (int)value, (int)value);
+            c.CursorX.LineColor = Color.FromArgb(255, gray, gray, gray);
             c.CursorX.SelectionColor = Color.LightBlue;
             // The selection snaps to 0.1 on X and to 0.001 on Y, so Y zoom can be much finer than
             // X.
@@ -94,7 +94,7 @@ namespace SolviZa.ObserveUI.GenericGraphControl
             c.CursorY.IsUserSelectionEnabled = true;
             c.CursorY.LineWidth = 1;
             c.CursorY.LineDashStyle = ChartDashStyle.Dash;
-            c.CursorY.LineColor = Color.FromArgb(255, (int)value, (int)value, (int)value);
+            c.CursorY.LineColor = Color.FromArgb(255, gray, gray, gray);
             c.CursorY.SelectionColor = Color.LightBlue;
             c.CursorY.Interval = 0.001;
 

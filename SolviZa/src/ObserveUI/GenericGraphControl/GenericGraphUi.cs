@@ -89,8 +89,8 @@ namespace SolviZa.ObserveUI.GenericGraphControl
 
             _zoomInButton = new ImageButtonControl();
 
-            ChartArea chartAreaAllPulses = new ChartArea();
-            Legend legendAllPulses = new Legend();
+            ChartArea chartArea = new ChartArea();
+            Legend legend = new Legend();
             Title GenericGraphTitle = new Title();
             _graphChart = new Chart();
             ((System.ComponentModel.ISupportInitialize)(_graphChart)).BeginInit();
@@ -127,18 +127,18 @@ namespace SolviZa.ObserveUI.GenericGraphControl
             // InitZoom and InitializeGrid are called before and after the area is added to the
             // chart; the area is then set to not start either axis at zero unless a subclass
             // overrides ScaleChart.
-            chartAreaAllPulses.InitZoom();
+            chartArea.InitZoom();
 
             // add chart
-            chartAreaAllPulses.Name = _chartAreaName;
-            _graphChart.ChartAreas.Add(chartAreaAllPulses);
+            chartArea.Name = _chartAreaName;
+            _graphChart.ChartAreas.Add(chartArea);
             // add legend
-            legendAllPulses.Name = "legendCommon";
-            legendAllPulses.LegendStyle = LegendStyle.Table;
-            legendAllPulses.TableStyle = LegendTableStyle.Auto;
-            legendAllPulses.Alignment = System.Drawing.StringAlignment.Center;
-            legendAllPulses.Docking = Docking.Bottom;
-            _graphChart.Legends.Add(legendAllPulses);
+            legend.Name = "legendCommon";
+            legend.LegendStyle = LegendStyle.Table;
+            legend.TableStyle = LegendTableStyle.Auto;
+            legend.Alignment = System.Drawing.StringAlignment.Center;
+            legend.Docking = Docking.Bottom;
+            _graphChart.Legends.Add(legend);
             this._graphChart.Location = new System.Drawing.Point(0, 0);
             this._graphChart.Name = "GenericGraphChart";
             this._graphChart.Dock = DockStyle.Fill;
@@ -158,10 +158,9 @@ namespace SolviZa.ObserveUI.GenericGraphControl
             this.Text = "GenericGraphUi";
             ((System.ComponentModel.ISupportInitialize)(_graphChart)).EndInit();
             this.ResumeLayout(false);
-            ChartArea addedGraphChartArea = chartAreaAllPulses;
-            addedGraphChartArea.InitializeGrid();
+            chartArea.InitializeGrid();
 
-            this.ScaleChart(addedGraphChartArea);
+            this.ScaleChart(chartArea);
         }
 
         private void _graphChart_FormatNumber(object sender, System.Windows.Forms.DataVisualization.Charting.FormatNumberEventArgs e)

@@ -31,7 +31,7 @@ namespace SolviZa.ObserveUI.TrendControl
         {
             // Annotations and strip lines are added in a fixed order; UpdateProperty later reaches
             // the strips by index 0 and 1 and the annotations by name.
-            HorizontalLineAnnotation maxYAnnotation = new HorizontalLineAnnotation();
+            HorizontalLineAnnotation highLimitAnnotation = new HorizontalLineAnnotation();
             HorizontalLineAnnotation refAnnotation = new HorizontalLineAnnotation();
             CalloutAnnotation limitValue = new CalloutAnnotation();
 
@@ -73,18 +73,18 @@ namespace SolviZa.ObserveUI.TrendControl
             _graphChart.AnnotationPositionChanged += new EventHandler(_graphChart_AnnotationPositionChanged);
             _graphChart.AnnotationPositionChanging += new EventHandler<AnnotationPositionChangingEventArgs>(_graphChart_AnnotationPositionChanging);
 
-            // maxYAnnotation
-            maxYAnnotation.AllowAnchorMoving = true;
-            maxYAnnotation.AllowMoving = true;
+            // highLimitAnnotation
+            highLimitAnnotation.AllowAnchorMoving = true;
+            highLimitAnnotation.AllowMoving = true;
             // Initial position; UpdateProperty replaces it with HighLimit.
-            maxYAnnotation.AnchorY = 10;
-            maxYAnnotation.ClipToChartArea = "chartAreaCommon";
-            maxYAnnotation.IsInfinitive = true;
-            maxYAnnotation.LineColor = Color.Gold;
-            maxYAnnotation.Name = "highLimit";
-            maxYAnnotation.YAxisName = "chartAreaCommon\\rY";
-            maxYAnnotation.LineWidth = 1;
-            _graphChart.Annotations.Add(maxYAnnotation);
+            highLimitAnnotation.AnchorY = 10;
+            highLimitAnnotation.ClipToChartArea = "chartAreaCommon";
+            highLimitAnnotation.IsInfinitive = true;
+            highLimitAnnotation.LineColor = Color.Gold;
+            highLimitAnnotation.Name = "highLimit";
+            highLimitAnnotation.YAxisName = "chartAreaCommon\\rY";
+            highLimitAnnotation.LineWidth = 1;
+            _graphChart.Annotations.Add(highLimitAnnotation);
 
             // normalZone
             normalZone.IntervalOffset = 0;
