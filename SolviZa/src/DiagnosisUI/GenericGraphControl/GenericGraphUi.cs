@@ -90,7 +90,7 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
                 Alignment = ContentAlignment.TopLeft
             };
             // Index 0 is the title that UpdateProperty writes the label into.
-            _graphChart.Titles.Insert(0, title);
+            _graphChart.Titles.Insert(Constants.ChartTitle, title);
 
             ChartArea chartArea = new ChartArea();
             chartArea.Name = _chartAreaName;
@@ -301,7 +301,7 @@ namespace SolviZa.DiagnosisUI.GenericGraphControl
         protected virtual void UpdateProperty(string propertyName)
         {
             bool all = string.IsNullOrEmpty(propertyName);
-            if (all || propertyName == "Label") _graphChart.Titles[0].Text = _viewModel.Label;
+            if (all || propertyName == "Label") _graphChart.Titles[Constants.ChartTitle].Text = _viewModel.Label;
             if (all || propertyName == "Width") Width = _viewModel.Width;
             if (all || propertyName == "Height") Height = _viewModel.Height;
             if (_viewModel.XLabel != null)

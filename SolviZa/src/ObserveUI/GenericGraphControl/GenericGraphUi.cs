@@ -122,7 +122,7 @@ namespace SolviZa.ObserveUI.GenericGraphControl
 
             GenericGraphTitle.Text = "GenericGraph title";
             GenericGraphTitle.Alignment = ContentAlignment.TopLeft;
-            _graphChart.Titles.Insert(0, GenericGraphTitle);
+            _graphChart.Titles.Insert(Constants.ChartTitle, GenericGraphTitle);
 
             // InitZoom and InitializeGrid are called before and after the area is added to the
             // chart; the area is then set to not start either axis at zero unless a subclass
@@ -329,7 +329,7 @@ namespace SolviZa.ObserveUI.GenericGraphControl
             bool all = String.IsNullOrEmpty(propertyName);
             if (all || propertyName == "Label")
             {
-                _graphChart.Titles[0].Text = _viewModel.Label;
+                _graphChart.Titles[Constants.ChartTitle].Text = _viewModel.Label;
             }
             if (all || propertyName == "Width")
             {
