@@ -126,13 +126,13 @@ namespace SolviZa.DiagnosisUI.OfflineTestParametersControl
             {
                 switch (int.Parse(_testType))
                 {
-                    case 3:
+                    case (int)SharedEnums.OfflineTestType.Multipoint:
                         return "Multipoint";
-                    case 4:
+                    case (int)SharedEnums.OfflineTestType.ValveSignature:
                         return "Signature";
-                    case 5:
+                    case (int)SharedEnums.OfflineTestType.ValveDeadband:
                         return "Deadband";
-                    case 6:
+                    case (int)SharedEnums.OfflineTestType.PartialStroke:
                         return "Pst";
                     default:
                         return "";
